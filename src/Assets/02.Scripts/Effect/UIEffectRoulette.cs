@@ -1,0 +1,68 @@
+using UnityEngine;
+
+public class UIEffectRoulette : Effect
+{
+
+    const string UIName = "Effect";
+    const float StretchScale = 450.0f;
+    UIPanel panel = null;
+    Transform parentTransform = null;
+
+    public UIEffectRoulette()
+        : base()
+    {
+    }
+
+    protected override void SetType()
+    {
+        type = Type.UIRoulette;
+    }
+
+    protected override void SetArguments()
+    {
+        parentTransform = GetArgument(0) as Transform;
+    }
+
+    protected override void OnCreate()
+    {
+        panel = UtilManager.Instance.GetChild<UIPanel>(UIName, parentTransform);
+
+        if (panel == null)
+        {
+            CLog.Instance.ErrorLog(1);
+            return;
+        }
+
+        parentTransform = parentTransform.FindChild(UIName);
+
+        if (parentTransform == null)
+        {
+            CLog.Instance.ErrorLog(2);
+            return;
+        }
+
+        transform.parent = parentTransform;
+        transform.localPosition = Vector3.zero;
+        transform.localScale = Vector3.one * StretchScale;
+    }
+
+    protected override void OnUpdate()
+    {
+        if (panel == null)
+        {
+            return;
+        }
+
+        SkinnedMeshRenderer[] subMeshs = transform.GetComponentsInChildren<SkinnedMeshRenderer>();
+
+        if (subMeshs == null)
+        {
+            return;
+        }
+
+        foreach (SkinnedMeshRenderer subMesh in subMeshs)
+        {
+            subMesh.material.renderQueue = panel.startingRenderQueue;
+        }
+    }
+}

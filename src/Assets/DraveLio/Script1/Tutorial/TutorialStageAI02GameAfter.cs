@@ -1,0 +1,38 @@
+public class TutorialStageAI02GameAfter : TutorialStage
+{
+    public TutorialStageAI02GameAfter()
+    {
+    }
+
+    public override void Do()
+    {
+        if (lobbyWnd == null)
+        {
+            return;
+        }
+
+        if (!lobbyWnd.IsShow())
+        {
+            lobbyWnd.Show();
+        }
+
+        Wnd lobbyTutorialWnd = lobbyWnd.FindChild(WndType.LobbyTutorial);
+        if (lobbyTutorialWnd == null)
+        {
+            MonoSingleton<CLog>.Instance.ErrorLog();
+            return;
+        }
+
+        if (!lobbyTutorialWnd.IsShow())
+        {
+            lobbyTutorialWnd.Show();
+        }
+
+        lobbyTutorialWnd.ShowChild(WndType.LobbyTutorialAI);
+    }
+
+    public override bool CheckCondition()
+    {
+        return true;
+    }
+}

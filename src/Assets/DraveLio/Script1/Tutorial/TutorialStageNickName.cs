@@ -1,0 +1,34 @@
+public class TutorialStageNickName : TutorialStage
+{
+    public TutorialStageNickName()
+    {
+    }
+
+    public override void Do()
+    {
+        if (lobbyWnd == null)
+        {
+            return;
+        }
+
+        if (!lobbyWnd.IsShow())
+        {
+            lobbyWnd.Show();
+        }
+
+        Wnd lobbyTutorialWnd = lobbyWnd.FindChild(WndType.LobbyTutorial);
+        if (lobbyTutorialWnd == null)
+        {
+            MonoSingleton<CLog>.Instance.ErrorLog();
+            return;
+        }
+
+        lobbyTutorialWnd.Show();
+        lobbyTutorialWnd.ShowChild(WndType.LobbyTutorialNickNameNPC);
+    }
+
+    public override bool CheckCondition()
+    {
+        return true;
+    }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class XmlIgnoreNotice
+{
+    public string noticeNumber = string.Empty;
+}

@@ -1,0 +1,6 @@
+using System.Collections.Generic;
+
+public class XmlNewCardTypes
+{
+    public List<int> newCardTypes = new List<int>();
+}

@@ -1,0 +1,4 @@
+public class XmlRotationShop
+{
+    public bool show;
+}

@@ -1,0 +1,4 @@
+public class XmlSlang : XmlBundle
+{
+    public string slang = string.Empty;
+}

@@ -1,0 +1,5 @@
+public class XmlUser
+{
+    public int loginType;
+    public bool termsShow = true;
+}

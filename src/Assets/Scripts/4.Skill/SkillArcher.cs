@@ -1,0 +1,73 @@
+using UnityEngine;
+
+public class SkillArcher : Skill
+{
+    protected Identifier identifierTarget;
+    protected EffectManager effectManager;
+    protected WeaponManager weaponManager;
+    protected PlayLogger playLogger;
+
+    public SkillArcher()
+        : base()
+    {
+    }
+
+    protected override void SetType()
+    {
+        this.type = Skill.Type.Archer;
+    }
+
+    protected override void OnInit()
+    {
+        this.effectManager = MonoSingleton<UtilManager>.Instance.FindComponent<EffectManager>("EffectManager");
+        if (this.effectManager == null)
+        {
+            MonoSingleton<CLog>.Instance.ErrorLog(1);
+            return;
+        }
+
+        this.weaponManager = MonoSingleton<UtilManager>.Instance.FindComponent<WeaponManager>("WeaponManager");
+        if (this.weaponManager == null)
+        {
+            MonoSingleton<CLog>.Instance.ErrorLog(2);
+            return;
+        }
+
+        this.playLogger = MonoSingleton<UtilManager>.Instance.FindComponent<PlayLogger>("PlayLogger");
+        if (this.playLogger == null)
+        {
+            MonoSingleton<CLog>.Instance.ErrorLog(3);
+            return;
+        }
+    }
+
+    public override TextType GetNameTexType()
+    {
+        return TextType.SkillArcher_GetNameTexType;
+    }
+
+    protected override void SetArguments()
+    {
+        this.identifierTarget = (Identifier)GetArgument(1);
+        if (identifierTarget == null)
+        {
+            MonoSingleton<CLog>.Instance.ErrorLog();
+            return;
+        }
+    }
+
+    protected override void OnFire()
+    {
+        if (this.effectManager == null || this.weaponManager == null || identifier == null || identifierTarget == null)
+        {
+            MonoSingleton<CLog>.Instance.ErrorLog();
+            return;
+        }
+
+        this.effectManager.Create(Effect.Type.Archer, this.transform, null, true, true);
+
+        WeaponManager.ReturnValue ret = this.weaponManager.Fire(identifier, identifierTarget, Weapon.Kind.Skill01, int.MaxValue, null, WeaponManager.FireState.Immediate);
+        this.playLogger.LogAttack(identifier, ret.damage);
+        this.state = Skill.State.End;
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class UIEffectGameResultGold : UIEffectGameResultBronze {
+	
+	protected override void SetType(){
+		type = Type.UIGameResultGold;
+	}
+}

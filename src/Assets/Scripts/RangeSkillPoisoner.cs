@@ -1,0 +1,41 @@
+using System;
+using UnityEngine;
+
+public class RangeSkillPoisoner : RangeSkill
+{
+    protected override Range.InactiveType CheckInactive(int mapIndex)
+    {
+        // Unit가 존재하지 않는지
+        Identifier hitIdentifier = unitManager.MapIndex.Find(mapIndex);
+        if (hitIdentifier == null)
+        {
+            return Range.InactiveType.NotUnit;
+        }
+
+        // 상대팀인지
+        if (IsMyTeam(hitIdentifier))
+        {
+            return Range.InactiveType.MyTeam;
+        }
+
+        // Buff체크
+        if (buffManager.IsHaveType(hitIdentifier, Buff.Type.IceQueen))
+        {
+            return Range.InactiveType.BuffIceQueen;
+        }
+        if (buffManager.IsHaveType(hitIdentifier, Buff.Type.ItemHider))
+        {
+            return Range.InactiveType.BuffItemHider;
+        }
+        if (buffManager.IsHaveType(hitIdentifier, Buff.Type.InvisibleMan))
+        {
+            return Range.InactiveType.BuffInvisibleMan;
+        }
+        if (buffManager.IsHaveType(hitIdentifier, Buff.Type.Submarine))
+        {
+            return Range.InactiveType.BuffSubmarine;
+        }
+
+        return Range.InactiveType.Not;
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class AbilityZatoichi : Ability
+{
+
+
+    public override string GetExplanation()
+    {
+        return MonoSingleton<TextManager>.Instance.GetValue(TextType.AbilityZatoichi_GetExplanationTextType);
+    }
+}

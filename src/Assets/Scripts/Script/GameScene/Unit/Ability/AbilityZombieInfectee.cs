@@ -1,0 +1,22 @@
+using UnityEngine;
+
+public class AbilityZombieInfectee : Ability
+{
+    public override void StartActing()
+    {
+
+    }
+
+    protected override void OnInitActing()
+    {
+        acting.Clear();
+
+        acting.Add(AbilityActing.ActingType.Attack, AbilityActing.PriorityType.High);
+        acting.Add(AbilityActing.ActingType.Move, AbilityActing.PriorityType.High);
+    }
+
+    public override string GetExplanation()
+    {
+        return MonoSingleton<TextManager>.Instance.GetValue(TextType.AbilityZombieInfectee_GetExplanationTextType);
+    }
+}

@@ -1,0 +1,35 @@
+using UnityEngine;
+
+public class WeaponIgnoreBuffNotDamageText : WeaponArcher
+{
+    // 무기타입을 세팅한다.
+    protected override void SetType()
+    {
+        type = Type.IgnoreBuffNotDamageText;
+    }
+
+    // 초기화 한다.
+    protected override void OnInit()
+    {
+        effectType = Effect.Type.None;
+        speed = 10.0f;
+    }
+
+    // 공격시 이펙트가 만들어진다.
+    protected override void OnFire()
+    {
+        // 공격 위치.
+        transform.position         = new Vector3(identifier.transform.position.x, identifier.transform.position.y + 0.5f, identifier.transform.position.z);
+        transform.eulerAngles      = identifier.transform.eulerAngles;
+
+        // 도착 위치.
+        attackedPosition           = new Vector3(identifierAttacked.transform.position.x, identifierAttacked.transform.position.y + 0.5f, identifierAttacked.transform.position.z);
+    }
+
+    // 데미지 텍스트 사용 여부 반환.
+    public override bool IsDamagedText()
+    {
+        // 안 보여준다.
+        return false;
+    }
+}

@@ -1,0 +1,7 @@
+public class UIEffectMyCardOpenPackPremium : UIEffectMyCardOpenPack
+{
+    protected override void SetType()
+    {
+        type = Type.UIMyCardOpenPackPremium;
+    }
+}

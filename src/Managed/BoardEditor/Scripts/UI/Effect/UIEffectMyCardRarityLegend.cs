@@ -1,0 +1,7 @@
+public class UIEffectMyCardRarityLegend : UIEffectMyCardRarityHero
+{
+    protected override void SetType()
+    {
+        type = Type.UIMyCardRarityLegend;
+    }
+}

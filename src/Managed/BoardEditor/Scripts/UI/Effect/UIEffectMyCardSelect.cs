@@ -1,0 +1,31 @@
+using UnityEngine;
+
+public class UIEffectMyCardSelect : Effect
+{
+    private const int Overlay = 4000;
+    private Transform parentTransform;
+
+	protected override void SetType() { type = Type.UIMyCardSelect; }
+
+    protected override void SetArguments()
+    {
+        parentTransform = GetArgument(0) as Transform;
+    }
+
+    protected override void OnCreate()
+    {
+        transform.parent = parentTransform;
+        transform.localPosition = Vector3.zero;
+
+        foreach (Transform child in transform)
+        {
+            MeshRenderer myRenderer = child.GetComponent<MeshRenderer>();
+            if (myRenderer == null)
+            {
+                continue;
+            }
+            myRenderer.material.renderQueue = Overlay;
+        }
+        transform.localScale = new Vector3(800, 800, 800);
+    }
+}

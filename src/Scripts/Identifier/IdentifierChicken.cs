@@ -1,0 +1,43 @@
+using UnityEngine;
+
+public class IdentifierChicken : Identifier 
+{
+	protected int ownerId = -1;
+	
+	protected override void SetType()
+	{
+		type = Type.Chicken;
+		kind = Kind.Unit;
+		category = Category.Summon;
+	}
+	
+	protected override void SetWeaponType()
+	{
+		weaponTypes.Add(Weapon.Kind.Normal01, Weapon.Type.Warrior);
+	}
+	
+	protected override void AttachChildComponents()
+	{
+		gameObject.AddComponent<AbilityChicken>();
+	}
+	
+	public override bool IsToken()
+	{ 
+        return true;
+    }
+	
+    public override int GetOwnerId()
+    {
+        return ownerId;
+    }
+    
+    public override void SetOwnerId(int theOwnerId)
+    {
+        ownerId = theOwnerId;
+    }
+	
+    protected override TextType GetNameTextType()
+    {
+        return TextType.IdentifierChicken_GetNameTextType;
+    }
+}
