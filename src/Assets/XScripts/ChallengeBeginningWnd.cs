@@ -55,11 +55,11 @@ public class ChallengeBeginningWnd : Wnd
     protected override void InitUILabelSetter()
     {
         uiLabelSetter.Init(this.transform);
-        uiLabelSetter.AddLabelPathAndTextType("Panel/PanelBox/ButtonOK/Label", Protocol.TextType.ChallengeBeginningWnd_InitUILabelSetter);                                // 확인
-        uiLabelSetter.AddLabelPathAndTextType("Panel/Label", Protocol.TextType.ChallengeTutorialWnd_OnProcessUpdaterEnd02);                                                      // 스테이지가 생성되었습니다.
-        uiLabelSetter.AddLabelPathAndTextType("Panel/PanelBox/Reward/Label", Protocol.TextType.TrainingWnd_InitUILabelSetter03 );                                                // 보상
-        uiLabelSetter.AddLabelPathAndTextType("Panel/PanelBox/LabelClear", Protocol.TextType.TrainingWnd_InitUILabelSetter04 );                                                   // 클리어!!
-        uiLabelSetter.AddLabelPathAndTextType("Panel/PanelBox/LabelTitleHint", Protocol.TextType.GameChallengeWnd_InitUILabelSetter03 );                                          // 도전 스테이지
+        uiLabelSetter.AddLabelPathAndTextType("Panel/PanelBox/ButtonOK/Label", TextType.ChallengeBeginningWnd_InitUILabelSetter);                                // 확인
+        uiLabelSetter.AddLabelPathAndTextType("Panel/Label", TextType.ChallengeTutorialWnd_OnProcessUpdaterEnd02);                                                      // 스테이지가 생성되었습니다.
+        uiLabelSetter.AddLabelPathAndTextType("Panel/PanelBox/Reward/Label", TextType.TrainingWnd_InitUILabelSetter03 );                                                // 보상
+        uiLabelSetter.AddLabelPathAndTextType("Panel/PanelBox/LabelClear", TextType.TrainingWnd_InitUILabelSetter04 );                                                   // 클리어!!
+        uiLabelSetter.AddLabelPathAndTextType("Panel/PanelBox/LabelTitleHint", TextType.GameChallengeWnd_InitUILabelSetter03 );                                          // 도전 스테이지
         uiLabelSetter.SetUILabelText();
     }
 
@@ -69,7 +69,7 @@ public class ChallengeBeginningWnd : Wnd
 
         if ((int)userManager.Player.GetChallengeLevel(userManager.MyAccount) < 5)
         {
-            if (userManager.Player.GetTutorialStage(userManager.MyAccount) == Protocol.TutorialStage.TutorialStageType.ChallengeBeginning05)
+            if (userManager.Player.GetTutorialStage(userManager.MyAccount) == TutorialStage.TutorialStageType.ChallengeBeginning05)
             {
                 label.gameObject.SetActive(true);                
             }

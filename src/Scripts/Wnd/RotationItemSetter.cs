@@ -67,14 +67,14 @@ public class RotationItemSetter
             return;
         }
 
-        lobbyWnd = topWnd.FindChild(Wnd.WndType.Lobby) as LobbyWnd;
+        lobbyWnd = topWnd.FindChild(WndType.Lobby) as LobbyWnd;
         if (lobbyWnd == null)
         {
             MonoSingleton<CLog>.Instance.ErrorLog(6);
             return;
         }
 
-        rotationShopWnd = topWnd.FindChild(Wnd.WndType.RotationShop) as RotationShopWnd;
+        rotationShopWnd = topWnd.FindChild(WndType.RotationShop) as RotationShopWnd;
         if (rotationShopWnd == null)
         {
             MonoSingleton<CLog>.Instance.ErrorLog(7);

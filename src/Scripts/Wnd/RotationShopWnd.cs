@@ -80,14 +80,14 @@ public class RotationShopWnd : Wnd
             return;
         }
 
-        busyWnd = topWnd.FindChild(Wnd.WndType.Busy) as BusyWnd;
+        busyWnd = topWnd.FindChild(WndType.Busy) as BusyWnd;
         if (busyWnd == null)
         {
             MonoSingleton<CLog>.Instance.ErrorLog(10);
             return;
         }
 
-        ShowBigWnd = FindChild(Wnd.WndType.RotationShopShowBig) as RotationShopShowBigWnd;
+        ShowBigWnd = FindChild(WndType.RotationShopShowBig) as RotationShopShowBigWnd;
         if (ShowBigWnd == null)
         {
             //ShowBigWnd == null

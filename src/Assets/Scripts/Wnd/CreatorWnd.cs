@@ -48,7 +48,7 @@ public class CreatorWnd : Wnd
 
 	public override void SetType()
 	{
-		wndType = Wnd.WndType.Creator;
+		wndType = WndType.Creator;
 	}
 
 	protected override void OnInit()
@@ -62,7 +62,7 @@ public class CreatorWnd : Wnd
 			return;
 		}
 
-		lobbyWnd = topWnd.FindChild(Wnd.WndType.Lobby) as LobbyWnd;
+		lobbyWnd = topWnd.FindChild(WndType.Lobby) as LobbyWnd;
 		if (lobbyWnd == null)
 		{
 			MonoSingleton<CLog>.Instance.ErrorLog(2);

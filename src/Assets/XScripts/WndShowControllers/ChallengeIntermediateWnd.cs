@@ -34,10 +34,10 @@ public class ChallengeIntermediateWnd : ChallengeBeginningWnd
     protected override void InitUILabelSetter()
     {
         uiLabelSetter.Init(this.transform);
-        uiLabelSetter.AddLabelPathAndTextType("Panel/PanelBox/ButtonOK/Label", Protocol.TextType.ChallengeBeginningWnd_InitUILabelSetter);                                // 확인
-        uiLabelSetter.AddLabelPathAndTextType("Panel/PanelBox/Reward/Label", Protocol.TextType.TrainingWnd_InitUILabelSetter03);                                                // 보상
-        uiLabelSetter.AddLabelPathAndTextType("Panel/PanelBox/LabelClear", Protocol.TextType.TrainingWnd_InitUILabelSetter04);                                                   // 클리어!!
-        uiLabelSetter.AddLabelPathAndTextType("Panel/PanelBox/LabelTitleHint", Protocol.TextType.GameChallengeWnd_InitUILabelSetter03);                                          // 도전 스테이지
+        uiLabelSetter.AddLabelPathAndTextType("Panel/PanelBox/ButtonOK/Label", TextType.ChallengeBeginningWnd_InitUILabelSetter);                                // 확인
+        uiLabelSetter.AddLabelPathAndTextType("Panel/PanelBox/Reward/Label", TextType.TrainingWnd_InitUILabelSetter03);                                                // 보상
+        uiLabelSetter.AddLabelPathAndTextType("Panel/PanelBox/LabelClear", TextType.TrainingWnd_InitUILabelSetter04);                                                   // 클리어!!
+        uiLabelSetter.AddLabelPathAndTextType("Panel/PanelBox/LabelTitleHint", TextType.GameChallengeWnd_InitUILabelSetter03);                                          // 도전 스테이지
         uiLabelSetter.SetUILabelText();
     }
 

@@ -137,7 +137,7 @@ public class CardInfoWnd : Wnd
     private void CloseInfo()
     {
         panel.gameObject.SetActive(false);
-        HideChild(Wnd.WndType.Buff);
+        HideChild(WndType.Buff);
     }
 
     protected override void OnUpdate()
@@ -568,8 +568,8 @@ public class CardInfoWnd : Wnd
    
     private bool ShowBuff(Identifier identifier)
     {
-        ShowChild(Wnd.WndType.Buff);
-        var buffWnd = FindChild(Wnd.WndType.Buff) as BuffWnd;
+        ShowChild(WndType.Buff);
+        var buffWnd = FindChild(WndType.Buff) as BuffWnd;
 
         if (buffWnd == null)
         {
@@ -582,7 +582,7 @@ public class CardInfoWnd : Wnd
     protected override void OnShow()
     {
         panel.gameObject.SetActive(false);
-        HideChild(Wnd.WndType.Buff);
+        HideChild(WndType.Buff);
     }
 
     public Identifier.Type ShowCardType()

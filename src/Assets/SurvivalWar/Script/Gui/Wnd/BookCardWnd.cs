@@ -1,4 +1,3 @@
-using Identifier;
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -1,4 +1,3 @@
-using Identifier;
 using UnityEngine;
 
 public class BookCardWndPanel

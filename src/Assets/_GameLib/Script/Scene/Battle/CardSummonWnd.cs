@@ -45,7 +45,7 @@ public class CardSummonWnd : Wnd
 
     public override void SetType()
     {
-        wndType = Wnd.WndType.CardSummon;
+        wndType = WndType.CardSummon;
     }
 
     protected override void OnInit()

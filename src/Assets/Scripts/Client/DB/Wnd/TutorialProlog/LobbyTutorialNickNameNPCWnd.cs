@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-using TrainingProlog;
 
 public class LobbyTutorialNickNameNPCWnd : Wnd
 {

@@ -1,0 +1,27 @@
+// Stand-in for UnityEngine.Debug (the Unity engine can't be had here): writes to the console's error stream.
+using System;
+
+namespace UnityEngine
+{
+	public static class Debug
+	{
+		// Off for quiet runs (the Player's screen, tests); errors are still kept in Engine.Errors when thrown.
+		public static bool Enabled = true;
+
+		private static void Write(string level, object message)
+		{
+			if (Enabled) Console.Error.WriteLine(level + message);
+		}
+
+		public static void Log(object message) { Write("", message); }
+		public static void Log(object message, Object context) { Write("", message); }
+		public static void LogFormat(string format, params object[] args) { Write("", string.Format(format, args)); }
+		public static void LogWarning(object message) { Write("Warning: ", message); }
+		public static void LogWarning(object message, Object context) { Write("Warning: ", message); }
+		public static void LogError(object message) { Write("Error: ", message); }
+		public static void LogError(object message, Object context) { Write("Error: ", message); }
+		public static void LogErrorFormat(string format, params object[] args) { Write("Error: ", string.Format(format, args)); }
+		public static void LogException(Exception exception) { Write("Exception: ", exception); }
+		public static void Assert(bool condition) { if (!condition) Write("Assertion failed", ""); }
+	}
+}
