@@ -176,7 +176,7 @@ public class HighRankDeckWnd : CardItemGrid
 
     private void AddChild(GameObject prefab, Identifier.Type type, int quantity, GameObject parent)
     {
-        if(type == Identifier.Type.empty)
+        if(type == Identifier.Type.None)
         {
             return;
         }

@@ -71,12 +71,12 @@ public class LobbyButtonLockSetter
                 continue;
             }
             
-            if(questGive.type != (int)QuestGive.PassRankUp)
+            if(questGive.type != (int)QuestGiveManager.QuestType.QuestTypeFirstJoin)
             {
                 continue;
             }
 
-            if( data.State != (int)QuestState.Proceeding && data.State != (int)QuestState.Complete)
+            if( data.State != (int)QuestState.InProgress && data.State != (int)QuestState.Complete)
             {
                 continue;
             }

@@ -65,7 +65,7 @@ public static class NGUITools
 	}
 
 	// Each child is taken off the parent at once and destroyed at the end of the frame, as NGUI does while playing.
-	public static void DestroyChildren(Transform t)
+	public static void DestroyChildren(this Transform t)
 	{
 		if (t == null) return;
 		while (t.childCount != 0)

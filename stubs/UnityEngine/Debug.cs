@@ -5,12 +5,16 @@ namespace UnityEngine
 {
 	public static class Debug
 	{
-		// Off for quiet runs (the Player's screen, tests); errors are still kept in Engine.Errors when thrown.
+		// Off for quiet runs; exceptions thrown by the game are still kept in Engine.Errors.
 		public static bool Enabled = true;
+
+		// Where the messages go: the console's error stream, or a log file that the Player sets.
+		public static System.IO.TextWriter Output = Console.Error;
 
 		private static void Write(string level, object message)
 		{
-			if (Enabled) Console.Error.WriteLine(level + message);
+			if (!Enabled) return;
+			lock (typeof(Debug)) Output.WriteLine(level + message);
 		}
 
 		public static void Log(object message) { Write("", message); }

@@ -72,6 +72,7 @@ namespace UnityEngine
 			QuitRequested = false;
 			Time.Reset();
 			Input.Reset();
+			Physics.Reset();
 		}
 
 		public static void Quit()
@@ -149,6 +150,21 @@ namespace UnityEngine
 					try { method.Invoke(b, new object[] { m[2] }); }
 					catch (TargetInvocationException e) { Report(e.InnerException ?? e); }
 				}
+			}
+		}
+
+		// A message with one argument to every live behaviour on the object, like GameObject.SendMessage.
+		internal static void SendTo(GameObject go, string message, object argument)
+		{
+			if (go.destroyed) return;
+			foreach (Component c in go.components.ToArray())
+			{
+				MonoBehaviour b = c as MonoBehaviour;
+				if (b == null || b.destroyed || !b.isActiveAndEnabled) continue;
+				MethodInfo method = FindMethod(b.GetType(), message);
+				if (method == null || method.GetParameters().Length != 1) continue;
+				try { method.Invoke(b, new[] { argument }); }
+				catch (TargetInvocationException e) { Report(e.InnerException ?? e); }
 			}
 		}
 
@@ -406,6 +422,7 @@ namespace UnityEngine
 
 			while (Time.NextFixedStep())
 			{
+				Physics.Step();
 				RunMessage("FixedUpdate");
 				RunCoroutines(false, true);
 			}

@@ -1,5 +1,9 @@
 // Stand-in for UnityEngine's physics (the Unity engine can't be had here): a ray hits the colliders that exist in
-// the scene, by their bounds.
+// the scene, by their bounds; a trigger collider that comes to overlap another collider sends OnTriggerEnter(other)
+// to both objects, once per contact, at the fixed step.
+using System.Collections.Generic;
+using System.Reflection;
+
 namespace UnityEngine
 {
 	public class Collider : Component
@@ -40,6 +44,47 @@ namespace UnityEngine
 	public static class Physics
 	{
 		public const int DefaultRaycastLayers = -5;
+
+		private static readonly HashSet<KeyValuePair<Collider, Collider>> contacts = new HashSet<KeyValuePair<Collider, Collider>>();
+
+		private static bool Live(Collider c)
+		{
+			return c.enabled && !c.destroyed && c.gameObject.activeInHierarchy;
+		}
+
+		// One fixed step of trigger contacts.
+		internal static void Step()
+		{
+			List<Collider> all = new List<Collider>();
+			foreach (Component c in Engine.SceneComponents(typeof(Collider)))
+			{
+				if (Live((Collider)c)) all.Add((Collider)c);
+			}
+			HashSet<KeyValuePair<Collider, Collider>> now = new HashSet<KeyValuePair<Collider, Collider>>();
+			foreach (Collider trigger in all)
+			{
+				if (!trigger.isTrigger) continue;
+				Bounds bounds = trigger.bounds;
+				foreach (Collider other in all)
+				{
+					if (other == trigger || other.gameObject == trigger.gameObject) continue;
+					if (other.isTrigger && other.GetHashCode() < trigger.GetHashCode()) continue;
+					if (!bounds.Intersects(other.bounds)) continue;
+					KeyValuePair<Collider, Collider> pair = new KeyValuePair<Collider, Collider>(trigger, other);
+					now.Add(pair);
+					if (contacts.Contains(pair)) continue;
+					Engine.SendTo(trigger.gameObject, "OnTriggerEnter", other);
+					Engine.SendTo(other.gameObject, "OnTriggerEnter", trigger);
+				}
+			}
+			contacts.Clear();
+			contacts.UnionWith(now);
+		}
+
+		internal static void Reset()
+		{
+			contacts.Clear();
+		}
 
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo)
 		{

@@ -211,6 +211,8 @@ namespace UnityEngine
 	{
 		private bool playing;
 
+		public float startDelay;
+
 		public bool isPlaying { get { return playing; } }
 		public void Play() { playing = true; }
 		public void Play(bool withChildren) { playing = true; }

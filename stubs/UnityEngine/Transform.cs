@@ -235,6 +235,11 @@ namespace UnityEngine
 			Rotate(new Vector3(x, y, z));
 		}
 
+		public void Rotate(Vector3 axis, float angle)
+		{
+			localRotation = localRotation * Quaternion.AngleAxis(angle, axis);
+		}
+
 		public void LookAt(Transform target)
 		{
 			LookAt(target.position, Vector3.up);

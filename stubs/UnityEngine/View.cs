@@ -97,7 +97,7 @@ namespace UnityEngine
 			return Parse(File.ReadAllText(path), path);
 		}
 
-		internal static Type ComponentType(string name)
+		public static Type ComponentType(string name)
 		{
 			Type found;
 			if (componentTypes.TryGetValue(name, out found)) return found;

@@ -125,7 +125,7 @@ public class ReceiveActionAI : ReceiveAction
 
         // AI대전이고 튜토리얼을 진행했으면 MatchingNoticeWnd를 보여준다.
         if (stageManager.TheGameType == StageManager.GameType.TypeAI
-            && userManager.Player.GetTutorialStage(userManager.MyAccount) >= Tutorial.Stage.No16)
+            && userManager.Player.GetTutorialStage(userManager.MyAccount) >= TutorialStage.TutorialStageType.ChallengeBeginning05)
         {
             matchingNoticeWnd.Show();
         }

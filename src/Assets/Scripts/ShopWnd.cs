@@ -119,7 +119,7 @@ public class ShopWnd : Wnd
 			if(userManager == null) { return; }
 
 			// チュートリアル以下の場合は戻る
-			if(userManager.Player.GetTutorialStage(userManager.MyAccount) < TutorialStage.TutorialStageType.EnemyGetTutorialStart) { return; }
+			if(userManager.Player.GetTutorialStage(userManager.MyAccount) < TutorialStage.TutorialStageType.MyCard) { return; }
 
 			// ビジーウィンドウのチェック
 			if(busyWnd != null)

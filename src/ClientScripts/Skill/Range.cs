@@ -7,6 +7,7 @@ abstract public class Range : Basic
     {
         None = 0,
         Not = 1,
+        Success = Not, // 성공 (= Not, RangeNotice)
         Unit,
         NotUnit, // 유니트가 없다.
         MyTeam, // 같은 팀 유니트가 있다.

@@ -150,7 +150,7 @@ public class SkillOffenseTotem : Skill
             return;
         }
 
-        if (IsAction(unitManager.Id.Find(identifier.GetOwnerId()), Skill.ActionType.Skill))
+        if (IsAction(unitManager.Id.Find(identifier.GetOwnerId()), ActionType.Skill))
         {
             return;
         }
@@ -305,12 +305,12 @@ public class SkillOffenseTotem : Skill
                 continue;
             }
 
-            if (IsAction(target, Skill.ActionType.Move))
+            if (IsAction(target, ActionType.Move))
             {
                 continue;
             }
 
-            if (IsAction(target, Skill.ActionType.Rotate))
+            if (IsAction(target, ActionType.Rotate))
             {
                 continue;
             }

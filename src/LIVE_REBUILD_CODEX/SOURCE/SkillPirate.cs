@@ -225,7 +225,7 @@ public class SkillPirate : Skill
             return;
         }
 
-        MonoSingleton<SoundManager>.Instance.Play(ability.GetSoundExplosionFire(), SoundManager.Type.Effect);
+        MonoSingleton<SoundManager>.Instance.Play(ability.GetSoundExplosionFire());
 
         subState = SubState.ProcessEffectEnd;
     }

@@ -102,7 +102,7 @@ public class SkillPirateCannon : Skill
 
         WeaponManager.ReturnValue returnValue = weaponManager.Fire(identifier, identifier, Weapon.Kind.Skill01, int.MaxValue);
 
-        MonoSingleton<SoundManager>.Instance.Play(ability.GetSoundSkillFire(), SoundManager.Type.Effect);
+        MonoSingleton<SoundManager>.Instance.Play(ability.GetSoundSkillFire());
         
         playLogger.LogAttack(identifier, returnValue.damage);
 
@@ -137,7 +137,7 @@ public class SkillPirateCannon : Skill
             return;
         }
 
-        if (actionManager.IsAction(Skill.ActionType.Attack) == false)
+        if (actionManager.IsAction(ActionType.Attack) == false)
         {
             return;
         }
@@ -152,7 +152,7 @@ public class SkillPirateCannon : Skill
             return;
         }
 
-        if (actionManager.IsAction(Skill.ActionType.Attack))
+        if (actionManager.IsAction(ActionType.Attack))
         {
             return;
         }
@@ -213,10 +213,10 @@ public class SkillPirateCannon : Skill
         randomDamage = damage;
 
         actionManager.AddArgument(target.transform.position);
-        actionManager.DoAction(Skill.ActionType.Rotate);
+        actionManager.DoAction(ActionType.Rotate);
         actionManager.AddArgument(target);
         actionManager.AddArgument(1);
-        actionManager.DoAction(Skill.ActionType.Attack);
+        actionManager.DoAction(ActionType.Attack);
         
         subState = SubState.ProcessActionStart;
 

@@ -146,6 +146,16 @@ public class Identifier : MonoBehaviour
 		Paladin,
 		Necromancer,
 		Max,
+		// 구간 표시 (카드가 아님, 기존 값은 옮기지 않는다)
+		Unit,                               // 144: 이 값 이상은 유닛/마법 카드가 아니다 (BaseLoading 사운드)
+		Monster = Unit,                     // 이 값 이상은 행동 아이콘이 없다 (DetailInfoWnd)
+		CardEnd = Unit,                     // 이 값 이상은 카드가 아니다 (PackOpenWnd)
+		SummonSoldier = Unit,               // 이 값보다 크면 소환 유닛이 아니다 (Training08Turn)
+		Token01 = Unit,                     // [Token01, Grave) 위치 보정을 하지 않는 토큰 구간: 해당 유닛 없음 (Selector)
+		Grave = Unit,
+		CeaselessGraveyard = Unit,          // [CeaselessGraveyard, Phantom] 도감에서 숨기는 구간: 해당 유닛 없음 (BookCardListWnd)
+		Phantom = Unit,
+		ItemStart = 10000,                  // [ItemStart, ItemEnd) 아이템 (BaseLoading 아이템 사운드)
         ItemAttack = 10001,
         ItemHealth,
         ItemRandom,
@@ -160,6 +170,9 @@ public class Identifier : MonoBehaviour
         ItemJumper,
         ItemTimeBomber,
         ItemShover,
+		ItemEnd,                            // 10015: 아이템 끝
+		TrapStart = ItemEnd,                // [TrapStart, TrapEnd] 엔티티 사운드를 쓰는 아이템 구간: 해당 아이템 없음 (BaseLoading)
+		TrapEnd = ItemEnd,
 		Tile = 20001,
 		MarkEntrance,
 		MarkEntranceOff,
@@ -188,6 +201,7 @@ public class Identifier : MonoBehaviour
 		MarkMagicExplosion,
 		MarkAttackExplosion,
 		MarkSkillExplosion,
+		StartLeader = 30000,                // 이 값 이상은 리더 카드 (CardInfoWnd)
 		LeaderManBeginner = 30001,
 		LeaderWomanBeginner,
 		LeaderWomanTallBeginnerTraining,
@@ -236,6 +250,22 @@ public class Identifier : MonoBehaviour
 		Move,
 		Buff,
 		Summon,
+	}
+
+	// 그림 종류(TheIllustrationType)는 Identifier.Type 값이다: 지정하지 않음 = Type.None
+	public static class IllustrationType
+	{
+		public const Type None = Type.None;
+		public const Type Undefined = Type.None;
+	}
+
+	// 버프 종류(TheBuffType)는 Buff.Type 값이다: 도감에서 쓰는 구간 표시
+	public static class BuffType
+	{
+		public const Buff.Type Deception = Buff.Type.Deception;
+		public const Buff.Type GhostShip = Buff.Type.GhostShip;
+		public const Buff.Type BrokenAndEmpty = Buff.Type.BrokenAndEmpty;
+		public const Buff.Type Locate = Buff.Type.Locate;
 	}
 
     [SerializeField]

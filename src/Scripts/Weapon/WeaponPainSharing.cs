@@ -165,7 +165,7 @@ public class WeaponPainSharing : Weapon
 			this.state = WeaponPainSharing.State.ActionClearLive;
 			return;
 		}
-		this.weaponManager.Fire(this.identifier, this.identifierAttacked, Weapon.Kind.SkillExplosion01, this.MaxFireBackCount, base.transform, WeaponManager.FireState.Immediate);
+		this.weaponManager.Fire(this.identifier, this.identifierAttacked, Weapon.Kind.SkillExplosion01, Weapon.MaxFireBackCount, base.transform, WeaponManager.FireState.Immediate);
 		this.state = WeaponPainSharing.State.ProcessAnimation;
 	}
 

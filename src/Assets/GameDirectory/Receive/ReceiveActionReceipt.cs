@@ -89,9 +89,9 @@ public class ReceiveActionReceipt : ReceiveAction
 			return;
 		}
 		int num = respond.PopInt();
+		busyWnd.Hide();
 		if (num == 1)
 		{
-			busyWnd.Hide();
 			messageWnd.Message(MonoSingleton<TextManager>.Instance.GetValue(TextType.ReceiveActionReceipt_Do01), MessageWnd.Type.Ok, null, null);
 			return;
 		}

@@ -209,7 +209,7 @@ public class GameChallengeTutorialWnd : Wnd
 
 	public override void OnClick(string buttonName, GameObject theGameObject)
 	{
-		MonoSingleton<SoundManager>.Instance.Play(Sound.Type.CommonClick, Sound.PlaySetting.Single);
+		MonoSingleton<SoundManager>.Instance.Play(Sound.Type.CommonClick);
 
 		if (GameChallengeTutorialWnd.ButtonNameSpeech.Equals(buttonName))
 		{

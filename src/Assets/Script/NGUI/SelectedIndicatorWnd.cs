@@ -188,7 +188,7 @@ public class SelectedIndicatorWnd : Wnd
 			return false;
 		}
 
-		if (skill.SelectType == Skill.SelectTargetType.Self && markType == Identifier.Type.MarkSkillExplosionOff)
+		if (skill.SelectType == SelectType.Confirm && markType == Identifier.Type.MarkSkillExplosionOff)
 		{
 			return false;
 		}

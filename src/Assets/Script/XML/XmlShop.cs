@@ -22,6 +22,13 @@ public class XmlShop : XmlBundle
 
 	public class Product
 	{
+        // 코드에서 번호로 가리키는 상품 (productId)
+        public enum Type
+        {
+            DiaFirst = 10001,   // 상점 튜토리얼이 가리키는 첫 카드팩
+            Special01 = 10002,  // 구매 후 감사 메시지를 띄우는 특별 상품
+        }
+
         public int productId;
         public int payType;
         public int payQuantity;

@@ -116,6 +116,13 @@ public abstract class Skill : Basic
         Paladin,
     }
 
+    // 인수 순서 (SkillAction): 0 = 대상 맵 인덱스, 1 = 대상.
+    protected enum ArgumentIndex
+    {
+        MapIndex = 0,
+        Target = 1,
+    }
+
     protected Type type;
     protected Skill.PassiveState passiveState;
     protected ArrayList arguments = new ArrayList();

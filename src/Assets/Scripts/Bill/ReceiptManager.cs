@@ -94,9 +94,9 @@ public class ReceiptManager
 			return;
 		}
 
-		sendActionManager.AddArgument(split[SplitOrderIdIndex]);
-		sendActionManager.AddArgument(productId);
 		sendActionManager.AddArgument(split[SplitTokenIndex]);
+		sendActionManager.AddArgument(productId);
+		sendActionManager.AddArgument(split[SplitOrderIdIndex]);
 		sendActionManager.Do(ClientPacketID.ClientReceipt);
 		return;
 	}

@@ -45,7 +45,7 @@ public class UpdateInfo : IComparable
         }
     }
 
-    int IComparable.CompareTo(Object obj)
+    int IComparable.CompareTo(object obj)
     {
         UpdateInfo info = (UpdateInfo)obj;
         if (info.items.Count < (int)Index.Max)

@@ -49,7 +49,7 @@ public class FontManager : MonoBehaviour
 		stringBuilder.Length = 0;
 		stringBuilder.Append("t/");
 		stringBuilder.Append(fontType);
-		GameObject objectClone = assetBundleLoader.LoadGameObject(null, stringBuilder.ToString());
+		GameObject objectClone = assetBundleLoader.LoadGameObject(null, stringBuilder.ToString(), false);
 		if (objectClone == null)
 		{
 			return null;

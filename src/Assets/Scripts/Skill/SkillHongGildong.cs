@@ -334,11 +334,7 @@ public class SkillHongGildong : Skill
 		}
 		this.gameWnd.TheFieldUnitWnd.CreateLabel(identifierToken.Id, ability);
 		this.gameWnd.TheFieldUnitWnd.SetAttackSprite(identifierToken.Id, ability.AttackRange);
-		this.gameWnd.TheFieldUnitWnd.SetLabel(identifierToken.Id, new int[]
-		{
-			ability.CurrentAttack,
-			ability.CurrentHealth
-		});
+		this.gameWnd.TheFieldUnitWnd.SetLabel(identifierToken.Id, ability.CurrentAttack, ability.CurrentHealth);
 		this.gameWnd.TheFieldUnitWnd.SetPosition(identifierToken.Id, identifierToken.transform.position);
 		if (this.identifier.TheTeam == Identifier.Team.My)
 		{

@@ -206,11 +206,7 @@ public class SkillHumptyDumpty : Skill
 		ability.Acting.Clear();
 		this.gameWnd.TheFieldUnitWnd.CreateLabel(this.identifierToken.Id, ability);
 		this.gameWnd.TheFieldUnitWnd.SetAttackSprite(this.identifierToken.Id, ability.AttackRange);
-		this.gameWnd.TheFieldUnitWnd.SetLabel(this.identifierToken.Id, new int[]
-		{
-			ability.CurrentAttack,
-			ability.CurrentHealth
-		});
+		this.gameWnd.TheFieldUnitWnd.SetLabel(this.identifierToken.Id, ability.CurrentAttack, ability.CurrentHealth);
 		if (ability.CurrentAttack == ability.Attack)
 		{
 			this.gameWnd.TheFieldUnitWnd.SetLabelColor(this.identifierToken.Id, UnityEngine.Color.white);

@@ -106,7 +106,7 @@ public class CreatorWnd : Wnd
 			return;
 		}
 
-		MonoSingleton<SoundManager>.Instance.Stop(true);
+		MonoSingleton<SoundManager>.Instance.Stop(true, Sound.Type.None, 0);
 		MonoSingleton<SoundManager>.Instance.Play(Sound.Type.BGMCredit);
 
 		DestroyCards();

@@ -329,7 +329,7 @@ public class LobbyWnd : Wnd
         }
         else if (buttonName.Equals(this.backButtonName))
         {
-            if (this.userManager.Player.GetTutorialStage(this.userManager.MyAccount) < Stage.Type.TutorialCardListCompAndCure)
+            if (this.userManager.Player.GetTutorialStage(this.userManager.MyAccount) < TutorialStage.TutorialStageType.AI02GameBefore)
             {
                 return;
             }
@@ -546,7 +546,7 @@ public class LobbyWnd : Wnd
         this.resumeSender.Do();
         this.tutorialStageManager.Do(this.userManager.Player.GetTutorialStage(this.userManager.MyAccount));
 
-        if (this.userManager.Player.GetTutorialStage(this.userManager.MyAccount) < Stage.Type.TutorialCardListCompAndCure)
+        if (this.userManager.Player.GetTutorialStage(this.userManager.MyAccount) < TutorialStage.TutorialStageType.AI02GameBefore)
         {
             return;
         }
@@ -612,7 +612,7 @@ public class LobbyWnd : Wnd
             return;
         }
 
-        if (this.userManager.Player.GetTutorialStage(this.userManager.MyAccount) < Stage.Type.TutorialCardListCompAndCure)
+        if (this.userManager.Player.GetTutorialStage(this.userManager.MyAccount) < TutorialStage.TutorialStageType.AI02GameBefore)
         {
             return;
         }

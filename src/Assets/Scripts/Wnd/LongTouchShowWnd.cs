@@ -146,13 +146,13 @@ public class LongTouchShowWnd : Wnd
     /// </summary>
     private void OnProcessStart()
     {
-        if (!InputManager.Instance.DownByArray())
+        if (!InputManager.Instance.DownByArray(0))
         {
             return;
         }
 
-        pressPosition.x = InputManager.Instance.Position().x;
-        pressPosition.y = InputManager.Instance.Position().y;
+        pressPosition.x = InputManager.Instance.Position(0).x;
+        pressPosition.y = InputManager.Instance.Position(0).y;
 
         lapse = Time.time;
 
@@ -164,8 +164,8 @@ public class LongTouchShowWnd : Wnd
     /// </summary>
     private void OnProcessPressing()
     {
-        if (!InputManager.Instance.IsExist() ||
-            InputManager.Instance.Up() ||
+        if (!InputManager.Instance.IsExist(0) ||
+            InputManager.Instance.Up(0) ||
             !InputManager.Instance.IsStationary(0, pressPosition, Range))
         {
             state = State.ProcessStart;
@@ -191,7 +191,7 @@ public class LongTouchShowWnd : Wnd
         }
 
         GameObject theGameObject
-            = selector.GetGameObjectByInputRay(InputManager.Instance.PositionByArray(), uiCamera, 1057);
+            = selector.GetGameObjectByInputRay(InputManager.Instance.PositionByArray(0), uiCamera, 1057);
 
         if (theGameObject == null || theGameObject.layer != 5)
         {
@@ -260,7 +260,7 @@ public class LongTouchShowWnd : Wnd
             return;
         }
 
-        if (!InputManager.Instance.UpByArray())
+        if (!InputManager.Instance.UpByArray(0))
         {
             return;
         }

@@ -188,11 +188,11 @@ public class PlayerInfoWnd : Wnd
         {
             GameObject.Destroy(effect.gameObject);
         }
-        if (Rank.Type.Gold1 <= type && type <= Rank.Type.Gold6)
+        if (Rank.Type.Gold3 <= type && type <= Rank.Type.Gold1)
         {
             effect = effectManager.Create(Effect.Type.UILobbyRankGold, spriteRankType.transform, null, true, true);
         }
-        else if (Rank.Type.Diamond1 <= type && type <= Rank.Type.Master3)
+        else if (Rank.Type.Diamond3 <= type && type <= Rank.Type.MillenniumStar1)
         {
             effect = effectManager.Create(Effect.Type.UILobbyRankDiamond, spriteRankType.transform, null, true, true);
         }

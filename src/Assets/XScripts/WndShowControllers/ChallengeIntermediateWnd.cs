@@ -14,7 +14,7 @@ public class ChallengeIntermediateWnd : ChallengeBeginningWnd
 
     protected override void OnInit()
     {
-        sendActionManager = MonoSingleton<UtilManager>.Instance.FindComponent<SendActionManager>(SendActionManager.GameObjectName);
+        sendActionManager = MonoSingleton<UtilManager>.Instance.FindComponent<SendActionManager>(TagManager.SendActionManager);
         if (sendActionManager == null) { MonoSingleton<CLog>.Instance.ErrorLog(1); return; }
         UIPanel panel = this.GetComponentInChildren<UIPanel>();
         if (panel == null) { MonoSingleton<CLog>.Instance.ErrorLog(2); return; }
@@ -22,7 +22,7 @@ public class ChallengeIntermediateWnd : ChallengeBeginningWnd
         if (items == null) { MonoSingleton<CLog>.Instance.ErrorLog(3); return; }
         lines = panel.transform.FindChild(ChallengeBeginningWnd.GameObjectNameLines);
         if (lines == null) { MonoSingleton<CLog>.Instance.ErrorLog(4); return; }
-        userManager = MonoSingleton<UtilManager>.Instance.FindComponent<UserManager>(UserManager.GameObjectName);
+        userManager = MonoSingleton<UtilManager>.Instance.FindComponent<UserManager>(TagManager.UserManager);
         if (userManager == null) { MonoSingleton<CLog>.Instance.ErrorLog(5); return; }
         this.panel = MonoSingleton<UtilManager>.Instance.GetChild<UIPanel>(ChallengeBeginningWnd.GameObjectNamePanelBox, panel.transform);
         spriteIndicator = MonoSingleton<UtilManager>.Instance.GetChild<UISprite>(ChallengeBeginningWnd.GameObjectNameIndicator, panel.transform);

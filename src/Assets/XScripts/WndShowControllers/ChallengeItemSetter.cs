@@ -29,7 +29,7 @@ public class ChallengeItemSetter
 
     public void Init()
     {
-        challengeManager = MonoSingleton<UtilManager>.Instance.FindComponent<ChallengeManager>(ChallengeManager.GameObjectName);
+        challengeManager = MonoSingleton<UtilManager>.Instance.FindComponent<ChallengeManager>(TagManager.ChallengeManager);
         if (challengeManager == null) { MonoSingleton<CLog>.Instance.ErrorLog(); return; }
     }
 

@@ -75,7 +75,7 @@ public class RepresentUnit
             return;
         }
 
-        if (theType == Identifier.Type.NONE)
+        if (theType == Identifier.Type.None)
         {
             type = theType;
             return;

@@ -87,7 +87,7 @@ public class DamageActionStateManager : StateManager<DamageActionStateID, Damage
 
 	public bool IsLastAttack()
 	{
-		if(owner.WeaponKind < Weapon.Kind.Sword || owner.WeaponKind > Weapon.Kind.Lance){
+		if(owner.WeaponKind < Weapon.Kind.Normal01 || owner.WeaponKind > Weapon.Kind.Normal10){
 			return true; // 연속공격 시 FireBackCount = int.MaxValue (kind 있을 때)
 		}
 		if(owner.FireBackCount != int.MaxValue){

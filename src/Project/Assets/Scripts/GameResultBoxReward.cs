@@ -140,7 +140,7 @@ public class GameResultBoxReward : MonoBehaviour
             return;
         }
 
-        GameObject theAtlasObject = theAtlasManager.Load(AtlasManager.AtlasType.ShopAtlas);
+        GameObject theAtlasObject = theAtlasManager.Load(AtlasManager.AtlasType.ShopAtlas, true);
         if (theAtlasObject == null)
         {
             return;

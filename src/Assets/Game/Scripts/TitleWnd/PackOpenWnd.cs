@@ -152,7 +152,7 @@ public class PackOpenWnd : Wnd
 		if (cardItem == null) { MonoSingleton<CLog>.Instance.ErrorLog(2); return; }
 
 		cardItem.Init();
-		cardItem.Load(type);
+		cardItem.Load(type, 1);
 		cardItem.transform.localPosition = Vector3.zero;
 
 		gameObject.transform.localScale *= 0.8f;

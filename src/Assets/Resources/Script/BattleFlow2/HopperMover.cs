@@ -156,7 +156,7 @@ public class HopperMover
 	private void Rotating()
 	{
 		if (animatorUnit == null) { return; }
-		if (!rotation) { return; }
+		if (!this.rotation) { return; }
 		//----
 		Vector3 to = MapManager.GetPosition(mapIndex);
 		Quaternion lookRotation = Quaternion.LookRotation(to - animatorUnit.transform.position, Vector3.up);

@@ -15,6 +15,13 @@ public class CardInfoWnd : Wnd
         ActionShowCardInfo,
     }
 
+    // 리더 카드는 아이디 0, 손패 카드는 수량 1로 읽는다.
+    private enum CardStatus
+    {
+        LeaderCardIndex = 0,
+        HandCardIndex = 1,
+    }
+
     private const string ButtonNameClose = "ButtonClose";
     private const string GameObjectNameRange = "Range";
     private const string SpriteNameTier = "SpriteTier";

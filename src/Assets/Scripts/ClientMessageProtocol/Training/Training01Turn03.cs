@@ -151,7 +151,7 @@ public class Training01Turn03 : TrainingTurn
         gameWnd.TheGameTrainingTutorialWnd.CreateMask(new Vector2(0f, 0f), 
             new Vector4(0f, 0f, 400f, 400f));
         CreateNotice(TextType.Training01Turn03_OnProcessEndSpeech01,
-            new Vector2(-250f, 30f));
+            new Vector2(-250f, 30f), false);
         
         GameObject indicator = gameWnd.TheGameTrainingTutorialWnd.CreateByType(GameTrainingTutorialWnd.PrefabType.Indicator);
         if(indicator == null)

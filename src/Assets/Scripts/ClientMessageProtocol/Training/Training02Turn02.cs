@@ -254,7 +254,7 @@ public class Training02Turn02 : TrainingTurn
 		gameWnd.TheGameTrainingTutorialWnd.CreateMask(new Vector2(520f, -10f), 
 			new Vector4(0f, 0f, 350f, 350f));
 		CreateNotice(TextType.Training01Turn02_OnProcessNoticeTurnEnd,
-			new Vector2(210f, -10f));
+			new Vector2(210f, -10f), false);
 		AddIndicator(new Vector3(520f, 60f, 0f));
 		
 		turnCompleteWnd.OnEffect(true);

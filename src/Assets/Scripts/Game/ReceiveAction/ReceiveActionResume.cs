@@ -135,7 +135,7 @@ public class ReceiveActionResume : ReceiveAction
 		
 		BuffLeaders();
 
-		MonoSingleton<SoundManager>.Instance.Play((Sound.Type)(Sound.Type.BGMFieldStart + (int)mapManager.TheMapLoader.MapType));
+		MonoSingleton<SoundManager>.Instance.Play((Sound.Type)(Sound.Type.BGMGameDarkForest + (int)mapManager.TheMapLoader.MapType));
 
 		resumeBuffs.Clear();
 	}
@@ -449,7 +449,7 @@ public class ReceiveActionResume : ReceiveAction
 
 	private void AcquireItemEnt(Item item, int type, int mapIndex, int live, Identifier.Team team)
 	{
-		if(type != (int)Identifier.Type.Item_Ent) return;
+		if(type != (int)Identifier.Type.ItemEnt) return;
 
 		Identifier identifier = unitManager.MapIndex.Find(mapIndex);
 		if(identifier == null) return;

@@ -108,12 +108,12 @@ public class ReceiveActionLeave : ReceiveAction
 		}
 
 		var subType = respond.PopInt();
+		busyWnd.Hide();
 		if (subType == (int)SubType.Error)
 		{
 			MonoSingleton<CLog>.Instance.ErrorLog(2);
 			return;
 		}
-		busyWnd.Hide();
 
 		if (subType == (int)SubType.Refuse)
 		{

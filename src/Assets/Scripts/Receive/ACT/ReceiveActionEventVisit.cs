@@ -15,7 +15,7 @@ public class ReceiveActionEventVisit : ReceiveAction {
 			return;
 		}
 		
-		EventWnd eventWnd		= topWnd.FindChild(WndType.LobbyEvent) as EventWnd;
+		EventWnd eventWnd		= topWnd.Find(WndType.LobbyEvent) as EventWnd;
 		if(eventWnd == null) {
 			MonoSingleton<CLog>.Instance.ErrorLog(2);
 			return;

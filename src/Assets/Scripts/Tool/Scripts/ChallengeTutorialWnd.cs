@@ -185,7 +185,7 @@ public class ChallengeTutorialWnd : Wnd
 			// 지시 기호
 			setter.CreateByType(panel.gameObject, GetPrefab((int)PrefabType.Indicator), new Vector2(-370.0f, 315.0f), new Vector3(0.0f, 0.0f, -90.0f));
 			// 설명
-			setter.CreateNotice(panel.gameObject, GetPrefab((int)PrefabType.Notice), new Vector2(-110.0f, 315.0f), TextType.QuestTutorialWnd_OnProcessUpdaterEnd02);
+			setter.CreateNotice(panel.gameObject, GetPrefab((int)PrefabType.Notice), new Vector2(-110.0f, 315.0f), TextType.QuestTutorialWnd_OnProcessUpdaterEnd02, true);
 			ButtonClicker button = MonoSingleton<UtilManager>.Instance.GetChild<ButtonClicker>(GameObjectNameBack, parentWnd.transform);
 			if (button == null) return;
 			setter.CreateButton(button, parentWnd, panel.gameObject, GetPrefab((int)PrefabType.Button));
@@ -282,7 +282,7 @@ public class ChallengeTutorialWnd : Wnd
 		// 마스크 생성
 		setter.CreateMask(panel.gameObject, GetPrefab((int)PrefabType.Mask), new Vector2(480.0f, 183.0f), new Vector4(0.0f, 0.0f, 250.0f, 250.0f), 0.85f);
 		// 설명
-		GameObject notice = setter.CreateNotice(panel.gameObject, GetPrefab((int)PrefabType.Notice), new Vector2(475.0f, 240.0f), TextType.ChallengeTutorialWnd_OnProcessUpdaterEnd02);
+		GameObject notice = setter.CreateNotice(panel.gameObject, GetPrefab((int)PrefabType.Notice), new Vector2(475.0f, 240.0f), TextType.ChallengeTutorialWnd_OnProcessUpdaterEnd02, true);
 		if (notice == null) return;
 		UISprite sprite = notice.GetComponent<UISprite>();
 		if (sprite == null) return;

@@ -208,7 +208,7 @@ public class IntroWnd : Wnd
 			return;
 		}
 
-		MonoSingleton<SoundManager>.Instance.Stop();
+		MonoSingleton<SoundManager>.Instance.Stop(true, Sound.Type.None, 0);
 		MonoSingleton<SoundManager>.Instance.Play(Sound.Type.BGMIntro);
 
 		index = 0;

@@ -118,7 +118,7 @@ public class WeaponManager : MonoBehaviour
         }
 
         // 직접 공격이 아니면.
-        if(kind < Weapon.Kind.Attack01 || kind > Weapon.Kind.Attack10)
+        if(kind < Weapon.Kind.Normal01 || kind > Weapon.Kind.Normal10)
         {
             return;
         }

@@ -142,11 +142,11 @@ public class ShopLabelAndSpriteSetter : MonoBehaviour
         if(prefixName.Equals("ShopCardPack"))
         {
             sprite.atlas = GetUIAtlas(AtlasManager.AtlasType.ShopAtlas);
-            if (productSubType == (int)Product.CardPack.Normal)
+            if (productSubType == (int)PackOpenWnd.PackType.PackNormal)
             {
                 sprite.spriteName = ShopCardPack;
             }
-            else if (productSubType == (int)Product.CardPack.Premium)
+            else if (productSubType == (int)PackOpenWnd.PackType.PackPremium)
             {
                 sprite.spriteName = ShopCardPackPremium;
             }

@@ -104,13 +104,13 @@ public class ShopPackPopUpWnd : Wnd
 
     public void SetPackInfo(XmlShop.Product theProduct)
     {
-        if (theProduct.productSubType == (int)Product.CardPack.Normal)
+        if (theProduct.productSubType == (int)PackOpenWnd.PackType.PackNormal)
         {
             spriteCardPack.spriteName = SpriteNameShopCardPack01;
             labelExplanation.text = string.Format(MonoSingleton<TextManager>.Instance.GetValue(TextType.ShopPackPopUpWnd_SetPackInfo03), theProduct.productQuantity, theProduct.payQuantity);
             labelNew.text = MonoSingleton<TextManager>.Instance.GetValue(TextType.ShopPackPopUpWnd_SetPackInfo04);
         }
-        else if(theProduct.productSubType == (int)Product.CardPack.Premium)
+        else if(theProduct.productSubType == (int)PackOpenWnd.PackType.PackPremium)
         {
             spriteCardPack.spriteName = SpriteNameShopCardPackPremium01;
             labelExplanation.text = string.Format(MonoSingleton<TextManager>.Instance.GetValue(TextType.ShopPackPopUpWnd_SetPackInfo01), theProduct.productQuantity, theProduct.payQuantity);

@@ -32,6 +32,11 @@ public class ShopPackWnd : Wnd
         Buy,
     }
 
+    private enum ChildType
+    {
+        ShopItemPrefab = 0,
+    }
+
     public override void SetType()
     {
         wndType = WndType.ShopPack;
@@ -145,7 +150,7 @@ public class ShopPackWnd : Wnd
 
         var gameObjectNameSetPosition = string.Empty;
 
-        if (product.payType == (int)Product.PayType.Gold)
+        if (product.payType == (int)XmlShop.PayType.Gold)
         {
             SetActive(addChild, GameObjectNameSpriteIcon, true);
             SetActive(addChild, GameObjectNameLabelWon, false);
@@ -154,7 +159,7 @@ public class ShopPackWnd : Wnd
 
             gameObjectNameSetPosition = GameObjectNameSpriteIcon;
         }
-        else if (product.payType == (int)Product.PayType.Diamond)
+        else if (product.payType == (int)XmlShop.PayType.Gem)
         {
             SetActive(addChild, GameObjectNameSpriteIcon, true);
             SetActive(addChild, GameObjectNameLabelWon, false);
@@ -163,7 +168,7 @@ public class ShopPackWnd : Wnd
 
             gameObjectNameSetPosition = GameObjectNameSpriteIcon;
         }
-        else if (product.payType == (int)Product.PayType.Cash)
+        else if (product.payType == (int)XmlShop.PayType.Cash)
         {
             SetActive(addChild, GameObjectNameSpriteIcon, false);
             SetActive(addChild, GameObjectNameLabelWon, true);
@@ -187,11 +192,11 @@ public class ShopPackWnd : Wnd
     protected virtual void SetItem(GameObject item, XmlShop.Product product)
     {
         SetActive(item, LabelNameNewCard, true);
-        if (product.productSubType == (int)Product.CardPack.Normal)
+        if (product.productSubType == (int)PackOpenWnd.PackType.PackNormal)
         {
             shopLabelAndSpriteSetter.SetLabel(item, LabelNameNewCard, MonoSingleton<TextManager>.Instance.GetValue(TextType.ShopPackWnd_SetItem01));
         }
-        else if(product.productSubType == (int)Product.CardPack.Premium)
+        else if(product.productSubType == (int)PackOpenWnd.PackType.PackPremium)
         {
             shopLabelAndSpriteSetter.SetLabel(item, GameObjectNameLabelItem, string.Format(MonoSingleton<TextManager>.Instance.GetValue((TextType)((int)QuantityTextType() + 1)), product.productQuantity - product.bonus));
             shopLabelAndSpriteSetter.SetLabelGradient(item, GameObjectNameLabelItem, true);
@@ -313,7 +318,7 @@ public class ShopPackWnd : Wnd
                 continue;
             }
 
-            if(item.ProductId != (int)Product.Type.DiaFirst)
+            if(item.ProductId != (int)XmlShop.Product.Type.DiaFirst)
             {
                 continue;
             }

@@ -129,7 +129,7 @@ public class ReceiveActionBuy : ReceiveAction
 		int productId = respond.PopInt();
 		bool useFree = respond.PopBool();
 
-		if(currency == (int)XmlShop.CurrencyType.Gold)
+		if(currency == (int)XmlShop.PayType.Gold)
 		{	
 			if (useFree) {
 				quantity = 0;
@@ -142,7 +142,7 @@ public class ReceiveActionBuy : ReceiveAction
 
 			MonoSingleton<GA>.Instance.LogEvent("Gold", "Spend", productId.ToString(), -quantity);
 		}
-		else if(currency == (int)XmlShop.CurrencyType.Gem)
+		else if(currency == (int)XmlShop.PayType.Gem)
 		{	
 			userManager.Player.AddGem(userManager.MyAccount, -quantity);
 			MonoSingleton<SoundManager>.Instance.Play(Sound.Type.CommonGold);
@@ -155,7 +155,7 @@ public class ReceiveActionBuy : ReceiveAction
 			MonoSingleton<CLog>.Instance.ErrorLog(2);
 		}
 
-		if(productId == (int)XmlShop.Product.Special01)
+		if(productId == (int)XmlShop.Product.Type.Special01)
 		{
 			messageWnd.Message
 			(

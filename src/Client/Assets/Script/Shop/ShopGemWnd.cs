@@ -139,7 +139,7 @@ public class ShopGemWnd : ShopPackWnd
     {
         MessageActionType type = (MessageActionType)actionType;
 
-        if (type == MessageActionType.Confirm)
+        if (type == MessageActionType.Buy)
         {
             if (shopSender == null)
             {

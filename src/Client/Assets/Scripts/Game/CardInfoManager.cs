@@ -6,6 +6,11 @@ public class CardInfoManager : MonoBehaviour {
 	
 	[SerializeField]
 	private GameObject prefab;
+	// 카드 목록(CardListWnd)의 카드 아이템과 빈 칸 프리팹
+	[SerializeField]
+	private GameObject specificCardItem;
+	[SerializeField]
+	private GameObject blank;
 
     private Dictionary<Identifier.Type, Identifier> identifiers = new Dictionary<Identifier.Type, Identifier>();
     private Dictionary<Identifier.Type, Ability> abilitys = new Dictionary<Identifier.Type, Ability>();
@@ -114,6 +119,16 @@ public class CardInfoManager : MonoBehaviour {
         {
             return quantitys[type];
         }
+    }
+
+    public GameObject GetSpecificCardItem()
+    {
+        return specificCardItem;
+    }
+
+    public GameObject GetBlank()
+    {
+        return blank;
     }
 
     public Dictionary<Identifier.Type, Identifier>.Enumerator GetEnumerator() 

@@ -263,13 +263,13 @@ public class ReceiveActionMagic : ReceiveAction
         // 부활 유닛이다.
         if (respawnManager.IsRespawnUnit(identifier.Id) == true)
         {
-            gameWnd.TheQuantityInfoWnd.MinusHand(identifier.TheTeam);
+            gameWnd.TheQuantityInfoWnd.MinusHand(identifier.TheTeam, 1);
         }
         // 부활 유닛이 아니다.
         else
         {
             respawnManager.AddRespawnId(identifier.Id);
-            gameWnd.TheQuantityInfoWnd.HandToGrave(identifier.TheTeam);
+            gameWnd.TheQuantityInfoWnd.HandToGrave(identifier.TheTeam, 1);
         }
     }
 

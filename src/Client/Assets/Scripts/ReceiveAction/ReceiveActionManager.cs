@@ -83,7 +83,7 @@ public class ReceiveActionManager : MonoBehaviour
 
         receiveActions.Add(ServerPacketID.ServerSurrender, new ReceiveActionSurrender());
 
-        receiveActions.Add(ServerPacketID.ServerVisit, new ReceiveActionVisit());
+        receiveActions.Add(ServerPacketID.ServerVisit, new ReceiveActionEventVisit());
 
         receiveActions.Add(ServerPacketID.ServerEmotion, new ReceiveActionEmotion());
         receiveActions.Add(ServerPacketID.ServerEmotionIgnore, new ReceiveActionEmotionIgnore());

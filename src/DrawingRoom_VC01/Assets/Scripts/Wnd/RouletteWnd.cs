@@ -175,7 +175,7 @@ public class RouletteWnd : Wnd
 			effectRoulette = effectManager.Create(Effect.Type.UIRoulette, transform, null, true, true);
 		}
 		
-		if(userManager.Tutorial.GetRoulette(userManager.MyAccount) == Tutorial.Type.Ready)
+		if(userManager.Tutorial.GetRoulette(userManager.MyAccount) == Tutorial.Type.Play)
 		{
 			ShowChild(WndType.RouletteTutorial);
 		}

@@ -185,7 +185,7 @@ public class RouletteTutorialWnd : Wnd
 		
 		Hide();
 		
-		if(userManager.Tutorial.GetRoulette(userManager.MyAccount) == Tutorial.Type.Ready)
+		if(userManager.Tutorial.GetRoulette(userManager.MyAccount) == Tutorial.Type.Play)
 		{
 			userManager.Tutorial.SetRoulette(userManager.MyAccount, Tutorial.Type.Complete);
 			Send();

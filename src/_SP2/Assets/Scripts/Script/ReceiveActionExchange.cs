@@ -249,7 +249,7 @@ public class ReceiveActionExchange : ReceiveAction
         int text = respond.PopInt();
         int quantity = respond.PopInt();
 
-        userManager.Quest.UpdateState(userManager.MyAccount, id, (int)QuestData.State.Receive);
+        userManager.Quest.UpdateState(userManager.MyAccount, id, (int)QuestState.Finish);
         questWnd.Refresh();
         ToggleQuestNew();
 
@@ -268,7 +268,7 @@ public class ReceiveActionExchange : ReceiveAction
 
         foreach (var value in datas)
         {
-            if (value.State != (int)QuestData.State.Fulfilment)
+            if (value.State != (int)QuestState.Complete)
             {
                 continue;
             }

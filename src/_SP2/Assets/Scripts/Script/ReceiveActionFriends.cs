@@ -88,7 +88,7 @@ public class ReceiveActionFriends : ReceiveAction
         }
 
         myFriendsWnd = friendsWnd.FindChild(WndType.MyFriends) as MyFriendsWnd;
-        if (friendsSearchWnd == null)
+        if (myFriendsWnd == null)
         {
             MonoSingleton<CLog>.Instance.ErrorLog(6);
             return;

@@ -87,6 +87,7 @@ public class ReceiveActionHighRankDeck : ReceiveAction
         if (subType == (int)SubType.Error)
         {
             ErrorMessage();
+            return;
         }
 
         List<CardData> cardList = new List<CardData>();

@@ -321,13 +321,13 @@ public class OptionGameWnd : Wnd
     private void OnProcessCheckPressSound()
     {
         // 터치를 하지 않았다면...
-        if (!MonoSingleton<InputManager>.Instance.DownByArray())
+        if (!MonoSingleton<InputManager>.Instance.DownByArray(0))
         {
             return;
         }
 
         // 레이어 마스크.
-        GameObject hitGameObject = selector.GetGameObjectByInputRay(MonoSingleton<InputManager>.Instance.PositionByArray(), uiCamera, 1057);
+        GameObject hitGameObject = selector.GetGameObjectByInputRay(MonoSingleton<InputManager>.Instance.PositionByArray(0), uiCamera, 1057);
         if (hitGameObject == null)
         {
             return;
@@ -362,7 +362,7 @@ public class OptionGameWnd : Wnd
         SetVolume();
 
         // 최초 누른 위치 기록.
-        oldPosition = MonoSingleton<InputManager>.Instance.Position();
+        oldPosition = MonoSingleton<InputManager>.Instance.Position(0);
 
         state = State.ProcessCheckMoveAndUp;
     }
@@ -393,13 +393,13 @@ public class OptionGameWnd : Wnd
         }
         
         // 터치의 이동이 없었다면...
-        if (oldPosition == MonoSingleton<InputManager>.Instance.Position())
+        if (oldPosition == MonoSingleton<InputManager>.Instance.Position(0))
         {
             return;
         }
 
         // 입력 값 갱신.
-        oldPosition = MonoSingleton<InputManager>.Instance.Position();
+        oldPosition = MonoSingleton<InputManager>.Instance.Position(0);
 
         // 게이지 크기 갱신.
         UpdateGauge();
@@ -438,7 +438,7 @@ public class OptionGameWnd : Wnd
     private void ProcessUp()
     {
         // 손을 뗏다면...
-		if (MonoSingleton<InputManager>.Instance.IsExist() == false || MonoSingleton<InputManager>.Instance.Up())
+		if (MonoSingleton<InputManager>.Instance.IsExist(0) == false || MonoSingleton<InputManager>.Instance.Up(0))
 		{			
 			state = State.ProcessCheckPress;
 		}

@@ -101,13 +101,13 @@ public class TrainingControlMove : TrainingControl
     // "이동" 선택 처리.
     private void OnProcessSelectUnit()
     {
-        if (identifier == null || mapManager == null || gameWnd == null || gameWnd.TheGameTrainingTutorialWnd == null || selector == null)
+        if (this.identifier == null || mapManager == null || gameWnd == null || gameWnd.TheGameTrainingTutorialWnd == null || selector == null)
         {
             return;
         }
 
         // 선택된 유닛이 아니라면 어이밍으로 가리킨다.
-        if (IsSelected(identifier.Id) == false)
+        if (IsSelected(this.identifier.Id) == false)
         {
             // "셀렉터"로 포커스 하고.
             selector.Do();

@@ -239,7 +239,7 @@ public class TrainingControlSkill : TrainingControl
     // "스킬" 버튼 누름 처리.
     private void OnProcessClickButtonSkill()
     {
-        if (identifier == null || mapManager == null || mapManager.TheMapMarker == null || gameWnd == null 
+        if (this.identifier == null || mapManager == null || mapManager.TheMapMarker == null || gameWnd == null 
             || gameWnd.TheGameTrainingTutorialWnd == null || selector == null || uiCamera == null)
         {
             return;
@@ -253,7 +253,7 @@ public class TrainingControlSkill : TrainingControl
         }
 
         // 선택한 유닛을 잃어버렸다면.
-        if (CheckSelectCancel(identifier.TheType) == true)
+        if (CheckSelectCancel(this.identifier.TheType) == true)
         {
             // 유닛에게 "행동 끝" 지시로 되돌아간다.
             subState = SubState.ActionPointUnit;
@@ -373,13 +373,13 @@ public class TrainingControlSkill : TrainingControl
     // "스킬" 준비 처리.
 	private void OnProcessSkillPrepare()
 	{
-        if (identifier == null || mapManager == null || mapManager.TheMapMarker == null || gameWnd.TheSelectedIndicatorWnd == null)
+        if (this.identifier == null || mapManager == null || mapManager.TheMapMarker == null || gameWnd.TheSelectedIndicatorWnd == null)
         {
             return;
         }
 
         // 선택한 유닛을 잃어버렸다면.
-        if (CheckSelectCancel(identifier.TheType) == true)
+        if (CheckSelectCancel(this.identifier.TheType) == true)
         {
             // 유닛에게 "행동 끝" 지시로 되돌아간다.
             subState = SubState.ActionPointUnit;
@@ -391,7 +391,7 @@ public class TrainingControlSkill : TrainingControl
         BlockExceptMapIndex(mapIndex);
 
         // 일단 "최고 우선" 영역인지 알아온다.
-        Ability ability = identifier.GetComponent<Ability>();
+        Ability ability = this.identifier.GetComponent<Ability>();
 		if (ability == null)
 		{
 			return;

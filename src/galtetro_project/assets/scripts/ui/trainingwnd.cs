@@ -350,14 +350,14 @@ public class TrainingWnd : Wnd
 
         if (buttonName.Equals(ButtonNameBack))
         {
-            if (userManager.Player.GetTutorialStage(userManager.MyAccount) < TutorialStage.TutorialStageType.LobbyShowTraining)
+            if (userManager.Player.GetTutorialStage(userManager.MyAccount) < TutorialStage.TutorialStageType.Reward)
             {
                 return;
             }
 
             if (IsShowChild(WndType.TrainingChapter02))
             {
-                if (userManager.Player.GetTutorialStage(userManager.MyAccount) < TutorialStage.TutorialStageType.TrainingClickStart01)
+                if (userManager.Player.GetTutorialStage(userManager.MyAccount) < TutorialStage.TutorialStageType.End)
                 {
                     return;
                 }

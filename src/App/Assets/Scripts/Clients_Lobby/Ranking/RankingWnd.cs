@@ -326,7 +326,7 @@ public class RankingWnd : Wnd
             return;
         }
 
-        if (userManager.Tutorial.GetRanking(userManager.MyAccount) == Tutorial.Type.None)
+        if (userManager.Tutorial.GetRanking(userManager.MyAccount) == Tutorial.Type.Play)
         {
             ShowChild(WndType.RankingTutorial);
         }

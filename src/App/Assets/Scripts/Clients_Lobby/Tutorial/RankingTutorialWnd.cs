@@ -161,7 +161,7 @@ public class RankingTutorialWnd : Wnd
 
         Hide();
         
-        if(userManager.Tutorial.GetRanking(userManager.MyAccount) == Tutorial.Type.None)
+        if(userManager.Tutorial.GetRanking(userManager.MyAccount) == Tutorial.Type.Play)
         {
             userManager.Tutorial.SetRanking(userManager.MyAccount, Tutorial.Type.Complete);
 

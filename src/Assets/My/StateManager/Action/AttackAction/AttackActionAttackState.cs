@@ -238,7 +238,7 @@ public class AttackActionAttackState : State<AttackActionStateID, AttackAction, 
 			return;
 		}
 
-		if (identifier.GetAttackEffect() == EffectID.None)
+		if (identifier.GetAttackEffect() == Effect.Type.None)
 		{
 			effectProcess = false;
 			return;

@@ -5,7 +5,7 @@ public class AttackActionStateManager : StateManager<AttackActionStateID, Attack
 	// 이 함수는 상태 ID에 따른 인스턴스를 "공장" 함수가 생성함
 	override protected State<AttackActionStateID, AttackAction, AttackActionStateManager> Create(AttackActionStateID theID)
 	{		
-		if (theID == AttackActionStateID.None)
+		if (theID == AttackActionStateID.Before)
 		{
 			return new AttackActionBeforeState();
 		}

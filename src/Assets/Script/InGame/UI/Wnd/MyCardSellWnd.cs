@@ -179,7 +179,14 @@ public class MyCardSellWnd : Wnd
             {
                 Destroy(effect.gameObject);
             }
-            Change(WndType.Lobby, WndType.Shop);
+            // 내 카드 창을 닫고 상점을 연다. (이 창의 형제가 아니라 TopWnd의 자식끼리 바꾼다)
+            TopWnd topWnd = MonoSingleton<UtilManager>.Instance.FindComponent<TopWnd>("TopWnd");
+            if (topWnd == null || topWnd.FindChild(WndType.MyCard) == null)
+            {
+                MonoSingleton<CLog>.Instance.ErrorLog();
+                return;
+            }
+            topWnd.FindChild(WndType.MyCard).Change(WndType.MyCard, WndType.Shop);
         }
     }
 

@@ -54,9 +54,9 @@ public class OpponentUnitRangeShower : MonoBehaviour
             return;
         }
 
-        if (aimerUnit != null)
+        if (this.aimerUnit != null)
         {
-            aimerUnit.Stop();
+            this.aimerUnit.Stop();
         }
 
         AimerUnit aimerUnit = identifier.GetComponent<AimerUnit>();

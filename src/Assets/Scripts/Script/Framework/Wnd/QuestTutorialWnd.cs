@@ -229,9 +229,9 @@ public class QuestTutorialWnd : Wnd
         panelBack.gameObject.SetActive(false);
 
         setter.CreateMask(panelMask.gameObject, GetPrefab((int)PrefabType.Mask), new Vector2(405f, 230f), new Vector4(0f, 0f, 300f, 300f), 0.7f);
-        setter.CreateByType(panel.gameObject, GetPrefab((int)PrefabType.Block));
+        setter.CreateByType(panel.gameObject, GetPrefab((int)PrefabType.Block), Vector2.zero, Vector2.zero);
         setter.CreateByType(panel.gameObject, GetPrefab((int)PrefabType.Indicator), new Vector2(315f, 220f), new Vector3(180f, 0f, 90f));
-        setter.CreateNotice(panel.gameObject, GetPrefab((int)PrefabType.Notice), new Vector2(55f, 205f), TextType.QuestTutorialWnd_OnProcessUpdaterEnd01);
+        setter.CreateNotice(panel.gameObject, GetPrefab((int)PrefabType.Notice), new Vector2(55f, 205f), TextType.QuestTutorialWnd_OnProcessUpdaterEnd01, true);
         ButtonClicker btn = MonoSingleton<UtilManager>.Instance.GetChild<ButtonClicker>(GameObjectNameAchievement, parentWnd.transform);
         if (btn == null)
         {
@@ -257,7 +257,7 @@ public class QuestTutorialWnd : Wnd
             return;
         }
         DestroyPanelChildren();
-        setter.CreateByType(panel.gameObject, GetPrefab((int)PrefabType.Block));
+        setter.CreateByType(panel.gameObject, GetPrefab((int)PrefabType.Block), Vector2.zero, Vector2.zero);
 
         lapse = Time.time;
         state = State.ProcessWaitTime;
@@ -275,10 +275,10 @@ public class QuestTutorialWnd : Wnd
         }
 
         DestroyPanelChildren();
-        setter.CreateByType(panel.gameObject, GetPrefab((int)PrefabType.Block));
+        setter.CreateByType(panel.gameObject, GetPrefab((int)PrefabType.Block), Vector2.zero, Vector2.zero);
         setter.CreateMask(panelMask.gameObject, GetPrefab((int)PrefabType.Mask), new Vector2(505f, 115f), new Vector4(0f, 0f, 200f, 200f), 0.7f);
-        setter.CreateByType(panel.gameObject, GetPrefab((int)PrefabType.Indicator), new Vector2(515f, 190f));
-        setter.CreateNotice(panel.gameObject, GetPrefab((int)PrefabType.Notice), new Vector2(265f, 190f), TextType.QuestTutorialWnd_OnProcessUpdaterEnd01);
+        setter.CreateByType(panel.gameObject, GetPrefab((int)PrefabType.Indicator), new Vector2(515f, 190f), Vector2.zero);
+        setter.CreateNotice(panel.gameObject, GetPrefab((int)PrefabType.Notice), new Vector2(265f, 190f), TextType.QuestTutorialWnd_OnProcessUpdaterEnd01, true);
         QuestWnd wnd = parentWnd as QuestWnd;
         if (wnd == null)
         {
@@ -365,9 +365,9 @@ public class QuestTutorialWnd : Wnd
         panelNPC.gameObject.SetActive(false); 
 
         setter.CreateMask(panelMask.gameObject, GetPrefab((int)PrefabType.Mask), new Vector2(-515f, 326f), new Vector4(0f, 0f, 400f, 120f), 0.7f);
-        setter.CreateByType(panel.gameObject, GetPrefab((int)PrefabType.Block));
+        setter.CreateByType(panel.gameObject, GetPrefab((int)PrefabType.Block), Vector2.zero, Vector2.zero);
         setter.CreateByType(panel.gameObject, GetPrefab((int)PrefabType.Indicator), new Vector2(-370f, 315f), new Vector3(0f, 0f, -90f));
-        setter.CreateNotice(panel.gameObject, GetPrefab((int)PrefabType.Notice), new Vector2(-110f, 315f), TextType.QuestTutorialWnd_OnProcessUpdaterEnd02);
+        setter.CreateNotice(panel.gameObject, GetPrefab((int)PrefabType.Notice), new Vector2(-110f, 315f), TextType.QuestTutorialWnd_OnProcessUpdaterEnd02, true);
 
         ButtonClicker btn = MonoSingleton<UtilManager>.Instance.GetChild<ButtonClicker>(GameObjectNameBack, parentWnd.transform);
         if (btn == null)

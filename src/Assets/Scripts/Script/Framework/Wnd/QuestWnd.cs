@@ -244,7 +244,7 @@ public class QuestWnd : Wnd
         {
             return;
         }
-        if (data.State == (int)QuestData.StateType.Used)
+        if (data.State == (int)QuestState.Used)
         {
             return;
         }
@@ -303,7 +303,7 @@ public class QuestWnd : Wnd
             MonoSingleton<CLog>.Instance.ErrorLog(1);
             return;
         }
-        if (data.State != (int)QuestData.StateType.Received)
+        if (data.State != (int)QuestState.Complete)
         {
             return;
         }
@@ -333,7 +333,7 @@ public class QuestWnd : Wnd
             {
                 return;
             }
-            if (userManager.Player.GetTutorialStage(userManager.MyAccount) < TutorialStage.TutorialStageType.Lobby)
+            if (userManager.Player.GetTutorialStage(userManager.MyAccount) < TutorialStage.TutorialStageType.Shop)
             {
                 return;
             }

@@ -1,3 +1,4 @@
+using static Identifier;
 using System.Collections.Generic;
 using UnityEngine;
 

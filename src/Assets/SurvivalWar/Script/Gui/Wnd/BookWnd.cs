@@ -1,3 +1,4 @@
+using static Identifier;
 using UnityEngine;
 
 public class BookWnd : Wnd

@@ -283,7 +283,7 @@ public class CardSummonWnd : Wnd
             }
         }
 
-        GameObject insert = GetPrefab();
+        GameObject insert = GetPrefab(0);
         if (null == insert)
         {
             MonoSingleton<CLog>.Instance.ErrorLog();
@@ -313,7 +313,7 @@ public class CardSummonWnd : Wnd
         }
 
         item.Init();
-        item.Load(identifier.TheType);
+        item.Load(identifier.TheType, 1);
         item.SetActiveEntityLevel(true);
         item.SetSkillCartoon(identifier.TheType);
         gameSkillRange.ActiveRange(identifier.TheType);

@@ -340,7 +340,7 @@ public class VersusWnd : Wnd
             return;
         }
 
-        if (mapManager.TheMapLoader.MapType == MapLoader.Type.MapForest)
+        if (mapManager.TheMapLoader.MapType == MapLoader.Type.MapDarkForest)
         {
             animatorMainCamera.PlayAnimation(AnimatorMainCamera.State.MapDarkForest);
         }

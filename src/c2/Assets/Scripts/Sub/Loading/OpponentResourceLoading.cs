@@ -167,7 +167,7 @@ public class OpponentResourceLoading : BaseLoading {
         }
 
         index = 0;
-        MonoSingleton<SoundManager>.Instance.Load((Sound.Type)((int)Sound.Type.Field01 + (int)mapManager.TheMapLoader.MapType), true);
+        MonoSingleton<SoundManager>.Instance.Load((Sound.Type)((int)Sound.Type.BGMGameDarkForest + (int)mapManager.TheMapLoader.MapType), true);
         this.subState = SubState.ProcessLoadIllustration;
     }
 

@@ -177,7 +177,7 @@ public class QuestItem : MonoBehaviour
         sortPoint = data.Type * 1000 + data.SubType;
 
         // 일차월간은 차수를 없앤다.
-        if (data.Type == (int)QuestType.FirstMonth)
+        if (data.Type == (int)QuestGiveManager.QuestType.QuestTypeFirstJoin)
         {
             sortPoint -= (data.Type * 1000 + data.SubType);
         }

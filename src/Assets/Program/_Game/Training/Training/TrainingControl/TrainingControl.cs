@@ -141,7 +141,7 @@ public abstract class TrainingControl
 	
 	protected bool BlockExceptMapIndex(int theMapIndex)
 	{
-		if ( ( selector == null ) || ( identifier == null ) || ( mapManager == null ) ) return false;
+		if ( ( selector == null ) || ( this.identifier == null ) || ( mapManager == null ) ) return false;
 		if ( MonoSingleton<InputManager>.Instance.DownByArray(0) == false ) return false;
 		
 		GameObject selectedUIObject = selector.GetGameObjectByInputRay(MonoSingleton<InputManager>.Instance.PositionByArray(0), uiCamera, 1057 );
@@ -174,7 +174,7 @@ public abstract class TrainingControl
 		return aimer.IsActive();
 	}
 			
-	protected GameObject ShowIndicator(Vector3 position, bool twoTouch)
+	protected GameObject ShowIndicator(Vector3 position, bool twoTouch = false)
 	{
 		if ( ( gameWnd == null ) || ( gameWnd.TheGameTrainingTutorialWnd == null ) ) return null;
 		
@@ -209,6 +209,14 @@ public abstract class TrainingControl
 		Skill,
 		Magic
 	}	
+
+	// AddArgument 순서
+	protected enum Argument
+	{
+		Index,
+		Type,
+		Explanation
+	}
 }
 
 public class TrainingControlAttack : TrainingControl

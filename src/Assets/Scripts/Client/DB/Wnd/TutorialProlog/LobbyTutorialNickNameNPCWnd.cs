@@ -37,17 +37,17 @@ public class LobbyTutorialNickNameNPCWnd : Wnd
     {
         Clear();        
         infos.Add(Step.Prepare01, new List<TrainingProlog.TextInfo>());
-        infos[Step.Prepare01].Add(new TrainingProlog.TextInfo("UIQuestNPC", "UIZenon", DirectionSpeecher.Left, TextType.GameTrainingLabelUpdater_InitUILabelSetter01, TextType.LobbyTrainingLabelAndSpriteUpdater_AddInfos01, Directing.None));
+        infos[Step.Prepare01].Add(new TrainingProlog.TextInfo("UIQuestNPC", "UIZenon", TrainingProlog.DirectionSpeecher.Left, TextType.GameTrainingLabelUpdater_InitUILabelSetter01, TextType.LobbyTrainingLabelAndSpriteUpdater_AddInfos01, TrainingProlog.Directing.None));
         infos.Add(Step.Prepare02, new List<TrainingProlog.TextInfo>());
-        infos[Step.Prepare02].Add(new TrainingProlog.TextInfo("UIQuestNPC", "UIZenon", DirectionSpeecher.Right, TextType.LobbyTrainingLabelAndSpriteUpdater_SetLabelAndSprite02, TextType.LobbyTrainingLabelAndSpriteUpdater_AddInfos02, Directing.None));
+        infos[Step.Prepare02].Add(new TrainingProlog.TextInfo("UIQuestNPC", "UIZenon", TrainingProlog.DirectionSpeecher.Right, TextType.LobbyTrainingLabelAndSpriteUpdater_SetLabelAndSprite02, TextType.LobbyTrainingLabelAndSpriteUpdater_AddInfos02, TrainingProlog.Directing.None));
         infos.Add(Step.Prepare03, new List<TrainingProlog.TextInfo>());
-        infos[Step.Prepare03].Add(new TrainingProlog.TextInfo("UIQuestNPC", "UIZenon", DirectionSpeecher.Left, TextType.GameTrainingLabelUpdater_InitUILabelSetter01, TextType.LobbyTrainingLabelAndSpriteUpdater_AddInfos03, Directing.None));
+        infos[Step.Prepare03].Add(new TrainingProlog.TextInfo("UIQuestNPC", "UIZenon", TrainingProlog.DirectionSpeecher.Left, TextType.GameTrainingLabelUpdater_InitUILabelSetter01, TextType.LobbyTrainingLabelAndSpriteUpdater_AddInfos03, TrainingProlog.Directing.None));
         infos.Add(Step.NickName01, new List<TrainingProlog.TextInfo>());
-        infos[Step.NickName01].Add(new TrainingProlog.TextInfo("UIQuestNPC", "UIZenon", DirectionSpeecher.Left, TextType.GameTrainingLabelUpdater_InitUILabelSetter01, TextType.LobbyTrainingLabelAndSpriteUpdater_AddInfos04, Directing.None));
+        infos[Step.NickName01].Add(new TrainingProlog.TextInfo("UIQuestNPC", "UIZenon", TrainingProlog.DirectionSpeecher.Left, TextType.GameTrainingLabelUpdater_InitUILabelSetter01, TextType.LobbyTrainingLabelAndSpriteUpdater_AddInfos04, TrainingProlog.Directing.None));
         infos.Add(Step.NickName02, new List<TrainingProlog.TextInfo>());
-        infos[Step.NickName02].Add(new TrainingProlog.TextInfo("UIQuestNPC", "UIZenon", DirectionSpeecher.Right, TextType.LobbyTrainingLabelAndSpriteUpdater_SetLabelAndSprite02, TextType.LobbyTrainingLabelAndSpriteUpdater_AddInfos05, Directing.None));
+        infos[Step.NickName02].Add(new TrainingProlog.TextInfo("UIQuestNPC", "UIZenon", TrainingProlog.DirectionSpeecher.Right, TextType.LobbyTrainingLabelAndSpriteUpdater_SetLabelAndSprite02, TextType.LobbyTrainingLabelAndSpriteUpdater_AddInfos05, TrainingProlog.Directing.None));
         infos.Add(Step.NickName03, new List<TrainingProlog.TextInfo>());
-        infos[Step.NickName03].Add(new TrainingProlog.TextInfo("UIQuestNPC", "UIZenon", DirectionSpeecher.Left, TextType.GameTrainingLabelUpdater_InitUILabelSetter01, TextType.LobbyTrainingLabelAndSpriteUpdater_AddInfos06, Directing.None));
+        infos[Step.NickName03].Add(new TrainingProlog.TextInfo("UIQuestNPC", "UIZenon", TrainingProlog.DirectionSpeecher.Left, TextType.GameTrainingLabelUpdater_InitUILabelSetter01, TextType.LobbyTrainingLabelAndSpriteUpdater_AddInfos06, TrainingProlog.Directing.None));
     }
 
     private void Clear()

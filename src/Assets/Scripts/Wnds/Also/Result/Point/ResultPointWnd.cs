@@ -207,7 +207,7 @@ public class ResultPointWnd : Wnd
             {
                 if(Sprite.SpriteRankGauge == item.Key)
                 {
-                    rankUISetter.Do((RankInfo.Type)resultInfo.TheType, sprites[Sprite.SpriteType], sprites[Sprite.SpriteTier]);
+                    rankUISetter.Do((Rank.Type)resultInfo.TheType, sprites[Sprite.SpriteType], sprites[Sprite.SpriteTier]);
                 }
                 else if(Sprite.SpriteExpGauge == item.Key)
                 {
@@ -250,7 +250,7 @@ public class ResultPointWnd : Wnd
         else if(0 > resultInfo.GapType)
         {
             effectManager.Create(Effect.Type.UIGameResultTierDown, sprites[Sprite.SpriteTier].transform);
-            rankUpDownEvent.SetLabelRankNotice(resultInfo.GapType, (RankInfo.Type)resultInfo.TheType);
+            rankUpDownEvent.SetLabelRankNotice(resultInfo.GapType, (Rank.Type)resultInfo.TheType);
         }
     }
 
@@ -363,7 +363,7 @@ public class ResultPointWnd : Wnd
         tweenPosition.to = Vector3.zero;
         gaugeUpdaters[Sprite.SpriteRankGauge].SetInfo(theResultInfo.GapPoint, theResultInfo.GapType, PlayerInfoWnd.GaugeType.Rank);
         labelUpdaters[Label.LabelRankPoint].SetInfo(Math.Abs((int)theResultInfo.GapPoint));
-        rankUISetter.Do((RankInfo.Type)theResultInfo.ThePreType, sprites[Sprite.SpriteType], sprites[Sprite.SpriteTier]);
+        rankUISetter.Do((Rank.Type)theResultInfo.ThePreType, sprites[Sprite.SpriteType], sprites[Sprite.SpriteTier]);
         
         if(theResultInfo.DefeatAccount == userManager.MyAccount)
         {

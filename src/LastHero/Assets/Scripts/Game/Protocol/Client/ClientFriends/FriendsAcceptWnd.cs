@@ -50,7 +50,7 @@ public class FriendsAcceptWnd : MyFriendsWnd
 		{
 			MonoSingleton<SoundManager>.Instance.Play(Sound.Type.CommonClick);
 
-			if(userManager.Friends.GetTypeAmmount(userManager.MyAccount, (int)FriendsData.Type.Accept) >= 30)
+			if(userManager.Friends.GetTypeAmmount(userManager.MyAccount, (int)FriendsData.Type.Friend) >= 30)
 			{
 				Message(MonoSingleton<TextManager>.Instance.GetValue(TextType.FriendsSearchWnd_OnClick02), MessageWnd.Type.Ok, null, null);
 				return;

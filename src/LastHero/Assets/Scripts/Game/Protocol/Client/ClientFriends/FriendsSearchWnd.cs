@@ -143,7 +143,7 @@ public class FriendsSearchWnd : MyFriendsWnd
 				return;
 			}
 
-			if(userManager.Friends.GetTypeAmmount(userManager.MyAccount, (int)FriendsData.Type.Accept) >= 30)
+			if(userManager.Friends.GetTypeAmmount(userManager.MyAccount, (int)FriendsData.Type.Friend) >= 30)
 			{
 				Message(MonoSingleton<TextManager>.Instance.GetValue(TextType.FriendsSearchWnd_OnClick02), MessageWnd.Type.Ok, null, null);
 				return;

@@ -350,7 +350,7 @@ public class ChallengeWnd : Wnd
 
 		if (buttonName.Equals(ButtonNameBack))
 		{
-			if (userManager.Player.GetTutorialStage(userManager.MyAccount) < TutorialStage.TutorialStageType.LobbyGameBefore)
+			if (userManager.Player.GetTutorialStage(userManager.MyAccount) < TutorialStage.TutorialStageType.StoryGameBefore)
 			{
 				return;
 			}

@@ -1,0 +1,19 @@
+// CLog.ErrorLog 에 넘기는 오류 번호. (MyFriendsWnd, AttackJudgementWnd, ActingInfoItem)
+public enum ERROR
+{
+  PARAMETER1 = 1,
+  PARAMETER2,
+  PARAMETER3,
+  USER_MANAGER,
+  TOP_WND,
+  ACTION_MANAGER,
+  GRID,
+  SCROLLVIEW,
+  FRIENDS_WND,
+  FRIENDLY_MATCH,
+  HIGH_RANK_DECK,
+  HIGH_RANK_DECK_SHOW_BIG,
+  LABEL_MOVE,
+  LABEL_ATTACK,
+  LABEL_SKILL,
+}

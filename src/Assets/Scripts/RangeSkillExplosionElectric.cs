@@ -1,0 +1,36 @@
+using System;
+using UnityEngine;
+
+public class RangeSkillExplosionElectric : RangeSkillExplosion
+{
+    // 전기 연쇄: 범위 안의 상대 유닛이 맞는다. 얼음 여왕 버프는 막는다 (WeaponElectricSkill).
+    protected override Range.InactiveType CheckInactive(int mapIndex)
+    {
+        // 고른 자리는 확정할 수 있어야 한다.
+        if (mapIndex == targetMapIndex)
+        {
+            return Range.InactiveType.Not;
+        }
+
+        // Unit이 있는지
+        Identifier hitIdentifier = unitManager.MapIndex.Find(mapIndex);
+        if (hitIdentifier == null)
+        {
+            return Range.InactiveType.NotUnit;
+        }
+
+        // 상대팀인지
+        if (IsMyTeam(hitIdentifier))
+        {
+            return Range.InactiveType.MyTeam;
+        }
+
+        // 저항자인지
+        if (buffManager.IsHaveType(hitIdentifier, Buff.Type.IceQueen))
+        {
+            return Range.InactiveType.BuffIceQueen;
+        }
+
+        return Range.InactiveType.Not;
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class AbilityAngryMan : Ability
+{
+	public override string GetExplanation()
+	{
+		return MonoSingleton<TextManager>.Instance.GetValue(TextType.AbilityAngryMan_GetExplanationTextType);
+	}
+}

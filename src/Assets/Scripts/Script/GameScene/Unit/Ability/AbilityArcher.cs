@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class AbilityArcher : Ability
+{
+	public override string GetExplanation()
+	{
+		return MonoSingleton<TextManager>.Instance.GetValue(TextType.AbilityArcher_GetExplanationTextType);
+	}
+}

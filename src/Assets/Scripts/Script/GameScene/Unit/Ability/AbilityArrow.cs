@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class AbilityArrow : Ability
+{
+	public override string GetExplanation()
+	{
+		return MonoSingleton<TextManager>.Instance.GetValue(TextType.AbilityArrow_GetExplanationTextType);
+	}
+}

@@ -1,0 +1,21 @@
+using UnityEngine;
+
+public class AbilityBarracksSoldier : Ability
+{
+	public override void StartActing()
+	{
+	}
+
+	protected override void OnInitActing()
+	{
+		acting.Clear();
+
+		acting.Add(AbilityActing.ActingType.Attack, AbilityActing.PriorityType.High);
+		acting.Add(AbilityActing.ActingType.Move, AbilityActing.PriorityType.High);
+	}
+
+	public override string GetExplanation()
+	{
+		return MonoSingleton<TextManager>.Instance.GetValue(TextType.AbilityBarracksSoldier_GetExplanationTextType);
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class AbilityBomber : Ability
+{
+	public override string GetExplanation()
+	{
+		return MonoSingleton<TextManager>.Instance.GetValue(TextType.AbilityBomber_GetExplanationTextType);
+	}
+}

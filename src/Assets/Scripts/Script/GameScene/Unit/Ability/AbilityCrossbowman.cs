@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class AbilityCrossbowman : Ability
+{
+	public override string GetExplanation()
+	{
+		return MonoSingleton<TextManager>.Instance.GetValue(TextType.AbilityCrossbowman_GetExplanationTextType);
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class AbilityGermanyMan : Ability
+{
+	public override string GetExplanation()
+	{
+		return MonoSingleton<TextManager>.Instance.GetValue(TextType.AbilityGermanyMan_GetExplanationTextType);
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class AbilityGuanYu : Ability
+{
+	public override string GetExplanation()
+	{
+		return MonoSingleton<TextManager>.Instance.GetValue(TextType.AbilityGuanYu_GetExplanationTextType);
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class AbilityHealer : Ability
+{
+	public override string GetExplanation()
+	{
+		return MonoSingleton<TextManager>.Instance.GetValue(TextType.AbilityHealer_GetExplanationTextType);
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class AbilityHongGildong : Ability
+{
+	public override string GetExplanation()
+	{
+		return MonoSingleton<TextManager>.Instance.GetValue(TextType.AbilityHongGildong_GetExplanationTextType);
+	}
+}

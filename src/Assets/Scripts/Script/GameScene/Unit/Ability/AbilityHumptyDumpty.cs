@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class AbilityHumptyDumpty : Ability
+{
+	public override string GetExplanation()
+	{
+		return MonoSingleton<TextManager>.Instance.GetValue(TextType.AbilityHumptyDumpty_GetExplanationTextType);
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class AbilityJumper : Ability
+{
+	public override string GetExplanation()
+	{
+		return MonoSingleton<TextManager>.Instance.GetValue(TextType.AbilityJumper_GetExplanationTextType);
+	}
+}

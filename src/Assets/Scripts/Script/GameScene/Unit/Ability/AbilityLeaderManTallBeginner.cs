@@ -1,0 +1,19 @@
+using UnityEngine;
+
+public class AbilityLeaderManTallBeginner : Ability
+{
+	public override void StartActing()
+	{
+		acting.Clear();
+	}
+
+	protected override void OnInitActing()
+	{
+		acting.Clear();
+	}
+
+	public override string GetExplanation()
+	{
+		return MonoSingleton<TextManager>.Instance.GetValue(TextType.AbilityLeaderManTallBeginner_GetExplanationTextType);
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class AbilityMaid : Ability
+{
+	public override string GetExplanation()
+	{
+		return MonoSingleton<TextManager>.Instance.GetValue(TextType.AbilityMaid_GetExplanationTextType);
+	}
+}

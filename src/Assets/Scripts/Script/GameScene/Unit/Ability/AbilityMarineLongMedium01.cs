@@ -1,0 +1,17 @@
+using UnityEngine;
+
+public class AbilityMarineLongMedium01 : Ability
+{
+	protected override void OnInitActing()
+	{
+		acting.Clear();
+
+		acting.Add(AbilityActing.ActingType.Attack, AbilityActing.PriorityType.High);
+		acting.Add(AbilityActing.ActingType.Move, AbilityActing.PriorityType.High);
+	}
+
+	public override string GetExplanation()
+	{
+		return MonoSingleton<TextManager>.Instance.GetValue(TextType.AbilityMarineLongMedium01_GetExplanationTextType);
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class AbilityNecromancer : Ability
+{
+	public override string GetExplanation()
+	{
+		return MonoSingleton<TextManager>.Instance.GetValue(TextType.AbilityNecromancer_GetExplanationTextType);
+	}
+}

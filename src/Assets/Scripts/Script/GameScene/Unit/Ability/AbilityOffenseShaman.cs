@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class AbilityOffenseShaman : Ability
+{
+	public override string GetExplanation()
+	{
+		return MonoSingleton<TextManager>.Instance.GetValue(TextType.AbilityOffenseShaman_GetExplanationTextType);
+	}
+}

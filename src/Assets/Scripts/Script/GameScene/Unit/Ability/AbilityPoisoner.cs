@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class AbilityPoisoner : Ability
+{
+	public override string GetExplanation()
+	{
+		return MonoSingleton<TextManager>.Instance.GetValue(TextType.AbilityPoisoner_GetExplanationTextType);
+	}
+}

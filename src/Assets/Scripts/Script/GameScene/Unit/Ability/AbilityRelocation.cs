@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class AbilityRelocation : Ability
+{
+	public override string GetExplanation()
+	{
+		return MonoSingleton<TextManager>.Instance.GetValue(TextType.AbilityRelocation_GetExplanationTextType);
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class AbilityRockStar : Ability
+{
+	public override string GetExplanation()
+	{
+		return MonoSingleton<TextManager>.Instance.GetValue(TextType.AbilityRockStar_GetExplanationTextType);
+	}
+}

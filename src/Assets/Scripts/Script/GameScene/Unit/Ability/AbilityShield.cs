@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class AbilityShield : Ability
+{
+	public override string GetExplanation()
+	{
+		return MonoSingleton<TextManager>.Instance.GetValue(TextType.AbilityShield_GetExplanationTextType);
+	}
+}

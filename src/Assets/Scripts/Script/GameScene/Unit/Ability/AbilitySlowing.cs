@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class AbilitySlowing : Ability
+{
+	public override string GetExplanation()
+	{
+		return MonoSingleton<TextManager>.Instance.GetValue(TextType.AbilitySlowing_GetExplanationTextType);
+	}
+}

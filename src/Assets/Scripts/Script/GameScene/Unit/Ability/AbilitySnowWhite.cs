@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class AbilitySnowWhite : Ability
+{
+	public override string GetExplanation()
+	{
+		return MonoSingleton<TextManager>.Instance.GetValue(TextType.AbilitySnowWhite_GetExplanationTextType);
+	}
+}

@@ -1,0 +1,16 @@
+using UnityEngine;
+
+public class AbilityTombstone : Ability
+{
+	protected override void OnInitActing()
+	{
+		acting.Clear();
+
+		acting.Add(AbilityActing.ActingType.Skill, AbilityActing.PriorityType.Low);
+	}
+
+	public override string GetExplanation()
+	{
+		return MonoSingleton<TextManager>.Instance.GetValue(TextType.AbilityTombstone_GetExplanationTextType);
+	}
+}

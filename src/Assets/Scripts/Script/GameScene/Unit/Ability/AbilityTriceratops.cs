@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class AbilityTriceratops : Ability
+{
+	public override string GetExplanation()
+	{
+		return MonoSingleton<TextManager>.Instance.GetValue(TextType.AbilityTriceratops_GetExplanationTextType);
+	}
+}

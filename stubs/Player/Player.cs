@@ -1,0 +1,170 @@
+// Stand-in for the Unity player (the Unity player can't be had here): it builds the first scene, runs frames at
+// about 60 a second in real time, takes the player's typed commands, and prints the screen as text.
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Globalization;
+using System.Text;
+using System.Threading;
+using UnityEngine;
+
+public class Player
+{
+	public const float FrameTime = 1f / 60f;
+	private const float SettleTime = 0.5f;
+
+	private readonly Stopwatch clock = Stopwatch.StartNew();
+	private double frameDue;
+
+	// Starts the game: a new scene, with the player's files in dataPath; deviceId is what the device answers for its id.
+	public Player(string dataPath, string deviceId = null)
+	{
+		Engine.Reset();
+		Application.persistentDataPath = dataPath;
+		if (deviceId != null) AndroidJavaObject.DeviceId = deviceId;
+		Scene.Build();
+		RunFrames(FrameTime);
+	}
+
+	public bool Quit { get { return Engine.QuitRequested; } }
+
+	// Runs frames in real time for the given seconds.
+	public void RunFrames(float seconds)
+	{
+		double end = clock.Elapsed.TotalSeconds + seconds;
+		do
+		{
+			double now = clock.Elapsed.TotalSeconds;
+			if (now < frameDue) Thread.Sleep(TimeSpan.FromSeconds(frameDue - now));
+			frameDue = Math.Max(frameDue, now) + FrameTime;
+			Engine.Frame(FrameTime);
+		}
+		while (clock.Elapsed.TotalSeconds < end && !Engine.QuitRequested);
+	}
+
+	// Runs one command line, lets the game answer for a moment, and returns the screen.
+	public string Execute(string line)
+	{
+		string[] words = line.Trim().Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
+		if (words.Length == 0) return Screen();
+		string error = null;
+		switch (words[0])
+		{
+			case "click":
+				error = Click(Arg(words, 1));
+				break;
+			case "type":
+				error = Type(Arg(words, 1), words.Length > 2 ? words[2] : "");
+				break;
+			case "key":
+				KeyCode key;
+				if (Enum.TryParse(Arg(words, 1), out key)) Input.PressKey(key);
+				else error = "no key " + Arg(words, 1);
+				break;
+			case "tap":
+				float x, y;
+				if (float.TryParse(Arg(words, 1), NumberStyles.Float, CultureInfo.InvariantCulture, out x) &&
+					float.TryParse(Arg(words, 2), NumberStyles.Float, CultureInfo.InvariantCulture, out y))
+					Input.FeedTouch(new Vector2(x, y));
+				else error = "tap X Y";
+				break;
+			case "wait":
+				float seconds;
+				if (float.TryParse(Arg(words, 1), NumberStyles.Float, CultureInfo.InvariantCulture, out seconds)) RunFrames(seconds);
+				else error = "wait SECONDS";
+				break;
+			case "screen":
+				return Screen();
+			case "quit":
+				Application.Quit();
+				return "";
+			default:
+				error = "commands: click NAME, type NAME TEXT, key KEY, tap X Y, wait SECONDS, screen, quit";
+				break;
+		}
+		if (error != null) return error + "\n" + Screen();
+		RunFrames(SettleTime);
+		return Screen();
+	}
+
+	private static string Arg(string[] words, int index)
+	{
+		if (index == 2 && words.Length == 3) return words[2].Split(' ')[0];
+		return index < words.Length ? words[index] : "";
+	}
+
+	// The active object of that name with the given component; the last one found is the one drawn on top.
+	private static T FindActive<T>(string name) where T : Component
+	{
+		T found = null;
+		foreach (UIRoot root in UnityEngine.Object.FindObjectsOfType(typeof(UIRoot)))
+		{
+			foreach (T component in root.GetComponentsInChildren<T>())
+			{
+				if (component.name == name) found = component;
+			}
+		}
+		return found;
+	}
+
+	private static string Click(string name)
+	{
+		UIButton button = FindActive<UIButton>(name);
+		if (button == null) return "no active button " + name;
+		try
+		{
+			UICamera.Notify(button.gameObject, "OnClick", null);
+		}
+		catch (Exception e)
+		{
+			Engine.Errors.Add(e);
+			UnityEngine.Debug.LogException(e);
+		}
+		return null;
+	}
+
+	private static string Type(string name, string text)
+	{
+		UIInput input = FindActive<UIInput>(name);
+		if (input == null) return "no active input " + name;
+		try
+		{
+			input.isSelected = true;
+			input.value = text;
+			input.Submit();
+			input.isSelected = false;
+		}
+		catch (Exception e)
+		{
+			Engine.Errors.Add(e);
+			UnityEngine.Debug.LogException(e);
+		}
+		return null;
+	}
+
+	// The active windows, each with the text of its active labels (those of its child windows under them).
+	public string Screen()
+	{
+		StringBuilder text = new StringBuilder();
+		TopWnd top = UnityEngine.Object.FindObjectOfType<TopWnd>();
+		if (top != null) Write(text, top.transform, 0);
+		return text.ToString();
+	}
+
+	private static void Write(StringBuilder text, Transform t, int depth)
+	{
+		if (!t.gameObject.activeInHierarchy) return;
+		Wnd wnd = t.GetComponent<Wnd>();
+		if (wnd != null && !(wnd is TopWnd))
+		{
+			text.Append(' ', depth * 2).Append('[').Append(wnd.TheWndType).Append("]\n");
+			++depth;
+		}
+		UILabel label = t.GetComponent<UILabel>();
+		if (label != null && label.enabled && !string.IsNullOrEmpty(label.text))
+		{
+			text.Append(' ', depth * 2).Append(t.name).Append(": ").Append(label.text.Replace("\n", " / ")).Append('\n');
+		}
+		for (int i = 0; i < t.childCount; ++i) Write(text, t.GetChild(i), depth);
+	}
+}
