@@ -46,24 +46,29 @@ public class Web
 			{
 				return;
 			}
-			string path = Path.GetFullPath(Path.Combine(root, Uri.UnescapeDataString(context.Request.Url.AbsolutePath).TrimStart('/')));
-			try
+			ThreadPool.QueueUserWorkItem(_ => Respond(context));
+		}
+	}
+
+	private void Respond(HttpListenerContext context)
+	{
+		string path = Path.GetFullPath(Path.Combine(root, Uri.UnescapeDataString(context.Request.Url.AbsolutePath).TrimStart('/')));
+		try
+		{
+			if (path.StartsWith(root) && File.Exists(path))
 			{
-				if (path.StartsWith(root) && File.Exists(path))
-				{
-					byte[] bytes = File.ReadAllBytes(path);
-					context.Response.ContentLength64 = bytes.Length;
-					context.Response.OutputStream.Write(bytes, 0, bytes.Length);
-				}
-				else
-				{
-					context.Response.StatusCode = 404;
-				}
-				context.Response.Close();
+				byte[] bytes = File.ReadAllBytes(path);
+				context.Response.ContentLength64 = bytes.Length;
+				context.Response.OutputStream.Write(bytes, 0, bytes.Length);
 			}
-			catch (Exception)
+			else
 			{
+				context.Response.StatusCode = 404;
 			}
+			context.Response.Close();
+		}
+		catch (Exception)
+		{
 		}
 	}
 

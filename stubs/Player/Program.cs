@@ -30,7 +30,7 @@ public static class Program
 		});
 		reader.IsBackground = true;
 
-		Player player = new Player(dataPath, deviceId);
+		UnityPlayer player = new UnityPlayer(dataPath, deviceId);
 		reader.Start();
 		Console.WriteLine(player.Screen());
 		while (!player.Quit)
@@ -43,7 +43,7 @@ public static class Program
 			}
 			else
 			{
-				player.RunFrames(Player.FrameTime);
+				player.RunFrames(UnityPlayer.FrameTime);
 			}
 		}
 		return 0;

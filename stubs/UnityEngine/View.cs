@@ -101,6 +101,7 @@ namespace UnityEngine
 		{
 			Type found;
 			if (componentTypes.TryGetValue(name, out found)) return found;
+			LoadReferences(Assembly.GetEntryAssembly());
 			foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
 			{
 				Type[] types;
@@ -114,6 +115,17 @@ namespace UnityEngine
 			}
 			componentTypes[name] = found;
 			return found;
+		}
+
+		// The game's assembly is loaded only once a type of it is used: load what the program refers to.
+		private static void LoadReferences(Assembly program)
+		{
+			if (program == null) return;
+			foreach (AssemblyName reference in program.GetReferencedAssemblies())
+			{
+				try { Assembly.Load(reference); }
+				catch (Exception) { }
+			}
 		}
 
 		private static void Assign(Assignment a, List<GameObject> roots)

@@ -8,7 +8,7 @@ using System.Text;
 using System.Threading;
 using UnityEngine;
 
-public class Player
+public class UnityPlayer
 {
 	public const float FrameTime = 1f / 60f;
 	private const float SettleTime = 0.5f;
@@ -17,7 +17,7 @@ public class Player
 	private double frameDue;
 
 	// Starts the game: a new scene, with the player's files in dataPath; deviceId is what the device answers for its id.
-	public Player(string dataPath, string deviceId = null)
+	public UnityPlayer(string dataPath, string deviceId = null)
 	{
 		Engine.Reset();
 		Application.persistentDataPath = dataPath;
@@ -47,6 +47,8 @@ public class Player
 	{
 		string[] words = line.Trim().Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
 		if (words.Length == 0) return Screen();
+		// Input is taken inside a frame, after the Start of objects that just became active.
+		RunFrames(FrameTime);
 		string error = null;
 		switch (words[0])
 		{
@@ -142,7 +144,8 @@ public class Player
 		return null;
 	}
 
-	// The active windows, each with the text of its active labels (those of its child windows under them).
+	// The active windows, each with its active buttons, <ButtonName>, and the text of its active labels (those of its
+	// child windows and buttons under them).
 	public string Screen()
 	{
 		StringBuilder text = new StringBuilder();
@@ -158,6 +161,12 @@ public class Player
 		if (wnd != null && !(wnd is TopWnd))
 		{
 			text.Append(' ', depth * 2).Append('[').Append(wnd.TheWndType).Append("]\n");
+			++depth;
+		}
+		UIButton button = t.GetComponent<UIButton>();
+		if (button != null)
+		{
+			text.Append(' ', depth * 2).Append('<').Append(t.name).Append(">\n");
 			++depth;
 		}
 		UILabel label = t.GetComponent<UILabel>();

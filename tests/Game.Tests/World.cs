@@ -1,0 +1,97 @@
+using System;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using UnityEngine;
+
+// The game as a player runs it: the patch web server and the game server stand-ins on free loopback ports, and a
+// Player whose data folder points the game at them (the game's own /save/CustomConfig.xml).
+public sealed class World : IDisposable
+{
+	public readonly string Folder = Path.Combine(Path.GetTempPath(), "game-test-" + Path.GetRandomFileName());
+	public readonly Server Server;
+	public readonly Web Web;
+	private static string madeWeb;
+
+	public World(bool withWeb = true, bool withServer = true)
+	{
+		Directory.CreateDirectory(Folder);
+		int webPort = FreePort(), gamePort = FreePort();
+		if (withWeb)
+		{
+			if (madeWeb == null)
+			{
+				madeWeb = Path.Combine(Path.GetTempPath(), "game-test-web-" + Path.GetRandomFileName());
+				Web.Make(madeWeb, Application.dataPath);
+			}
+			Web = new Web(madeWeb, webPort);
+			Web.Start();
+		}
+		if (withServer)
+		{
+			Server = new Server(gamePort);
+			Server.Start();
+		}
+		string url = "http://127.0.0.1:" + webPort + "/";
+		Directory.CreateDirectory(Path.Combine(Folder, "data", "save"));
+		File.WriteAllText(Path.Combine(Folder, "data", "save", "CustomConfig.xml"),
+			"<XmlCustomConfig><url>" + url + "</url><cdn>" + url + "</cdn><updatePath>update/</updatePath>" +
+			"<noticePath>notice/</noticePath><gameServerIpPorts><IpPort><ip>127.0.0.1</ip><port>" + gamePort +
+			"</port></IpPort></gameServerIpPorts></XmlCustomConfig>");
+	}
+
+	private static int FreePort()
+	{
+		TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+		listener.Start();
+		int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+		listener.Stop();
+		return port;
+	}
+
+	public UnityPlayer Start(string device = "device-1")
+	{
+		StreamWriter log = new StreamWriter(Path.Combine(Folder, "player.log"), true);
+		log.AutoFlush = true;
+		UnityEngine.Debug.Output = log;
+		return new UnityPlayer(Path.Combine(Folder, "data"), device);
+	}
+
+	public void Dispose()
+	{
+		if (Server != null) Server.Stop();
+		if (Web != null) Web.Stop();
+		Engine.Reset();
+		if (UnityEngine.Debug.Output != Console.Error) UnityEngine.Debug.Output.Dispose();
+		UnityEngine.Debug.Output = Console.Error;
+		try { Directory.Delete(Folder, true); }
+		catch (IOException) { }
+	}
+}
+
+public static class PlayerExtensions
+{
+	// Runs the game until the screen shows the text, or fails after the given seconds.
+	public static string WaitFor(this UnityPlayer player, string text, float seconds = 20f)
+	{
+		for (float waited = 0f; waited < seconds; waited += 0.1f)
+		{
+			string screen = player.Screen();
+			if (screen.Contains(text)) return screen;
+			player.RunFrames(0.1f);
+		}
+		throw new TimeoutException("the screen never showed \"" + text + "\":\n" + player.Screen());
+	}
+
+	// Title, patch and guest login, to the lobby.
+	public static string Login(this UnityPlayer player)
+	{
+		player.WaitFor("<ButtonOkTypeOk>");
+		player.Execute("click ButtonOkTypeOk");
+		player.WaitFor("<ButtonStart>");
+		player.Execute("click ButtonStart");
+		player.WaitFor("<ButtonGuest>");
+		player.Execute("click ButtonGuest");
+		return player.WaitFor("[Lobby]");
+	}
+}
