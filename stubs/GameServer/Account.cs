@@ -1,7 +1,7 @@
-// Stand-in for the game server: what it keeps of one account, in memory.
+// Stand-in for the game server: what it keeps of one account, in memory (each area of the server adds its part).
 using System.Collections.Generic;
 
-public class Account
+public partial class Account
 {
 	public class Card
 	{

@@ -58,9 +58,29 @@ public partial class Server
 		SendLobbyData(c, account);
 	}
 
+	// A new account starts with the beginner leader and a deck of two of each starter card.
+	private static readonly Identifier.Type[] starterCards =
+	{
+		Identifier.Type.Archer, Identifier.Type.Fighter, Identifier.Type.Spearman, Identifier.Type.Warrior,
+		Identifier.Type.Healer, Identifier.Type.AngryMan, Identifier.Type.ArmorMan, Identifier.Type.Bomber,
+		Identifier.Type.Skateboarder, Identifier.Type.Poler, Identifier.Type.Chef, Identifier.Type.Maid
+	};
+
 	private Account NewAccount(string loginId, int loginType)
 	{
 		Account account = new Account { id = ++nextAccountId, loginId = loginId, loginType = loginType };
+		Account.Card leader = new Account.Card { id = nextCardId++, type = (int)Identifier.Type.LeaderManBeginner };
+		account.leaders.Add(leader);
+		account.selectLeaderId = leader.id;
+		Account.Deck deck = new Account.Deck { id = 1, name = "Deck 1" };
+		foreach (Identifier.Type type in starterCards.Concat(starterCards))
+		{
+			Account.Card card = new Account.Card { id = nextCardId++, type = (int)type };
+			account.cards.Add(card);
+			deck.cards.Add(card);
+		}
+		account.decks.Add(deck);
+		account.selectDeckId = deck.id;
 		return account;
 	}
 
@@ -72,9 +92,19 @@ public partial class Server
 		c.Send(Packet(ServerPacketID.ServerLeader, a.leaders.Count, a.leaders.Select(l => new[] { l.id, l.type })));
 		c.Send(Packet(ServerPacketID.ServerRank, a.rank));
 		c.Send(Packet(ServerPacketID.ServerLevel, a.level, a.exp));
+		SendCollectionData(c, a);
+		SendShopData(c, a);
+		SendRewardData(c, a);
+		SendSocialData(c, a);
 		c.Send(Packet(ServerPacketID.ServerPlayer, a.gem, a.gold, a.fragment, a.selectDeckId, a.selectLeaderId,
 			a.trainingLevel, a.challengeLevel, a.tutorialStage));
 	}
+
+	// What each area of the server adds to the lobby data, in its own file.
+	partial void SendCollectionData(Connection c, Account a);
+	partial void SendShopData(Connection c, Account a);
+	partial void SendRewardData(Connection c, Account a);
+	partial void SendSocialData(Connection c, Account a);
 
 	private static object[] DeckValues(Account.Deck deck)
 	{

@@ -24,7 +24,19 @@ public partial class Server
 	{
 		listener = new TcpListener(IPAddress.Loopback, port);
 		AddLoginHandlers();
+		AddCollectionHandlers();
+		AddShopHandlers();
+		AddRewardHandlers();
+		AddSocialHandlers();
+		AddBattleHandlers();
 	}
+
+	// Each area of the server registers its answers in its own file.
+	partial void AddCollectionHandlers();
+	partial void AddShopHandlers();
+	partial void AddRewardHandlers();
+	partial void AddSocialHandlers();
+	partial void AddBattleHandlers();
 
 	public void Start()
 	{

@@ -227,7 +227,9 @@ public class UIWndLoading : BaseLoading {
         }
 
         foreach (KeyValuePair<WndType, Wnd> wnd in wnds) {
+            wnd.Value.gameObject.SetActive(true);
             topWnd.InitDesendant(wnd.Value.transform);
+            wnd.Value.gameObject.SetActive(false);
         }
 
         foreach (KeyValuePair<WndType, Wnd> wnd in wnds) {
