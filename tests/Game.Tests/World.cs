@@ -13,7 +13,11 @@ public sealed class World : IDisposable
 	public readonly Web Web;
 	private static string madeWeb;
 
-	public World(bool withWeb = true, bool withServer = true)
+	public string WebFolder;
+	public string Url;
+
+	// ownWeb: the web folder is this world's own copy, for a test that changes it.
+	public World(bool withWeb = true, bool withServer = true, bool ownWeb = false)
 	{
 		Directory.CreateDirectory(Folder);
 		int webPort = FreePort(), gamePort = FreePort();
@@ -24,7 +28,18 @@ public sealed class World : IDisposable
 				madeWeb = Path.Combine(Path.GetTempPath(), "game-test-web-" + Path.GetRandomFileName());
 				Web.Make(madeWeb, Application.dataPath);
 			}
-			Web = new Web(madeWeb, webPort);
+			WebFolder = madeWeb;
+			if (ownWeb)
+			{
+				WebFolder = Path.Combine(Folder, "web");
+				foreach (string file in Directory.GetFiles(madeWeb, "*", SearchOption.AllDirectories))
+				{
+					string target = Path.Combine(WebFolder, Path.GetRelativePath(madeWeb, file));
+					Directory.CreateDirectory(Path.GetDirectoryName(target));
+					File.Copy(file, target);
+				}
+			}
+			Web = new Web(WebFolder, webPort);
 			Web.Start();
 		}
 		if (withServer)
@@ -32,7 +47,7 @@ public sealed class World : IDisposable
 			Server = new Server(gamePort);
 			Server.Start();
 		}
-		string url = "http://127.0.0.1:" + webPort + "/";
+		string url = Url = "http://127.0.0.1:" + webPort + "/";
 		Directory.CreateDirectory(Path.Combine(Folder, "data", "save"));
 		File.WriteAllText(Path.Combine(Folder, "data", "save", "CustomConfig.xml"),
 			"<XmlCustomConfig><url>" + url + "</url><cdn>" + url + "</cdn><updatePath>update/</updatePath>" +
@@ -40,7 +55,7 @@ public sealed class World : IDisposable
 			"</port></IpPort></gameServerIpPorts></XmlCustomConfig>");
 	}
 
-	private static int FreePort()
+	public static int FreePort()
 	{
 		TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
 		listener.Start();
@@ -81,6 +96,14 @@ public static class PlayerExtensions
 			player.RunFrames(0.1f);
 		}
 		throw new TimeoutException("the screen never showed \"" + text + "\":\n" + player.Screen());
+	}
+
+	// The title and its patch, up to the start button.
+	public static string Patch(this UnityPlayer player)
+	{
+		player.WaitFor("<ButtonOkTypeOk>");
+		player.Execute("click ButtonOkTypeOk");
+		return player.WaitFor("<ButtonStart>");
 	}
 
 	// Title, patch and guest login, to the lobby.
