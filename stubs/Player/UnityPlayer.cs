@@ -58,6 +58,9 @@ public class UnityPlayer
 			case "type":
 				error = Type(Arg(words, 1), words.Length > 2 ? words[2] : "");
 				break;
+			case "drag":
+				error = Drag(Arg(words, 1), Arg(words, 2));
+				break;
 			case "key":
 				KeyCode key;
 				if (Enum.TryParse(Arg(words, 1), out key)) Input.PressKey(key);
@@ -81,7 +84,7 @@ public class UnityPlayer
 				Application.Quit();
 				return "";
 			default:
-				error = "commands: click NAME, type NAME TEXT, key KEY, tap X Y, wait SECONDS, screen, quit";
+				error = "commands: click NAME, type NAME TEXT, drag NAME TARGET, key KEY, tap X Y, wait SECONDS, screen, quit";
 				break;
 		}
 		if (error != null) return error + "\n" + Screen();
@@ -96,14 +99,14 @@ public class UnityPlayer
 	}
 
 	// The active object of that name with the given component; the last one found is the one drawn on top.
-	private static T FindActive<T>(string name) where T : Component
+	private static T FindActive<T>(string name, Predicate<T> usable = null) where T : Component
 	{
 		T found = null;
 		foreach (UIRoot root in UnityEngine.Object.FindObjectsOfType(typeof(UIRoot)))
 		{
 			foreach (T component in root.GetComponentsInChildren<T>())
 			{
-				if (component.name == name) found = component;
+				if (component.name == name && (usable == null || usable(component))) found = component;
 			}
 		}
 		return found;
@@ -116,6 +119,25 @@ public class UnityPlayer
 		try
 		{
 			UICamera.Notify(button.gameObject, "OnClick", null);
+		}
+		catch (Exception e)
+		{
+			Engine.Errors.Add(e);
+			UnityEngine.Debug.LogException(e);
+		}
+		return null;
+	}
+
+	// Drags the active object NAME by its enabled UIDragDropItem and drops it on the active object TARGET.
+	private static string Drag(string name, string target)
+	{
+		UIDragDropItem item = FindActive<UIDragDropItem>(name, i => i.enabled);
+		if (item == null) return "no active drag item " + name;
+		Transform surface = FindActive<Transform>(target);
+		if (surface == null) return "no active object " + target;
+		try
+		{
+			item.Drop(surface.gameObject);
 		}
 		catch (Exception e)
 		{

@@ -8,8 +8,10 @@
 //   TitleItem: UIWidget                further roots: prefabs that the first one refers to
 //
 // A value is a number, true/false, an enum member, a string ("quotes" optional), numbers apart by spaces for a
-// Vector2/3/4, Color or Rect, a path under this root or the name of another root for an object reference, and
-// items apart by commas for an array or List. Lines starting with # are comments.
+// Vector2/3/4, Color or Rect, a path under this root or the name of another root for an object reference (for a
+// Material: the material of that object's renderer; for a RuntimeAnimatorController: the names of its clips), and
+// items apart by commas for an array or List.
+// Lines starting with # are comments.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -191,12 +193,26 @@ namespace UnityEngine
 				if (type == typeof(Rect)) return new Rect(At(0), At(1), At(2), At(3));
 				return Quaternion.Euler(At(0), At(1), At(2));
 			}
+			if (type == typeof(RuntimeAnimatorController))
+			{
+				// an animator controller asset: the names of its clips
+				RuntimeAnimatorController controller = new RuntimeAnimatorController();
+				controller.animationClips = Array.ConvertAll(value.Split(new[] { ',', ' ' }, StringSplitOptions.RemoveEmptyEntries), n => new AnimationClip { name = n });
+				return controller;
+			}
 			if (typeof(Object).IsAssignableFrom(type))
 			{
 				if (value.Length == 0 || value == "null") return null;
 				GameObject go = Resolve(value, root, roots);
 				if (go == null) throw new FormatException("no object " + value);
 				if (type == typeof(GameObject) || type == typeof(Object)) return go;
+				if (type == typeof(Material))
+				{
+					// a material asset: the one that the named object's renderer draws with
+					Renderer renderer = go.GetComponent<Renderer>();
+					if (renderer == null) throw new FormatException(value + " has no Renderer for its material");
+					return renderer.sharedMaterial;
+				}
 				Component c = go.GetComponent(type);
 				if (c == null) throw new FormatException(value + " has no " + type.Name);
 				return c;

@@ -12,8 +12,10 @@ public class MatchTests
 		if (!File.Exists(cmds)) return;
 		string outPath = "/tmp/match-x/out.txt";
 		using (StreamWriter output = new StreamWriter(outPath, false) { AutoFlush = true })
+		using (StreamWriter err = new StreamWriter("/tmp/match-x/server.txt", false) { AutoFlush = true })
 		using (World world = new World())
 		{
+			Console.SetError(err);
 			UnityPlayer player = world.Start();
 			try
 			{

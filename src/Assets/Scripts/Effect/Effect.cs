@@ -220,6 +220,7 @@ public abstract class Effect : MonoBehaviour
 	// Fields
 	//***********************************************************
 
+	[SerializeField]
 	protected Type type = Type.None;
 	protected bool alive = true;
 	protected ArrayList arguments = new ArrayList();

@@ -1,0 +1,140 @@
+// Stand-in for the game server: one match against the AI opponent, in memory. The client's own AI code plays the
+// opponent; the match keeps what the server must know to answer: each unit (its card data, owner, place, attack and
+// health), each side's stack, hand and mana, whose turn it is and until when. Map indices are the wire's (the first
+// player's orientation), as the client sends and reads them.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Xml.Serialization;
+
+public class Match
+{
+	public enum Place { Stack, Start, Hand, Field, Grave }
+
+	public class Unit
+	{
+		public int id;
+		public Identifier.Type type;
+		public Side side;
+		public Place place = Place.Stack;
+		public int mapIndex = -1;
+		public int attack;
+		public int health;
+		public XmlEntity data;
+		public bool IsLeader { get { return type >= Identifier.Type.LeaderManBeginner && type < Identifier.Type.LeaderMax; } }
+		public bool Alive { get { return place == Place.Field && health > 0; } }
+	}
+
+	public class Side
+	{
+		public int account;
+		public string name;
+		public bool ai;
+		public Unit leader;
+		public readonly List<Unit> stack = new List<Unit>();
+		public readonly List<Unit> hand = new List<Unit>();
+		public readonly List<Unit> start = new List<Unit>();
+		public readonly HashSet<int> changed = new HashSet<int>();
+		public bool startDealt;
+		public int mana;
+	}
+
+	public const int MapWidth = 6;
+	public const int MapHeight = 6;
+	public const int FirstLeaderMapIndex = 3 * MapWidth;		// MapManager.GetLeaderMapIndex(My) seen by the first player
+	public const int DrawStartTurn = 3;							// TurnManager's draw rules
+	public const int DoubleDrawTurnStart = 19;
+	public const int DoubleDrawTurnEnd = 22;
+
+	public Connection connection;
+	public Account account;
+	public Side me;
+	public Side ai;
+	public Side first;
+	public Side active;
+	public int mapType;
+	public int turn;
+	public DateTime turnEnd;
+	public bool ready;
+	public bool over;
+	public int loser;
+	public readonly Dictionary<int, Unit> units = new Dictionary<int, Unit>();
+
+	public Side Other(Side side) { return side == me ? ai : me; }
+	public Side Second { get { return Other(first); } }
+
+	public Unit Add(Side side, int id, Identifier.Type type)
+	{
+		XmlEntity data = Data(type);
+		Unit unit = new Unit { id = id, type = type, side = side, data = data, attack = data.attack, health = data.health };
+		units[id] = unit;
+		return unit;
+	}
+
+	public Unit Find(int id)
+	{
+		Unit unit;
+		return units.TryGetValue(id, out unit) ? unit : null;
+	}
+
+	public Unit At(int mapIndex)
+	{
+		return units.Values.FirstOrDefault(u => u.Alive && u.mapIndex == mapIndex);
+	}
+
+	public static bool InMap(int mapIndex)
+	{
+		return mapIndex >= 0 && mapIndex < MapWidth * MapHeight;
+	}
+
+	// The cards that a side draws at the start of its turn (TurnManager: from turn 3, two on the double-draw turns).
+	public int DrawCount()
+	{
+		if (turn < DrawStartTurn) return 0;
+		return turn >= DoubleDrawTurnStart && turn <= DoubleDrawTurnEnd ? 2 : 1;
+	}
+
+	// A normal attack as the client's AttackAction, WeaponManager and DamageAction compute it: each hit deals the
+	// attacker's attack, halved when the target is not straight at the attack range (but a fire back's last hit);
+	// the target, if it can attack, fires back once, even as it dies.
+	public void Attack(Unit attacker, Unit target)
+	{
+		target.health -= Damage(attacker, target, 0);
+		if (target.attack >= 1 && target.data.attackRange > 0) attacker.health -= Damage(target, attacker, 1);
+	}
+
+	private static int Damage(Unit attacker, Unit target, int fireBackCount)
+	{
+		int hits = Math.Max(1, attacker.data.attackNormalizedTimes.Count);
+		int dx = Math.Abs(target.mapIndex % MapWidth - attacker.mapIndex % MapWidth);
+		int dy = Math.Abs(target.mapIndex / MapWidth - attacker.mapIndex / MapWidth);
+		bool straight = (dx == attacker.data.attackRange && dy == 0) || (dy == attacker.data.attackRange && dx == 0);
+		int total = 0;
+		for (int hit = 1; hit <= hits; ++hit)
+		{
+			int count = hit == hits ? fireBackCount : int.MaxValue;
+			int damage = attacker.attack;
+			if ((count == 0 || count == int.MaxValue) && !straight) damage /= 2;
+			total += damage;
+		}
+		return total;
+	}
+
+	// The unit data the client uses: Assets/x/e/x<type>.jb.
+	private static readonly Dictionary<Identifier.Type, XmlEntity> datas = new Dictionary<Identifier.Type, XmlEntity>();
+	private static readonly XmlSerializer serializer = new XmlSerializer(typeof(XmlEntity));
+
+	public static XmlEntity Data(Identifier.Type type)
+	{
+		lock (datas)
+		{
+			XmlEntity data;
+			if (datas.TryGetValue(type, out data)) return data;
+			string path = Path.Combine(UnityEngine.Application.dataPath, "x", "e", "x" + type.ToString().ToLowerInvariant() + ".jb");
+			using (FileStream stream = File.OpenRead(path)) data = (XmlEntity)serializer.Deserialize(stream);
+			datas[type] = data;
+			return data;
+		}
+	}
+}
