@@ -96,11 +96,14 @@ public class UtilManager : MonoSingleton<UtilManager>
 		return Vector3.Distance(a, b) < EqualDistance;
 	}
 
+	// 유닛의 모습(자식들)을 보이거나 감춘다. 유닛 자신(조준기, 행동)은 그대로 돈다: 손패의 카드도 조준한다.
 	public void SetActiveObject(Transform target, bool active)
 	{
 		if (target == null)
 			return;
-		target.gameObject.SetActive(active);
+		if (active)
+			target.gameObject.SetActive(true);
+		SetActiveChilds(target, active);
 	}
 
 	public void SetActiveChilds(Transform parent, bool active)

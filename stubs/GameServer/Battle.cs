@@ -14,8 +14,10 @@ public partial class Server
 	public int TurnSeconds = 60;
 	public int StartCardSeconds = 30;
 	public int AILevel = 4;
-	// A seed for the matches' shuffles and map (null: random).
+	// A seed for the matches' shuffles and map (null: random). How often a dying unit leaves an item, in percent
+	// (null: as its data's createItemRate says).
 	public int? MatchSeed;
+	public int? ItemDropPercent;
 
 	private const int GameTypeAI = 3;				// StageManager.GameType.TypeAI
 	private const int AIStart = 0, AIDraw = 1;		// ReceiveActionAI's sub types
@@ -50,7 +52,6 @@ public partial class Server
 			ClientPacketID.ClientTellUnitRange, ClientPacketID.ClientEmotion, ClientPacketID.ClientEmotionIgnore,
 			ClientPacketID.ClientPingLevel })
 			handlers[relay] = (c, p) => { };
-		turnTimer = new Timer(_ => OnTurnTimer(), null, 500, 500);
 	}
 
 	// ClientJoin(i gameType, i tryType, i challengeLevel, i trainingLevel): the server pairs the player with the AI.
@@ -66,7 +67,7 @@ public partial class Server
 			return;
 		}
 		System.Random shuffle = MatchSeed.HasValue ? new System.Random(MatchSeed.Value) : random;
-		Match m = new Match { connection = c, account = a, mapType = shuffle.Next(5) };
+		Match m = new Match { connection = c, account = a, mapType = shuffle.Next(5), random = shuffle };
 		m.me = new Match.Side { account = a.id, name = a.name };
 		m.ai = new Match.Side { account = -a.id, name = "AI", ai = true };
 		m.me.leader = m.Add(m.me, leader.id, (Identifier.Type)leader.type);
@@ -79,6 +80,7 @@ public partial class Server
 		bool playerFirst = PlayerFirst ?? random.Next(2) == 0;
 		m.first = playerFirst ? m.me : m.ai;
 		a.match = m;
+		if (turnTimer == null) turnTimer = new Timer(_ => OnTurnTimer(), null, 500, 500);
 
 		c.Send(Packet(ServerPacketID.ServerJoin, Ok, true, a.challengeLevel, a.trainingLevel, 0, GameTypeAI,
 			1, m.ai.account, m.ai.name, a.rank[1], a.nation, CardTypes(m.me)));
@@ -170,7 +172,7 @@ public partial class Server
 		m.me.start[m.me.start.IndexOf(old)] = drawn;
 		m.me.changed.Add(drawn.id);
 		old.place = Match.Place.Stack;
-		m.me.stack.Insert(random.Next(m.me.stack.Count + 1), old);
+		m.me.stack.Insert(m.random.Next(m.me.stack.Count + 1), old);
 		c.Send(Packet(ServerPacketID.ServerStartCardChange, Ok, oldId, drawn.id, drawn.type));
 	}
 
@@ -202,6 +204,8 @@ public partial class Server
 	{
 		m.turn++;
 		m.active = side;
+		foreach (Match.Item item in m.items) item.live--;
+		m.items.RemoveAll(item => item.live <= 0);
 		side.mana = (m.turn + 1) / 2;
 		List<Match.Unit> drawn = new List<Match.Unit>();
 		if (!side.startDealt)
@@ -231,15 +235,20 @@ public partial class Server
 		StartTurn(m, m.Other(m.active));
 	}
 
-	// The turn's time is up: the server passes the turn.
+	// The turn's time is up: the server passes the turn. A match whose player has gone is over; with no match left
+	// the clock stops.
 	private void OnTurnTimer()
 	{
 		lock (state)
 		{
+			bool running = false;
 			foreach (Account a in accounts.Values)
 			{
 				Match m = a.match;
-				if (m == null || m.over || m.active == null || DateTime.UtcNow < m.turnEnd) continue;
+				if (m != null && !m.connection.Connected) m.over = true;
+				if (m == null || m.over) continue;
+				running = true;
+				if (m.active == null || DateTime.UtcNow < m.turnEnd) continue;
 				try
 				{
 					StartTurn(m, m.Other(m.active));
@@ -248,6 +257,11 @@ public partial class Server
 				{
 					Console.Error.WriteLine("server: turn timer: " + e);
 				}
+			}
+			if (!running && turnTimer != null)
+			{
+				turnTimer.Dispose();
+				turnTimer = null;
 			}
 		}
 	}
@@ -295,7 +309,10 @@ public partial class Server
 		}
 		Pay(unit);
 		unit.place = Match.Place.Grave;
+		List<Match.Unit> hit = m.MagicTargets(unit);
+		foreach (Match.Unit target in hit) target.health -= unit.data.skillAttacks[0];
 		c.Send(Packet(ServerPacketID.ServerMagic, Ok, unit.side.account, unit.id, unit.type, mapIndex1, mapIndex2, unit.data.mana));
+		foreach (Match.Unit target in hit) Die(m, target);
 	}
 
 	// A unit of the side whose turn it is, on the field.
@@ -316,7 +333,22 @@ public partial class Server
 			return;
 		}
 		unit.mapIndex = mapIndex;
+		Acquire(m, unit);
 		c.Send(Packet(ServerPacketID.ServerMove, Ok, id, mapIndex));
+	}
+
+	// A unit that comes onto an item takes it: the random item gives an attack, health or move buff, which the
+	// client holds until the unit arrives (ServerItemRandom, then ServerItemAcquire: i mapIndex, i acquire type).
+	private static readonly Identifier.Type[] randomItemBuffs = { Identifier.Type.ItemAttack, Identifier.Type.ItemHealth, Identifier.Type.ItemMove };
+	private const int AcquireTypeSuccess = 1;
+
+	private void Acquire(Match m, Match.Unit unit)
+	{
+		Match.Item item = m.items.Find(i => i.mapIndex == unit.mapIndex);
+		if (item == null) return;
+		m.items.Remove(item);
+		m.connection.Send(Packet(ServerPacketID.ServerItemRandom, unit.id, randomItemBuffs[m.random.Next(randomItemBuffs.Length)]));
+		m.connection.Send(Packet(ServerPacketID.ServerItemAcquire, item.mapIndex, AcquireTypeSuccess));
 	}
 
 	// The client plays the attack; the server says who dies of it (the client waits for ServerDie to let a unit die).
@@ -341,12 +373,27 @@ public partial class Server
 	{
 		Match m = MatchOf(c);
 		int id = p.PopInt(), mapIndex = p.PopInt();
-		if (FieldUnit(m, id) == null || !Match.InMap(mapIndex))
+		Match.Unit unit = FieldUnit(m, id);
+		if (unit == null || !Match.InMap(mapIndex))
 		{
 			c.Send(Packet(ServerPacketID.ServerSkill, Error));
 			return;
 		}
+		Match.Unit target = m.SkillTarget(unit, mapIndex);
+		if (target != null) target.health -= unit.data.skillAttacks[0];
 		c.Send(Packet(ServerPacketID.ServerSkill, Ok, id, mapIndex));
+		if (target != null) Die(m, target);
+		Cook(m, unit, mapIndex);
+	}
+
+	// The chef's dish (ServerChef: i chef, i target, i attack, i live): an ally at the tile gets the attack and the
+	// turns that the chef's data gives.
+	private void Cook(Match m, Match.Unit chef, int mapIndex)
+	{
+		Match.Unit target = m.At(mapIndex);
+		if (chef.type != Identifier.Type.Chef || target == null || target.side != chef.side || chef.data.values.Count < 2) return;
+		target.attack += chef.data.values[0];
+		m.connection.Send(Packet(ServerPacketID.ServerChef, chef.id, target.id, chef.data.values[0], chef.data.values[1]));
 	}
 
 	private void OnSkillCancel(Connection c, SP2Packet p)
@@ -376,12 +423,19 @@ public partial class Server
 		Die(m, unit);
 	}
 
-	// ServerDie (i id, i mapIndex, i itemType) for a unit at zero health; a leader's death ends the match.
+	// ServerDie (i id, i mapIndex, i itemType) for a unit at zero health, which leaves a random item as often as its
+	// data's createItemRate says; a leader's death ends the match.
 	private void Die(Match m, Match.Unit unit)
 	{
 		if (unit.place != Match.Place.Field || unit.health > 0) return;
 		unit.place = Match.Place.Grave;
-		m.connection.Send(Packet(ServerPacketID.ServerDie, unit.id, unit.mapIndex, 0));
+		Identifier.Type drop = Identifier.Type.None;
+		if (!unit.IsLeader && m.random.Next(100) < (ItemDropPercent ?? unit.data.createItemRate) && !m.items.Exists(i => i.mapIndex == unit.mapIndex))
+		{
+			drop = Identifier.Type.ItemRandom;
+			m.items.Add(new Match.Item { type = drop, mapIndex = unit.mapIndex, live = ItemLive(drop) });
+		}
+		m.connection.Send(Packet(ServerPacketID.ServerDie, unit.id, unit.mapIndex, drop));
 		if (unit.IsLeader && !m.over) Finish(m, unit.side);
 	}
 
@@ -394,7 +448,8 @@ public partial class Server
 			return;
 		}
 		c.Send(Packet(ServerPacketID.ServerSurrender, Ok, m.me.account));
-		Finish(m, m.me);
+		m.me.leader.health = 0;
+		Die(m, m.me.leader);
 	}
 
 	// ServerResult: 13 ints (defeatAccount, rank point, type, streak, win, defeat, ranking, exp, level,
@@ -411,6 +466,14 @@ public partial class Server
 		a.gold += won ? WinGold : DefeatGold;
 		m.connection.Send(Packet(ServerPacketID.ServerResult, loser.account, a.rank[0], a.rank[1], a.rank[2], a.rank[4],
 			a.rank[3] - a.rank[4], a.rank[6], a.exp, a.level, a.challengeLevel, a.trainingLevel, a.gold, a.gem));
+	}
+
+	// An item's turns: Assets/x/i/x<type>.jb (XmlItem.live).
+	private static int ItemLive(Identifier.Type type)
+	{
+		string path = System.IO.Path.Combine(UnityEngine.Application.dataPath, "x", "i", "x" + type.ToString().ToLowerInvariant() + ".jb");
+		using (System.IO.FileStream stream = System.IO.File.OpenRead(path))
+			return ((XmlItem)new System.Xml.Serialization.XmlSerializer(typeof(XmlItem)).Deserialize(stream)).live;
 	}
 
 	// Leaving a match that still runs loses it.

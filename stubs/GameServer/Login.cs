@@ -66,9 +66,12 @@ public partial class Server
 		Identifier.Type.Skateboarder, Identifier.Type.Poler, Identifier.Type.Chef, Identifier.Type.Maid
 	};
 
+	// What a test adds to each new account as it is made (a returning player's leaders or cards, say).
+	public Action<Account> NewAccountSetup;
+
 	private Account NewAccount(string loginId, int loginType)
 	{
-		Account account = new Account { id = ++nextAccountId, loginId = loginId, loginType = loginType };
+		Account account = new Account { id = ++nextAccountId, loginId = loginId, loginType = loginType, tutorialStage = NewAccountTutorialStage };
 		Account.Card leader = new Account.Card { id = nextCardId++, type = (int)Identifier.Type.LeaderManBeginner };
 		account.leaders.Add(leader);
 		account.selectLeaderId = leader.id;
@@ -81,6 +84,7 @@ public partial class Server
 		}
 		account.decks.Add(deck);
 		account.selectDeckId = deck.id;
+		if (NewAccountSetup != null) NewAccountSetup(account);
 		return account;
 	}
 

@@ -40,6 +40,14 @@ public class Match
 		public int mana;
 	}
 
+	// An item on a tile: a unit that moves onto it takes it; it goes after its turns (ItemManager.ActionTurn).
+	public class Item
+	{
+		public Identifier.Type type;
+		public int mapIndex;
+		public int live;
+	}
+
 	public const int MapWidth = 6;
 	public const int MapHeight = 6;
 	public const int FirstLeaderMapIndex = 3 * MapWidth;		// MapManager.GetLeaderMapIndex(My) seen by the first player
@@ -60,6 +68,8 @@ public class Match
 	public bool over;
 	public int loser;
 	public readonly Dictionary<int, Unit> units = new Dictionary<int, Unit>();
+	public readonly List<Item> items = new List<Item>();
+	public System.Random random;
 
 	public Side Other(Side side) { return side == me ? ai : me; }
 	public Side Second { get { return Other(first); } }
@@ -102,6 +112,30 @@ public class Match
 	{
 		target.health -= Damage(attacker, target, 0);
 		if (target.attack >= 1 && target.data.attackRange > 0) attacker.health -= Damage(target, attacker, 1);
+	}
+
+	// The enemy that a single-target damage skill hits: its data has a skill attack and an explosion of the target
+	// tile only (Archer, Warrior, Angry Man, Poler). Other skills report their results by ClientSyncUnit.
+	public Unit SkillTarget(Unit unit, int mapIndex)
+	{
+		XmlEntity data = unit.data;
+		if (data.skillAttacks.Count == 0 || data.skillExplosionAttacks.Count > 0) return null;
+		bool single = data.skillExplosionCoordinates.Count == 0
+			? data.skillExplosionCoords.Count == 1 && data.skillExplosionCoords[0].x == 0 && data.skillExplosionCoords[0].y == 0
+			: data.skillExplosionCoordinates.Count == 1 && data.skillExplosionCoordinates[0].X == 0 && data.skillExplosionCoordinates[0].Y == 0;
+		if (!single || data.skillExplosionRange != 0) return null;
+		Unit target = At(mapIndex);
+		return target != null && target.side != unit.side ? target : null;
+	}
+
+	// The units a magic card hits: the bomber bombs every enemy unit on the field but the leader (MagicBomber).
+	// Other cards report their results by ClientSyncUnit.
+	public List<Unit> MagicTargets(Unit card)
+	{
+		List<Unit> targets = new List<Unit>();
+		if (card.type != Identifier.Type.Bomber || card.data.skillAttacks.Count == 0) return targets;
+		targets.AddRange(units.Values.Where(u => u.Alive && u.side != card.side && !u.IsLeader));
+		return targets;
 	}
 
 	private static int Damage(Unit attacker, Unit target, int fireBackCount)

@@ -11,8 +11,8 @@ using System.Threading;
 public partial class Server
 {
 	// PresentItem's titles (TextType PresentItem_SetLabelTitleNN).
-	private const int PresentTitleCoupon = 2, PresentTitleSeason = 3, PresentTitleVisit = 4, PresentTitleQuest = 7,
-		PresentTitleRoulette = 11, PresentTitleWelcome = 17;
+	private const int PresentTitleCoupon = 2, PresentTitleSeason = 3, PresentTitleVisit = 4, PresentTitleRoulette = 11,
+		PresentTitleWelcome = 17;
 	private const int PresentDays = 30;
 	private const int MaxPresents = 300;
 
@@ -42,7 +42,7 @@ public partial class Server
 	// The server's clock; tests move it on to see a new day.
 	public TimeSpan ClockShift;
 
-	private DateTime Now { get { return DateTime.Now + ClockShift; } }
+	private DateTime ClockNow { get { return DateTime.Now + ClockShift; } }
 
 	// The team posts an announcement: connected players see it now, the others when they log in.
 	public void Announce(int number)
@@ -50,7 +50,7 @@ public partial class Server
 		lock (state)
 		{
 			announcementNumber = number;
-			announcementDate = Now;
+			announcementDate = ClockNow;
 			foreach (Connection c in connections.Where(x => x.Account != null && x.Connected)) SendAnnouncement(c, c.Account);
 		}
 	}
@@ -67,6 +67,7 @@ public partial class Server
 	partial void SendRewardData(Connection c, Account a)
 	{
 		if (dayTimer == null) dayTimer = new Timer(CheckDay, null, 1000, 1000);
+		// A new account's post box holds the welcome gifts.
 		if (a.presents == null)
 		{
 			a.presents = new List<Account.Present>();
@@ -77,7 +78,7 @@ public partial class Server
 		// A new session's client has none of the post box yet: it asks for it (ClientPresent).
 		foreach (Account.Present present in a.presents) present.sent = false;
 		if (a.quests == null) NewQuests(a);
-		if (a.questDate != Day(Now)) ChangeQuestDay(a);
+		if (a.questDate != DayNumber(ClockNow)) ChangeQuestDay(a);
 		UpdateQuestValues(a);
 		c.Send(Packet(ServerPacketID.ServerQuest, 0, a.quests.Count, a.quests.Select(QuestValues)));
 		c.Send(Packet(ServerPacketID.ServerAppReview, a.appReviewRejection, a.appReviewAgree));
@@ -99,7 +100,7 @@ public partial class Server
 			subType = subType,
 			quantity = quantity,
 			title = title,
-			limit = Now.Date.AddDays(PresentDays + 1).AddMinutes(-1),
+			limit = ClockNow.Date.AddDays(PresentDays + 1).AddMinutes(-1),
 		};
 		a.presents.Add(present);
 		return present;
@@ -126,7 +127,7 @@ public partial class Server
 	{
 		Account a = c.Account;
 		if (a == null || a.presents == null) return;
-		List<Account.Present> expired = a.presents.Where(x => x.limit < Now).ToList();
+		List<Account.Present> expired = a.presents.Where(x => x.limit < ClockNow).ToList();
 		a.presents.RemoveAll(expired.Contains);
 		if (expired.Any(x => x.sent))
 		{
@@ -197,8 +198,7 @@ public partial class Server
 				// An achievement's next step follows it.
 				if (give.kind == (int)QuestGiveManager.QuestKind.QuestKindAchievement && QuestGive(give.type, give.subType + 1) != null)
 				{
-					Account.Quest next = NewQuest(a, give.type, give.subType, QuestState.InProgress);
-					next.subType = give.subType + 1;
+					Account.Quest next = NewQuest(a, give.type, give.subType + 1, QuestState.InProgress);
 					UpdateQuestValues(a);
 					c.Send(Packet(ServerPacketID.ServerQuest, 0, 1, QuestValues(next)));
 				}
@@ -272,7 +272,7 @@ public partial class Server
 	// quests, which are gone.
 	private List<Account.Quest> ChangeQuestDay(Account a)
 	{
-		a.questDate = Day(Now);
+		a.questDate = DayNumber(ClockNow);
 		foreach (Account.Quest quest in a.quests.Where(x => QuestKind(x) == QuestGiveManager.QuestKind.QuestKindDaily))
 		{
 			quest.state = QuestState.InProgress;
@@ -292,7 +292,7 @@ public partial class Server
 		return give == null ? QuestGiveManager.QuestKind.QuestKindNone : (QuestGiveManager.QuestKind)give.kind;
 	}
 
-	// The quests that count what the account has: its level, its training and challenge progress, its cards. A quest
+	// The quests that count what the account has: its level, its training and challenge progress, its different cards. A quest
 	// in progress is complete when its count reaches the quest's goal. Returns the quests that changed.
 	private static List<Account.Quest> UpdateQuestValues(Account a)
 	{
@@ -305,7 +305,7 @@ public partial class Server
 				case QuestGiveManager.QuestType.QuestTypeLevel: value = a.level; break;
 				case QuestGiveManager.QuestType.QuestTypeTraining: value = a.trainingLevel; break;
 				case QuestGiveManager.QuestType.QuestTypeChallenge: value = a.challengeLevel; break;
-				case QuestGiveManager.QuestType.QuestTypeCollect: value = a.cards.Count; break;
+				case QuestGiveManager.QuestType.QuestTypeCollect: value = a.cards.Select(x => x.type).Distinct().Count(); break;
 			}
 			XmlQuestGive.QuestGive give = QuestGive(quest.type, quest.subType);
 			QuestState stateNow = give != null && value >= give.completeValue01 ? QuestState.Complete : QuestState.InProgress;
@@ -354,7 +354,7 @@ public partial class Server
 			foreach (Connection c in connections.Where(x => x.Account != null && x.Connected && x.Account.quests != null))
 			{
 				Account a = c.Account;
-				if (a.questDate == Day(Now)) continue;
+				if (a.questDate == DayNumber(ClockNow)) continue;
 				foreach (Account.Quest quest in ChangeQuestDay(a)) c.Send(Packet(ServerPacketID.ServerQuest, 2, quest.id));
 				Account.Quest today = a.quests[a.quests.Count - 1];
 				c.Send(Packet(ServerPacketID.ServerQuestChangeDay, a.questDate, today.id, today.type));
@@ -382,7 +382,7 @@ public partial class Server
 		{
 			if (visitEvent == null) visitEvent = GameData<XmlEventInfo>("x/ev/x" + EventWnd.EventType.EventTypeVisit);
 		}
-		int today = Day(Now);
+		int today = DayNumber(ClockNow);
 		if (a.visitDate != today)
 		{
 			a.visitDate = today;
@@ -404,7 +404,7 @@ public partial class Server
 		Coupon coupon;
 		int result = 0;
 		if (code == null || !coupons.TryGetValue(code.ToUpperInvariant(), out coupon)) result = 2;
-		else if (coupon.lastDay != 0 && Day(Now) > coupon.lastDay) result = 5;
+		else if (coupon.lastDay != 0 && DayNumber(ClockNow) > coupon.lastDay) result = 5;
 		else if (a.couponKinds.Contains(coupon.kind)) result = 3;
 		else if (coupon.once && coupon.used) result = 4;
 		else if (a.presents.Count >= MaxPresents) result = 1;

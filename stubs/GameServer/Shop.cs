@@ -260,7 +260,7 @@ public partial class Server
 	// Ticket
 	//***********************************************************
 
-	private static int Day(DateTime date)
+	private static int DayNumber(DateTime date)
 	{
 		return date.Year * 10000 + date.Month * 100 + date.Day;
 	}
@@ -274,10 +274,10 @@ public partial class Server
 	// ServerTicket: productId (0: none), its first and last day (yyyyMMdd), the days it has left.
 	private void SendTicket(Connection c, Account a)
 	{
-		int left = a.ticketProductId == 0 ? 0 : TicketDaysLeft(Now, a.ticketEnd);
+		int left = a.ticketProductId == 0 ? 0 : TicketDaysLeft(ClockNow, a.ticketEnd);
 		if (left == 0) a.ticketProductId = 0;
 		if (a.ticketProductId == 0) c.Send(Packet(ServerPacketID.ServerTicket, 0, 0, 0, 0));
-		else c.Send(Packet(ServerPacketID.ServerTicket, a.ticketProductId, Day(a.ticketStart), Day(a.ticketEnd), left));
+		else c.Send(Packet(ServerPacketID.ServerTicket, a.ticketProductId, DayNumber(a.ticketStart), DayNumber(a.ticketEnd), left));
 	}
 
 	//***********************************************************
@@ -295,7 +295,7 @@ public partial class Server
 	{
 		Account a = c.Account;
 		if (a == null) return;
-		DateTime now = Now;
+		DateTime now = ClockNow;
 		if (now < a.rouletteOpen)
 		{
 			c.Send(Packet(ServerPacketID.ServerRoulette, 2));
@@ -316,7 +316,7 @@ public partial class Server
 	// Each day the rotation shop sells three cards, a common, a rare and a heroic one, the same for everyone.
 	private void UpdateRotation(Account a)
 	{
-		int today = Day(Now);
+		int today = DayNumber(ClockNow);
 		if (a.rotationDate == today) return;
 		LoadShopData();
 		System.Random day = new System.Random(today);

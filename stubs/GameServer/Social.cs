@@ -26,6 +26,10 @@ public partial class Server
 	private const int MatchErrorAccount = 0, MatchNotConnect = 1, MatchRequested = 3, MatchAccepted = 4, MatchRejected = 5;
 	private const int DeckSize = 24;
 
+	// The tutorial stage a new account starts at: 0 (None) leaves the lobby tutorial out, as the stand-in's accounts
+	// always did; TutorialStageType.Intro (1) starts it, as TutorialStageManager steps it (Intro, NickName, Training01...).
+	public int NewAccountTutorialStage;
+
 	private int nextFriendLinkId = 1;
 	// Accounts a test acts as (Act): online while the server runs; what the server sent them.
 	private readonly Dictionary<Account, List<SP2Packet>> actors = new Dictionary<Account, List<SP2Packet>>();
@@ -59,7 +63,7 @@ public partial class Server
 	{
 		a.lastSeen = DateTime.Now;
 		c.Send(Packet(ServerPacketID.ServerTutorial, a.tutorialRanking, a.tutorialRoulette));
-		List<object> list = a.friends.Select(pair => FriendValues(accountsById(pair.Key), pair.Value)).ToList<object>();
+		List<object> list = a.friends.Select(pair => FriendValues(AccountById(pair.Key), pair.Value)).ToList<object>();
 		c.Send(Packet(ServerPacketID.ServerFriends, AnswerAdd, list.Count, list));
 	}
 
@@ -88,7 +92,7 @@ public partial class Server
 		}
 	}
 
-	private Account accountsById(int id)
+	private Account AccountById(int id)
 	{
 		return accounts.Values.FirstOrDefault(a => a.id == id);
 	}
@@ -129,6 +133,17 @@ public partial class Server
 		}
 	}
 
+	// The account a test acted as goes offline (as when that player quits the game).
+	public void Leave(string name)
+	{
+		lock (state)
+		{
+			Account a = accounts.Values.First(x => x.name == name);
+			actors.Remove(a);
+			a.lastSeen = DateTime.Now;
+		}
+	}
+
 	public Account AccountNamed(string name)
 	{
 		lock (state) return accounts.Values.FirstOrDefault(x => x.name == name);
@@ -161,7 +176,7 @@ public partial class Server
 	// A player's selected deck: sub, account, deck id, deck name, 24 x (card id, type).
 	private void OnHighRankDeck(Account a, SP2Packet p)
 	{
-		Account owner = accountsById(p.PopInt());
+		Account owner = AccountById(p.PopInt());
 		Account.Deck deck = owner == null ? null : owner.decks.FirstOrDefault(d => d.id == owner.selectDeckId);
 		if (deck == null || deck.cards.Count != DeckSize)
 		{
@@ -230,7 +245,7 @@ public partial class Server
 		int sub = p.PopInt();
 		if (sub == FriendsCheckConnect)
 		{
-			List<int> online = a.friends.Keys.Where(id => { Account f = accountsById(id); return f != null && Online(f); }).ToList();
+			List<int> online = a.friends.Keys.Where(id => { Account f = AccountById(id); return f != null && Online(f); }).ToList();
 			SendTo(a, Packet(ServerPacketID.ServerFriends, AnswerCurrentConnect, online.Count, online));
 			return;
 		}
@@ -260,7 +275,7 @@ public partial class Server
 				FriendValues(found, new Account.FriendLink { id = found.id, type = Inactive })));
 			return;
 		}
-		Account other = accountsById(p.PopInt());
+		Account other = AccountById(p.PopInt());
 		if (other == null || other == a)
 		{
 			SendTo(a, Packet(ServerPacketID.ServerFriends, sub == FriendsInfo ? AnswerErrorInfo : AnswerError));
@@ -326,7 +341,7 @@ public partial class Server
 	private void OnFriendlyMatch(Account a, SP2Packet p)
 	{
 		int sub = p.PopInt();
-		Account other = accountsById(p.PopInt());
+		Account other = AccountById(p.PopInt());
 		Account.FriendLink link;
 		if (other == null || !a.friends.TryGetValue(other.id, out link) || link.type != Friend)
 		{

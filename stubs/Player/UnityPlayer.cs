@@ -53,13 +53,13 @@ public class UnityPlayer
 		switch (words[0])
 		{
 			case "click":
-				error = Click(Arg(words, 1));
+				error = Click(Arg(words, 1), words.Length > 2 ? words[2] : null);
 				break;
 			case "type":
 				error = Type(Arg(words, 1), words.Length > 2 ? words[2] : "");
 				break;
 			case "drag":
-				error = Drag(Arg(words, 1), Arg(words, 2));
+				error = Drag(Arg(words, 1), Arg(words, 2), words.Length > 2 && words[2].Contains(" ") ? words[2].Substring(words[2].IndexOf(' ') + 1) : null);
 				break;
 			case "key":
 				KeyCode key;
@@ -70,8 +70,9 @@ public class UnityPlayer
 				float x, y;
 				if (float.TryParse(Arg(words, 1), NumberStyles.Float, CultureInfo.InvariantCulture, out x) &&
 					float.TryParse(Arg(words, 2), NumberStyles.Float, CultureInfo.InvariantCulture, out y))
-					Input.FeedTouch(new Vector2(x, y));
-				else error = "tap X Y";
+					Tap(new Vector2(x, y));
+				else if (words.Length == 2) error = Tap(Arg(words, 1));
+				else error = "tap X Y, tap NAME";
 				break;
 			case "wait":
 				float seconds;
@@ -84,7 +85,7 @@ public class UnityPlayer
 				Application.Quit();
 				return "";
 			default:
-				error = "commands: click NAME, type NAME TEXT, drag NAME TARGET, key KEY, tap X Y, wait SECONDS, screen, quit";
+				error = "commands: click NAME [TEXT], type NAME TEXT, drag NAME TARGET [TEXT], key KEY, tap X Y, tap NAME, wait SECONDS, screen, quit";
 				break;
 		}
 		if (error != null) return error + "\n" + Screen();
@@ -98,7 +99,8 @@ public class UnityPlayer
 		return index < words.Length ? words[index] : "";
 	}
 
-	// The active object of that name with the given component; the last one found is the one drawn on top.
+	// The active object of that name with the given component; the last one found is the one drawn on top. A name
+	// "Parent/Name" tells apart objects of the same name by their parents.
 	private static T FindActive<T>(string name, Predicate<T> usable = null) where T : Component
 	{
 		T found = null;
@@ -106,16 +108,27 @@ public class UnityPlayer
 		{
 			foreach (T component in root.GetComponentsInChildren<T>())
 			{
-				if (component.name == name && (usable == null || usable(component))) found = component;
+				if (IsNamed(component.transform, name) && (usable == null || usable(component))) found = component;
 			}
 		}
 		return found;
 	}
 
-	private static string Click(string name)
+	private static bool IsNamed(Transform t, string path)
 	{
-		UIButton button = FindActive<UIButton>(name);
-		if (button == null) return "no active button " + name;
+		string[] names = path.Split('/');
+		for (int i = names.Length - 1; i >= 0; --i, t = t.parent)
+		{
+			if (t == null || t.name != names[i]) return false;
+		}
+		return true;
+	}
+
+	// The active button of that name; with a text, the one that shows a label with that text (cards, list items).
+	private static string Click(string name, string text = null)
+	{
+		UIButton button = FindActive<UIButton>(name, b => text == null || Array.Exists(b.GetComponentsInChildren<UILabel>(), l => l.text == text));
+		if (button == null) return "no active button " + name + (text == null ? "" : " showing " + text);
 		try
 		{
 			UICamera.Notify(button.gameObject, "OnClick", null);
@@ -128,11 +141,12 @@ public class UnityPlayer
 		return null;
 	}
 
-	// Drags the active object NAME by its enabled UIDragDropItem and drops it on the active object TARGET.
-	private static string Drag(string name, string target)
+	// Drags the active object NAME by its enabled UIDragDropItem (with a text, the one that shows a label with that
+	// text) and drops it on the active object TARGET.
+	private static string Drag(string name, string target, string text = null)
 	{
-		UIDragDropItem item = FindActive<UIDragDropItem>(name, i => i.enabled);
-		if (item == null) return "no active drag item " + name;
+		UIDragDropItem item = FindActive<UIDragDropItem>(name, i => i.enabled && (text == null || Array.Exists(i.GetComponentsInChildren<UILabel>(), l => l.text == text)));
+		if (item == null) return "no active drag item " + name + (text == null ? "" : " showing " + text);
 		Transform surface = FindActive<Transform>(target);
 		if (surface == null) return "no active object " + target;
 		try
@@ -145,6 +159,43 @@ public class UnityPlayer
 			UnityEngine.Debug.LogException(e);
 		}
 		return null;
+	}
+
+	// Touches the active object of that name (an instance also by its prefab's name; the first found, one with a
+	// collider first) where the camera that renders it shows it: the UI camera for an object under a UI Root, else
+	// the main camera.
+	private string Tap(string name)
+	{
+		GameObject found = null;
+		foreach (Transform t in UnityEngine.Object.FindObjectsOfType(typeof(Transform)))
+		{
+			GameObject go = t.gameObject;
+			if (!IsNamed(t, name) && t.name.Replace("(Clone)", "") != name) continue;
+			if (found == null || (found.GetComponent<Collider>() == null && go.GetComponent<Collider>() != null)) found = go;
+		}
+		if (found == null) return "no active object " + name;
+		UIRoot root = found.GetComponentInParent<UIRoot>();
+		Camera camera = root != null ? root.GetComponentInChildren<Camera>() : Camera.main;
+		if (camera == null) return "no camera shows " + name;
+		Collider collider = found.GetComponent<Collider>();
+		Vector3 point = camera.WorldToScreenPoint(collider != null ? collider.bounds.center : found.transform.position);
+		if (point.z <= 0f || point.x < 0f || point.y < 0f || point.x > UnityEngine.Screen.width || point.y > UnityEngine.Screen.height) return name + " is out of view";
+		Tap(new Vector2(point.x, point.y));
+		return null;
+	}
+
+	// A tap: the touch begins in one frame and ends in the next. The game's Selector reads the touch that its
+	// InputManager took in the frame before, at a fixed step: the touch begins in a frame that a fixed step follows.
+	private void Tap(Vector2 position)
+	{
+		for (int i = 0; i < 6; ++i)
+		{
+			float began = Time.time + FrameTime, next = began + FrameTime;
+			float fixedTime = Time.fixedTime + Mathf.Floor((began - Time.fixedTime) / Time.fixedDeltaTime + 1e-4f) * Time.fixedDeltaTime;
+			if (fixedTime + Time.fixedDeltaTime <= next + 1e-6f) break;
+			RunFrames(FrameTime);
+		}
+		Input.FeedTouch(position);
 	}
 
 	private static string Type(string name, string text)
@@ -173,6 +224,14 @@ public class UnityPlayer
 		StringBuilder text = new StringBuilder();
 		TopWnd top = UnityEngine.Object.FindObjectOfType<TopWnd>();
 		if (top != null) Write(text, top.transform, 0);
+		// then the windows that other objects under the UI show for themselves (the notice manager's web views)
+		if (top != null && top.transform.parent != null)
+		{
+			foreach (Transform t in top.transform.parent)
+			{
+				if (t != top.transform) Write(text, t, 0);
+			}
+		}
 		return text.ToString();
 	}
 
@@ -182,7 +241,9 @@ public class UnityPlayer
 		Wnd wnd = t.GetComponent<Wnd>();
 		if (wnd != null && !(wnd is TopWnd))
 		{
-			text.Append(' ', depth * 2).Append('[').Append(wnd.TheWndType).Append("]\n");
+			// a window that no parent window typed (the notice manager's) goes by its class
+			string type = wnd.TheWndType != WndType.None ? wnd.TheWndType.ToString() : wnd.GetType().Name.Replace("Wnd", "");
+			text.Append(' ', depth * 2).Append('[').Append(type).Append("]\n");
 			++depth;
 		}
 		UIButton button = t.GetComponent<UIButton>();

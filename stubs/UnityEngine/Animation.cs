@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine's animation types (the Unity engine can't be had here): an Animator plays a state to its
-// end at once; curves are evaluated for real, since tweens read them.
+// end at once (a clip's Transform curves leave the transforms at their end; a state that a trigger or bool enters
+// lasts its clip's length, then the first state comes back); curves are evaluated for real, since tweens read them.
 using System;
 using System.Collections.Generic;
 
@@ -20,6 +21,43 @@ namespace UnityEngine
 		public void AddEvent(AnimationEvent evt)
 		{
 			clipEvents.Add(evt);
+		}
+
+		// Curves that animate the transforms under the animated object: relative path, property, curve.
+		private readonly List<KeyValuePair<string, KeyValuePair<string, AnimationCurve>>> curves = new List<KeyValuePair<string, KeyValuePair<string, AnimationCurve>>>();
+
+		internal bool HasCurves { get { return curves.Count > 0; } }
+
+		// Only Transform curves are played: m_LocalPosition.x/y/z and localEulerAnglesRaw.x/y/z.
+		public void SetCurve(string relativePath, Type type, string propertyName, AnimationCurve curve)
+		{
+			if (type != typeof(Transform)) return;
+			curves.Add(new KeyValuePair<string, KeyValuePair<string, AnimationCurve>>(relativePath ?? "", new KeyValuePair<string, AnimationCurve>(propertyName, curve)));
+		}
+
+		// Sets the animated transforms as the clip leaves them at its end.
+		internal void SampleEnd(GameObject root)
+		{
+			foreach (KeyValuePair<string, KeyValuePair<string, AnimationCurve>> c in curves)
+			{
+				Transform t = c.Key.Length == 0 ? root.transform : root.transform.Find(c.Key);
+				if (t == null) continue;
+				string property = c.Value.Key;
+				float value = c.Value.Value.Evaluate(length);
+				int axis = property.EndsWith(".x") ? 0 : property.EndsWith(".y") ? 1 : 2;
+				if (property.StartsWith("m_LocalPosition"))
+				{
+					Vector3 v = t.localPosition;
+					v[axis] = value;
+					t.localPosition = v;
+				}
+				else if (property.StartsWith("localEulerAngles"))
+				{
+					Vector3 v = t.localEulerAngles;
+					v[axis] = value;
+					t.localEulerAngles = v;
+				}
+			}
 		}
 	}
 
@@ -79,20 +117,78 @@ namespace UnityEngine
 		public void Play(int stateNameHash, int layer, float normalizedTime)
 		{
 			states[Math.Max(layer, 0)] = stateNameHash;
+			if (layer <= 0) entered = null;
+			if (runtimeAnimatorController == null) return;
+			foreach (AnimationClip clip in runtimeAnimatorController.animationClips)
+			{
+				if (clip == null || !clip.HasCurves || StringToHash(clip.name) != stateNameHash) continue;
+				lock (played) played[this] = clip;
+			}
+		}
+
+		// The states played in this frame whose clips move transforms: the animators update after the scripts'
+		// Update, as in Unity, and the state's clip, played to its end at once, leaves the transforms at its end.
+		private static readonly Dictionary<Animator, AnimationClip> played = new Dictionary<Animator, AnimationClip>();
+
+		internal static void UpdateAnimators()
+		{
+			KeyValuePair<Animator, AnimationClip>[] clips;
+			lock (played)
+			{
+				clips = new KeyValuePair<Animator, AnimationClip>[played.Count];
+				((ICollection<KeyValuePair<Animator, AnimationClip>>)played).CopyTo(clips, 0);
+				played.Clear();
+			}
+			foreach (KeyValuePair<Animator, AnimationClip> entry in clips)
+			{
+				if (entry.Key != null && !entry.Key.destroyed) entry.Value.SampleEnd(entry.Key.gameObject);
+			}
 		}
 
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
 		{
+			if (layerIndex == 0 && entered != null && !held && Time.time - enteredAt >= entered.length) EnterDefault();
 			int hash;
 			states.TryGetValue(layerIndex, out hash);
 			return new AnimatorStateInfo { nameHash = hash, normalizedTime = 1f, length = 0f };
 		}
 
-		public void SetTrigger(string name) { }
-		public void SetTrigger(int id) { }
+		public void SetTrigger(string name) { SetTrigger(StringToHash(name)); }
+		public void SetTrigger(int id) { Enter(id, false); }
 		public void ResetTrigger(string name) { }
-		public void SetBool(string name, bool value) { bools[StringToHash(name)] = value; }
-		public void SetBool(int id, bool value) { bools[id] = value; }
+		public void SetBool(string name, bool value) { SetBool(StringToHash(name), value); }
+
+		public void SetBool(int id, bool value)
+		{
+			bools[id] = value;
+			if (value) Enter(id, true);
+			else if (entered != null && held && StringToHash(entered.name) == id) EnterDefault();
+		}
+
+		// The controller's transitions, as this game's controllers make them: a trigger (or a bool, while it is set)
+		// leads to the state of its name, whose clip plays for its length and then returns to the first state.
+		private AnimationClip entered;
+		private float enteredAt;
+		private bool held;
+
+		private void Enter(int id, bool hold)
+		{
+			if (runtimeAnimatorController == null) return;
+			AnimationClip clip = Array.Find(runtimeAnimatorController.animationClips, c => c != null && StringToHash(c.name) == id);
+			if (clip == null) return;
+			states[0] = id;
+			entered = clip;
+			enteredAt = Time.time;
+			held = hold;
+		}
+
+		private void EnterDefault()
+		{
+			entered = null;
+			AnimationClip[] clips = runtimeAnimatorController.animationClips;
+			if (clips.Length > 0 && clips[0] != null) states[0] = StringToHash(clips[0].name);
+		}
+
 		public bool GetBool(string name) { return GetBool(StringToHash(name)); }
 		public bool GetBool(int id) { bool value; return bools.TryGetValue(id, out value) && value; }
 		public void SetInteger(string name, int value) { }

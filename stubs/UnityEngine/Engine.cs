@@ -429,6 +429,7 @@ namespace UnityEngine
 			Time.EndFixedSteps();
 
 			RunMessage("Update");
+			Animator.UpdateAnimators();
 			RunCoroutines(false, false);
 			RunInvokes();
 			RunMessage("LateUpdate");

@@ -1,43 +1,460 @@
 using System;
-using System.IO;
+using System.Collections.Generic;
+using System.Text.RegularExpressions;
 using Xunit;
 
 public class MatchTests
 {
-	// TEMP explorer (removed before the report): runs commands from /tmp/match-x/cmds.txt
+	// Skateboarder, Fighter, Chef in hand; the AI's first cards cost 3 and more, so its first turn passes.
+	private const int QuietSeed = 28;
+	// Archer, Bomber, Skateboarder in hand; the AI's first cards are Maid, Bomber, Archer, Poler.
+	private const int BusySeed = 22;
+
 	[Fact]
-	public void Explore()
+	public void BattlePairsTheNewPlayerWithTheAIAndDealsTheStartingHand()
 	{
-		string cmds = "/tmp/match-x/cmds.txt";
-		if (!File.Exists(cmds)) return;
-		string outPath = "/tmp/match-x/out.txt";
-		using (StreamWriter output = new StreamWriter(outPath, false) { AutoFlush = true })
-		using (StreamWriter err = new StreamWriter("/tmp/match-x/server.txt", false) { AutoFlush = true })
-		using (World world = new World())
+		using (World world = NewWorld(QuietSeed))
 		{
-			Console.SetError(err);
 			UnityPlayer player = world.Start();
-			try
-			{
-				foreach (string raw in File.ReadAllLines(cmds))
-				{
-					string line = raw.Trim();
-					if (line.Length == 0 || line.StartsWith("#")) continue;
-					output.WriteLine("> " + line);
-					if (line == "login") output.WriteLine(player.Login());
-					else if (line.StartsWith("waitfor ")) output.WriteLine(player.WaitFor(line.Substring(8), 30f));
-					else output.WriteLine(player.Execute(line));
-				}
-			}
-			catch (Exception e) { output.WriteLine("EXCEPTION " + e); }
-			finally
-			{
-				foreach (string f in new[] { "player.log", "data/log/log.txt" })
-				{
-					string p = Path.Combine(world.Folder, f);
-					if (File.Exists(p)) File.Copy(p, "/tmp/match-x/" + Path.GetFileName(p), true);
-				}
-			}
+			player.Login();
+			player.Execute("click ButtonGame");
+			Assert.Contains("[Versus]", player.WaitFor("LabelName: AI"));
+			string screen = player.WaitFor("<ButtonOk>");
+
+			Assert.Contains(TextOf(TextType.StartCardWnd_InitUILabelSetter01), screen);
+			Assert.Equal(3, Count(screen, "<CardItem(Clone)>"));
+			Assert.Contains("LabelTitle: Skateboarder", screen);
 		}
+	}
+
+	[Fact]
+	public void AStartCardTappedIsChangedForAnotherFromTheDeck()
+	{
+		using (World world = NewWorld(QuietSeed))
+		{
+			UnityPlayer player = world.Start();
+			player.Login();
+			player.Execute("click ButtonGame");
+			player.WaitFor("<ButtonOk>");
+
+			player.Execute("click CardItem(Clone) Chef");
+			string screen = player.WaitFor("StartCardLabel(Clone): " + TextOf(TextType.StartCardWnd_Redraw01));
+			Assert.DoesNotContain("LabelTitle: Chef", screen);
+			Assert.Contains("LabelTitle: Spearman", screen);
+
+			player.Execute("click ButtonOk");
+			string hand = player.WaitFor("LabelNotice: Your turn");
+			Assert.Contains("LabelTitle: Spearm..", hand);
+			Assert.DoesNotContain("LabelTitle: Chef", hand);
+		}
+	}
+
+	[Fact]
+	public void WhenTheTurnsTimeRunsOutTheServerPassesTheTurnToTheAIAndBack()
+	{
+		using (World world = NewWorld(QuietSeed))
+		{
+			world.Server.TurnSeconds = 3;
+			UnityPlayer player = world.Start();
+			string screen = StartMatch(player);
+			Assert.Contains("LabelTurn: 1", screen);
+			Assert.Contains("LabelTime: 3", screen);
+
+			player.WaitFor("LabelTurn: 2");
+			screen = player.WaitFor("LabelTurn: 3", 30f);
+
+			Assert.Contains("LabelNotice: Your turn", screen);
+			Assert.Contains("LabelTitle: Spearm..", WaitForHand(player, 4));
+		}
+	}
+
+	[Fact]
+	public void ASummonedUnitMovesAndItsAttackTakesItsAttackFromTheAILeadersHealth()
+	{
+		using (World world = NewWorld(QuietSeed))
+		{
+			UnityPlayer player = world.Start();
+			StartMatch(player);
+			EndTurn(player, 3, 4);
+
+			string card = player.Execute("click HandCardItemSmall(Clone) Skateb..");
+			int attack = int.Parse(Regex.Match(card, @"\[CardSummon\][\s\S]*?LabelAttack: (\d+)").Groups[1].Value);
+			player.Execute("click Panel/ButtonSummon");
+			TapTile(player, 12);
+			string screen = TapTile(player, 12);
+			Assert.DoesNotContain("LabelTitle: Skateb..", screen);
+			Assert.Equal(12, Unit(Identifier.Type.Skateboarder).MapIndex);
+
+			TapTile(player, 15);
+			TapTile(player, 15);
+			player.Execute("wait 1");
+			Assert.Equal(15, Unit(Identifier.Type.Skateboarder).MapIndex);
+
+			screen = EndTurn(player, 5, 4);
+			Assert.Equal(2, Count(screen, "LabelHealth: 30"));
+			player.Execute("tap Skateboarder");
+			TapTile(player, 16);
+			TapTile(player, 16);
+			player.Execute("tap LeaderWomanBeginner");
+			player.Execute("tap LeaderWomanBeginner");
+
+			player.WaitFor("LabelHealth: " + (30 - attack));
+			player.Execute("tap Skateboarder");
+			Assert.Empty(Marks(Identifier.Type.MarkMove));
+			Assert.Empty(Marks(Identifier.Type.MarkAttack));
+		}
+	}
+
+	[Fact]
+	public void AMoveToATileBeyondTheUnitsMoveIsRefused()
+	{
+		using (World world = NewWorld(QuietSeed))
+		{
+			UnityPlayer player = world.Start();
+			StartMatch(player);
+			EndTurn(player, 3, 4);
+			Summon(player, "Skateb..", 12);
+
+			TapTile(player, 16);
+			TapTile(player, 16);
+			player.Execute("wait 1");
+			Assert.Equal(12, Unit(Identifier.Type.Skateboarder).MapIndex);
+
+			TapTile(player, 15);
+			TapTile(player, 15);
+			player.Execute("wait 1");
+			Assert.Equal(15, Unit(Identifier.Type.Skateboarder).MapIndex);
+		}
+	}
+
+	[Fact]
+	public void TheMoveMarksAreTheTilesWithinTheMoveThatTheUnitsDataGives()
+	{
+		using (World world = NewWorld(QuietSeed))
+		{
+			UnityPlayer player = world.Start();
+			StartMatch(player);
+			EndTurn(player, 3, 4);
+			string card = player.Execute("click HandCardItemSmall(Clone) Skateb..");
+			int move = int.Parse(Regex.Match(card, @"\[CardSummon\][\s\S]*?LabelMoveRange: (\d+)").Groups[1].Value);
+			player.Execute("click Panel/ButtonSummon");
+			TapTile(player, 12);
+			TapTile(player, 12);
+
+			SortedSet<int> expected = new SortedSet<int>();
+			for (int i = 0; i < 36; ++i)
+			{
+				int distance = Math.Abs(i % 6 - 0) + Math.Abs(i / 6 - 2);
+				if (distance > 0 && distance <= move && i != 18) expected.Add(i);
+			}
+			Assert.Equal(expected, Marks(Identifier.Type.MarkMove));
+		}
+	}
+
+	[Fact]
+	public void OnItsTurnTheAISummonsAndAttacksWithTheGamesOwnAI()
+	{
+		using (World world = NewWorld(BusySeed))
+		{
+			UnityPlayer player = world.Start();
+			StartMatch(player);
+			EndTurn(player, 3, 4);
+			Summon(player, "Skateb..", 12);
+			TapTile(player, 15);
+			TapTile(player, 15);
+			player.Execute("wait 1");
+
+			string screen = EndTurn(player, 5, 4);
+
+			Identifier archer = Unit(Identifier.Type.Archer, Identifier.Team.Opponent);
+			Assert.NotNull(archer);
+			Assert.Null(Unit(Identifier.Type.Skateboarder));
+			Assert.Contains("LabelHealth: " + archer.GetComponent<Ability>().CurrentHealth + "\n", screen);
+		}
+	}
+
+	[Fact]
+	public void TheBomberCastFromTheHandHitsTheAIsUnitsButItsLeaderOnceTheManaAllows()
+	{
+		using (World world = NewWorld(BusySeed))
+		{
+			UnityPlayer player = world.Start();
+			StartMatch(player);
+			player.Execute("click HandCardItemSmall(Clone) Bomber");
+			player.Execute("click Panel/ButtonSummon");
+			Assert.Contains(TextOf(TextType.SummonChecker_Do04), player.Screen());
+
+			EndTurn(player, 3, 4);
+			EndTurn(player, 5, 5);
+			int damage = ((XmlEntityManager)UnityEngine.Object.FindObjectOfType(typeof(XmlEntityManager))).Load("Bomber").skillAttacks[0];
+			Ability archer = Unit(Identifier.Type.Archer, Identifier.Team.Opponent).GetComponent<Ability>();
+			int health = archer.CurrentHealth;
+
+			player.Execute("click HandCardItemSmall(Clone) Bomber");
+			string screen = player.Execute("click Panel/ButtonSummon");
+			Assert.DoesNotContain("LabelTitle: Bomber", screen);
+			player.WaitFor("LabelHealth: " + (health - damage));
+			Assert.Equal(health - damage, archer.CurrentHealth);
+			Assert.Equal(2, Count(player.Screen(), "LabelHealth: 30"));
+		}
+	}
+
+	[Fact]
+	public void TheChefsSkillCooksAnAllysAttackUpForTheTurnsOfItsBuff()
+	{
+		using (World world = NewWorld(QuietSeed))
+		{
+			UnityPlayer player = world.Start();
+			StartMatch(player);
+			EndTurn(player, 3, 4);
+			Summon(player, "Skateb..", 12);
+			TapTile(player, 6);
+			TapTile(player, 6);
+			player.Execute("wait 1");
+			EndTurn(player, 5, 4);
+			Summon(player, "Chef", 12);
+
+			player.Execute("click ButtonSkill");
+			TapTile(player, 6);
+			TapTile(player, 6);
+
+			Ability skateboarder = Unit(Identifier.Type.Skateboarder).GetComponent<Ability>();
+			player.WaitFor("LabelAttack: " + (skateboarder.Attack + 1));
+			Assert.Equal(skateboarder.Attack + 1, skateboarder.CurrentAttack);
+			EndTurn(player, 7, 4);
+			Assert.Equal(skateboarder.Attack + 1, skateboarder.CurrentAttack);
+			EndTurn(player, 9, 5);
+			Assert.Equal(skateboarder.Attack, skateboarder.CurrentAttack);
+		}
+	}
+
+	[Fact]
+	public void AnEmotionShowsOverTheBoard()
+	{
+		using (World world = NewWorld(QuietSeed))
+		{
+			UnityPlayer player = world.Start();
+			StartMatch(player);
+
+			player.Execute("click EmotionButton");
+			string screen = player.Execute("click EmotionHurryUp");
+
+			Assert.Contains("Emotion: " + TextOf(TextType.EmotionSitHurryUp), screen);
+		}
+	}
+
+	[Fact]
+	public void SurrenderEndsTheMatchWithTheResultAndLeavesForTheLobby()
+	{
+		using (World world = NewWorld(QuietSeed))
+		{
+			UnityPlayer player = world.Start();
+			StartMatch(player);
+
+			player.Execute("click ETCButton");
+			player.Execute("click ButtonSurrender");
+			player.Execute("click ButtonOkCancelTypeOk");
+			player.WaitFor("LabelOut: " + TextOf(TextType.ResultWnd_InitUILabelSetter01));
+			player.WaitFor("LabelGold: 10\n");
+
+			player.Execute("click ButtonResult");
+			Assert.Contains("LabelGold: 1,010", player.WaitFor("[Lobby]"));
+		}
+	}
+
+	[Fact]
+	public void AnAttackFromOffTheStraightLineOfItsRangeDealsHalfTheAttack()
+	{
+		using (World world = NewWorld(QuietSeed))
+		{
+			UnityPlayer player = world.Start();
+			StartMatch(player);
+			EndTurn(player, 3, 4);
+			Summon(player, "Skateb..", 12);
+			TapTile(player, 15);
+			TapTile(player, 15);
+			player.Execute("wait 1");
+			EndTurn(player, 5, 4);
+			int attack = Unit(Identifier.Type.Skateboarder).GetComponent<Ability>().CurrentAttack;
+
+			player.Execute("tap Skateboarder");
+			TapTile(player, 10);
+			TapTile(player, 10);
+			player.Execute("tap LeaderWomanBeginner");
+			player.Execute("tap LeaderWomanBeginner");
+
+			player.WaitFor("LabelHealth: " + (30 - attack / 2));
+		}
+	}
+
+	[Fact]
+	public void AUnitMovesFromWhereItsTurnBeganAndOnTheNextTurnFromWhereItStands()
+	{
+		using (World world = NewWorld(QuietSeed))
+		{
+			UnityPlayer player = world.Start();
+			StartMatch(player);
+			EndTurn(player, 3, 4);
+			Summon(player, "Skateb..", 12);
+			TapTile(player, 15);
+			TapTile(player, 15);
+			player.Execute("wait 1");
+
+			player.Execute("tap Skateboarder");
+			Assert.DoesNotContain(16, Marks(Identifier.Type.MarkMove));
+
+			EndTurn(player, 5, 4);
+			player.Execute("tap Skateboarder");
+			Assert.Contains(16, Marks(Identifier.Type.MarkMove));
+			TapTile(player, 16);
+			TapTile(player, 16);
+			player.Execute("wait 1");
+			Assert.Equal(16, Unit(Identifier.Type.Skateboarder).MapIndex);
+		}
+	}
+
+	[Fact]
+	public void AnItemThatAFallenUnitLeftIsTakenByTheUnitThatMovesOntoIt()
+	{
+		using (World world = NewWorld(QuietSeed))
+		{
+			world.Server.ItemDropPercent = 100;
+			UnityPlayer player = world.Start();
+			StartMatch(player);
+			EndTurn(player, 3, 4);
+			Summon(player, "Skateb..", 12);
+			TapTile(player, 15);
+			TapTile(player, 15);
+			player.Execute("wait 1");
+			EndTurn(player, 5, 4);
+			player.Execute("tap Skateboarder");
+			TapTile(player, 16);
+			TapTile(player, 16);
+			Summon(player, "Fighte..", 12);
+			TapTile(player, 14);
+			TapTile(player, 14);
+			player.Execute("wait 1");
+
+			EndTurn(player, 7, 4);
+			Assert.Null(Unit(Identifier.Type.Skateboarder));
+			Assert.Contains(16, Items());
+
+			player.Execute("tap Fighter");
+			TapTile(player, 16);
+			TapTile(player, 16);
+			player.Execute("wait 2");
+
+			Assert.DoesNotContain(16, Items());
+			Buff[] buffs = Unit(Identifier.Type.Fighter).GetComponents<Buff>();
+			Assert.Contains(buffs, b => b.TheType == Buff.Type.ItemAttack || b.TheType == Buff.Type.ItemHealth || b.TheType == Buff.Type.ItemMove);
+		}
+	}
+
+	// A match against the AI as a new account plays it: the starter deck shuffled by the seed, the player first.
+	private static World NewWorld(int seed)
+	{
+		World world = new World();
+		world.Server.PlayerFirst = true;
+		world.Server.MatchSeed = seed;
+		return world;
+	}
+
+	// Battle from the lobby, the starting hand kept: the first turn.
+	private static string StartMatch(UnityPlayer player)
+	{
+		player.Login();
+		player.Execute("click ButtonGame");
+		player.WaitFor("<ButtonOk>");
+		player.Execute("click ButtonOk");
+		return player.WaitFor("LabelNotice: Your turn");
+	}
+
+	// Ends my turn; the AI plays its turn; my next turn starts and its card is drawn into the hand.
+	private static string EndTurn(UnityPlayer player, int nextTurn, int handCards)
+	{
+		player.Execute("click ButtonTurnComplete");
+		player.WaitFor("LabelTurn: " + nextTurn, 60f);
+		return WaitForHand(player, handCards);
+	}
+
+	private static string WaitForHand(UnityPlayer player, int cards)
+	{
+		for (float waited = 0f; waited < 20f; waited += 0.1f)
+		{
+			string screen = player.Screen();
+			if (Count(screen, "<HandCardItemSmall(Clone)>") == cards && DrawCardWnd().IsWait()) return screen;
+			player.RunFrames(0.1f);
+		}
+		throw new TimeoutException("the hand never held " + cards + " cards:\n" + player.Screen());
+	}
+
+	private static int Count(string text, string part)
+	{
+		int count = 0;
+		for (int i = text.IndexOf(part, StringComparison.Ordinal); i >= 0; i = text.IndexOf(part, i + 1, StringComparison.Ordinal)) ++count;
+		return count;
+	}
+
+	// Summons the hand card showing that title onto an entrance tile: the card, its summon button, the tile twice.
+	private static string Summon(UnityPlayer player, string title, int mapIndex)
+	{
+		player.Execute("click HandCardItemSmall(Clone) " + title);
+		player.Execute("click Panel/ButtonSummon");
+		TapTile(player, mapIndex);
+		return TapTile(player, mapIndex);
+	}
+
+	// Taps the board's tile at that map index (as the player sees the board) where the main camera shows it.
+	private static string TapTile(UnityPlayer player, int mapIndex)
+	{
+		foreach (IdentifierTile tile in UnityEngine.Object.FindObjectsOfType(typeof(IdentifierTile)))
+		{
+			if (tile.MapIndex != mapIndex) continue;
+			UnityEngine.Vector3 p = UnityEngine.Camera.main.WorldToScreenPoint(tile.GetComponent<UnityEngine.Collider>().bounds.center);
+			return player.Execute(string.Format(System.Globalization.CultureInfo.InvariantCulture, "tap {0} {1}", p.x, p.y));
+		}
+		throw new InvalidOperationException("no tile " + mapIndex);
+	}
+
+	// The unit of that type on the field, as the board holds it.
+	private static Identifier Unit(Identifier.Type type, Identifier.Team team = Identifier.Team.My)
+	{
+		foreach (Identifier unit in UnityEngine.Object.FindObjectsOfType(typeof(Identifier)))
+		{
+			if (unit.TheType == type && unit.TheTeam == team && unit.TheState == Identifier.State.Field) return unit;
+		}
+		return null;
+	}
+
+	// The tiles that a range mark of that type shows now.
+	private static SortedSet<int> Marks(Identifier.Type type)
+	{
+		SortedSet<int> tiles = new SortedSet<int>();
+		foreach (Identifier mark in UnityEngine.Object.FindObjectsOfType(typeof(Identifier)))
+		{
+			if (mark.TheType == type) tiles.Add(mark.MapIndex);
+		}
+		return tiles;
+	}
+
+	// The tiles where live items lie.
+	private static List<int> Items()
+	{
+		List<int> tiles = new List<int>();
+		foreach (Item item in UnityEngine.Object.FindObjectsOfType(typeof(Item)))
+		{
+			if (item.IsLive()) tiles.Add(item.GetComponent<Identifier>().MapIndex);
+		}
+		return tiles;
+	}
+
+	private static DrawCardWnd DrawCardWnd()
+	{
+		return (DrawCardWnd)UnityEngine.Object.FindObjectOfType(typeof(DrawCardWnd));
+	}
+
+	private static string TextOf(TextType type)
+	{
+		return MonoSingleton<TextManager>.Instance.GetValue(type);
 	}
 }

@@ -62,6 +62,12 @@ public class HandCardWnd : Wnd
         handCardSetter.Init();
     }
 
+    // 뽑는 카드 창도 함께 보인다. (DrawCardWnd는 보일 때부터 뽑은 카드를 기다린다)
+    protected override void OnShow()
+    {
+        ShowChild(WndType.DrawCard);
+    }
+
     public override void OnClick(string buttonName, GameObject theGameObject)
     {
         if (theGameObject == null)

@@ -62,7 +62,7 @@ public abstract class StateManager<TID, TOwner, TMgr>
 		}
 	}
 
-	// 상태를 바꾼다: 나가기 -> 인수 전달 -> 들어가기.
+	// 상태를 바꾼다: 나가기 -> 들어가기 -> 인수 전달. (상태들은 들어갈 때 인수로 받는 값들을 지운다)
 	public void ChangeState(TID theID)
 	{
 		if (!states.ContainsKey(theID))
@@ -80,10 +80,10 @@ public abstract class StateManager<TID, TOwner, TMgr>
 		currentID = theID;
 		current = states[theID];
 
+		current.Entering();
+
 		current.SetArguments(arguments);
 		arguments.Clear();
-
-		current.Entering();
 	}
 
 	// 다음 상태에 넘길 인수를 추가한다.

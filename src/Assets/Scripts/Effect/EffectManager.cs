@@ -149,6 +149,12 @@ public class EffectManager : MonoBehaviour
 		return stringBuilder.ToString();
 	}
 
+	// 끝난 이펙트는 곧 지운다: 이펙트가 끝나기를 기다리는 쪽은 이펙트가 없어지기를 본다 (SkillChef).
+	void LateUpdate()
+	{
+		ActionTurn();
+	}
+
 	// 턴이 지날 때 끝난 이펙트를 지운다.
 	public void ActionTurn()
 	{

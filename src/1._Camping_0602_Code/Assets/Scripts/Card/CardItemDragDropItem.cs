@@ -19,8 +19,9 @@ public class CardItemDragDropItem : UIDragDropItem
 
 	protected override void OnDragDropRelease(GameObject surface)
 	{
-		Move(surface);
+		// 먼저 원래 자리로 돌아와야 창이 카드를 찾는다.
 		base.OnDragDropRelease(surface);
+		Move(surface);
 	}
 
 	private void Move(GameObject surface)
@@ -40,6 +41,12 @@ public class CardItemDragDropItem : UIDragDropItem
 		if(null == cardItem)
 		{
 			CLog.Instance.ErrorLog();
+			return;
+		}
+
+		// 남은 장수가 없는 (회색) 카드는 옮기지 않는다.
+		if(cardItem.GetQuantity() <= 0)
+		{
 			return;
 		}
 

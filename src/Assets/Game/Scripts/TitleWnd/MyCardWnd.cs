@@ -317,7 +317,7 @@ public class MyCardWnd : Wnd
 			ShowChild(WndType.DeckEdit);
 			ShowChild(WndType.CardList);
 
-			ComputeOutCardList();
+			// CardListWnd.OnShow has taken the deck's cards out of the list already; a second time left them below zero.
 			StartCoroutine(RepositionScrollView(WndType.DeckEdit));
 
 			button.gameObject.SetActive(true);

@@ -149,7 +149,7 @@ public class ProfileNationWnd : Wnd
             }
             theUISprite.spriteName = nationType.ToString();
 
-            UILabel theUILabel = item.GetComponentInChildren<UILabel>();
+            UILabel theUILabel = item.GetComponentInChildren<UILabel>(true);
             if (theUILabel == null)
             {
                 return;

@@ -228,7 +228,12 @@ public class UIWndLoading : BaseLoading {
 
         foreach (KeyValuePair<WndType, Wnd> wnd in wnds) {
             wnd.Value.gameObject.SetActive(true);
+            List<GameObject> hidden = new List<GameObject>();
+            foreach (Wnd child in wnd.Value.GetComponentsInChildren<Wnd>(true)) {
+                if (!child.gameObject.activeSelf) { hidden.Add(child.gameObject); child.gameObject.SetActive(true); }
+            }
             topWnd.InitDesendant(wnd.Value.transform);
+            foreach (GameObject child in hidden) child.SetActive(false);
             wnd.Value.gameObject.SetActive(false);
         }
 
