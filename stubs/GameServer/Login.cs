@@ -100,6 +100,7 @@ public partial class Server
 		SendShopData(c, a);
 		SendRewardData(c, a);
 		SendSocialData(c, a);
+		SendResumeData(c, a);
 		c.Send(Packet(ServerPacketID.ServerPlayer, a.gem, a.gold, a.fragment, a.selectDeckId, a.selectLeaderId,
 			a.trainingLevel, a.challengeLevel, a.tutorialStage));
 	}
@@ -109,6 +110,7 @@ public partial class Server
 	partial void SendShopData(Connection c, Account a);
 	partial void SendRewardData(Connection c, Account a);
 	partial void SendSocialData(Connection c, Account a);
+	partial void SendResumeData(Connection c, Account a);
 
 	private static object[] DeckValues(Account.Deck deck)
 	{

@@ -1,7 +1,8 @@
-// Stand-in for the game server: one match against the AI opponent, in memory. The client's own AI code plays the
-// opponent; the match keeps what the server must know to answer: each unit (its card data, owner, place, attack and
-// health), each side's stack, hand and mana, whose turn it is and until when. Map indices are the wire's (the first
-// player's orientation), as the client sends and reads them.
+// Stand-in for the game server: one match, in memory: against the AI opponent or a scripted one (training, challenge,
+// trying a unit), which the client's own code plays over the player's connection, or between two players, each on
+// their own connection. The match keeps what the server must know to answer: each unit (its card data, owner, place,
+// attack and health), each side's stack, hand and mana, whose turn it is and until when. Map indices are the wire's
+// (the first player's orientation), as the client sends and reads them.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -21,6 +22,7 @@ public class Match
 		public int mapIndex = -1;
 		public int attack;
 		public int health;
+		public int move;
 		public XmlEntity data;
 		public bool IsLeader { get { return type >= Identifier.Type.LeaderManBeginner && type < Identifier.Type.LeaderMax; } }
 		public bool Alive { get { return place == Place.Field && health > 0; } }
@@ -30,8 +32,15 @@ public class Match
 	{
 		public int account;
 		public string name;
-		public bool ai;
+		public bool ai;					// played by the other side's client (the AI, a scripted opponent)
+		public Connection connection;	// the player's (null for a side the other client plays)
+		public Account owner;			// the player's account (null for the AI)
+		public int nation;
+		public int rankType;
+		public bool ready;
+		public bool startComplete;
 		public Unit leader;
+		public readonly List<Unit> units = new List<Unit>();		// all of the side's units
 		public readonly List<Unit> stack = new List<Unit>();
 		public readonly List<Unit> hand = new List<Unit>();
 		public readonly List<Unit> start = new List<Unit>();
@@ -40,12 +49,15 @@ public class Match
 		public int mana;
 	}
 
-	// An item on a tile: a unit that moves onto it takes it; it goes after its turns (ItemManager.ActionTurn).
+	// An item on a tile: a unit that moves onto it takes it; it goes after its turns (ItemManager.ActionTurn). One
+	// that the match placed under a unit shows when the unit dies, as a random item that gives that item's buff.
 	public class Item
 	{
 		public Identifier.Type type;
+		public Identifier.Type gives;
 		public int mapIndex;
 		public int live;
+		public bool hidden;
 	}
 
 	public const int MapWidth = 6;
@@ -55,30 +67,61 @@ public class Match
 	public const int DoubleDrawTurnStart = 19;
 	public const int DoubleDrawTurnEnd = 22;
 
-	public Connection connection;
-	public Account account;
-	public Side me;
-	public Side ai;
+	public int gameType;
+	public int level;				// the training or challenge level
+	public Side me;					// the side of the player who joined (the first to accept a friendly match)
+	public Side ai;					// the other side: the AI, a scripted opponent or the other player
 	public Side first;
 	public Side active;
 	public int mapType;
 	public int turn;
 	public DateTime turnEnd;
 	public bool ready;
+	public bool timed = true;		// the server passes a turn whose time is up
 	public bool over;
+	public DateTime left;			// when a player's connection went (DateTime.MinValue: connected)
 	public int loser;
 	public readonly Dictionary<int, Unit> units = new Dictionary<int, Unit>();
 	public readonly List<Item> items = new List<Item>();
 	public System.Random random;
+	// The data of a training, a challenge stage, a unit tried.
+	public XmlTraining training;
+	public XmlChallenge challenge;
+	public XmlTry tryData;
 
 	public Side Other(Side side) { return side == me ? ai : me; }
 	public Side Second { get { return Other(first); } }
+	public IEnumerable<Side> Sides { get { yield return me; yield return ai; } }
+	public IEnumerable<Side> Players { get { return Sides.Where(s => !s.ai); } }
+
+	// The side that a connection plays (its account's), and whether it may act for a side: its own, or the one its
+	// client plays for the server (the AI, a scripted opponent).
+	public Side SideOf(Connection c)
+	{
+		return Sides.FirstOrDefault(s => !s.ai && c.Account != null && s.account == c.Account.id);
+	}
+
+	public bool Drives(Connection c, Side side)
+	{
+		Side mine = SideOf(c);
+		return mine != null && (mine == side || side.ai);
+	}
+
+	// A packet to every player in the match (each client reads the wire's map indices in its own orientation).
+	public void Send(SP2Packet packet)
+	{
+		foreach (Side side in Players)
+		{
+			if (side.connection != null) side.connection.Send(packet);
+		}
+	}
 
 	public Unit Add(Side side, int id, Identifier.Type type)
 	{
 		XmlEntity data = Data(type);
-		Unit unit = new Unit { id = id, type = type, side = side, data = data, attack = data.attack, health = data.health };
+		Unit unit = new Unit { id = id, type = type, side = side, data = data, attack = data.attack, health = data.health, move = data.move };
 		units[id] = unit;
+		side.units.Add(unit);
 		return unit;
 	}
 
@@ -128,13 +171,19 @@ public class Match
 		return target != null && target.side != unit.side ? target : null;
 	}
 
-	// The units a magic card hits: the bomber bombs every enemy unit on the field but the leader (MagicBomber).
-	// Other cards report their results by ClientSyncUnit.
-	public List<Unit> MagicTargets(Unit card)
+	// The units a magic card hits: the bomber bombs every enemy unit on the field but the leader (MagicBomber); a
+	// damage card whose explosion is its target tile only (the arrow) hits the enemy there. Other cards report their
+	// results by ClientSyncUnit.
+	public List<Unit> MagicTargets(Unit card, int mapIndex)
 	{
 		List<Unit> targets = new List<Unit>();
-		if (card.type != Identifier.Type.Bomber || card.data.skillAttacks.Count == 0) return targets;
-		targets.AddRange(units.Values.Where(u => u.Alive && u.side != card.side && !u.IsLeader));
+		XmlEntity data = card.data;
+		if (data.skillAttacks.Count == 0) return targets;
+		if (card.type == Identifier.Type.Bomber)
+			targets.AddRange(units.Values.Where(u => u.Alive && u.side != card.side && !u.IsLeader));
+		else if (data.magicExplosionRange == 0 && data.magicExplosionCoords.Count == 1 && data.magicExplosionCoords[0].x == 0 &&
+			data.magicExplosionCoords[0].y == 0 && At(mapIndex) != null && At(mapIndex).side != card.side)
+			targets.Add(At(mapIndex));
 		return targets;
 	}
 

@@ -34,6 +34,8 @@ public static class Program
 		Web site = new Web(web, new Uri(config.liveURL).Port);
 		site.Start();
 		Server server = new Server(config.liveGameServerIpPorts[0].port);
+		// A new player begins with the lobby tutorial's intro.
+		server.NewAccountTutorialStage = (int)TutorialStage.TutorialStageType.Intro;
 		server.Start();
 		Console.WriteLine("game server on " + server.Port + ", web on " + config.liveURL + " serving " + Path.GetFullPath(web));
 

@@ -363,6 +363,7 @@ public partial class Server
 		{
 			SendTo(a, Packet(ServerPacketID.ServerFriendlyMatch, MatchAccepted));
 			SendTo(other, Packet(ServerPacketID.ServerFriendlyMatch, MatchAccepted));
+			StartFriendlyMatch(other, a);
 		}
 	}
 }

@@ -74,6 +74,17 @@ public class UnityPlayer
 				else if (words.Length == 2) error = Tap(Arg(words, 1));
 				else error = "tap X Y, tap NAME";
 				break;
+			case "press":
+				float held;
+				string[] rest = words.Length > 2 ? words[2].Split(' ') : new string[0];
+				if (rest.Length == 2 && float.TryParse(Arg(words, 1), NumberStyles.Float, CultureInfo.InvariantCulture, out x) &&
+					float.TryParse(rest[0], NumberStyles.Float, CultureInfo.InvariantCulture, out y) &&
+					float.TryParse(rest[1], NumberStyles.Float, CultureInfo.InvariantCulture, out held))
+					Tap(new Vector2(x, y), held);
+				else if (rest.Length == 1 && float.TryParse(rest[0], NumberStyles.Float, CultureInfo.InvariantCulture, out held))
+					error = Tap(Arg(words, 1), held);
+				else error = "press X Y SECONDS, press NAME SECONDS";
+				break;
 			case "wait":
 				float seconds;
 				if (float.TryParse(Arg(words, 1), NumberStyles.Float, CultureInfo.InvariantCulture, out seconds)) RunFrames(seconds);
@@ -85,7 +96,7 @@ public class UnityPlayer
 				Application.Quit();
 				return "";
 			default:
-				error = "commands: click NAME [TEXT], type NAME TEXT, drag NAME TARGET [TEXT], key KEY, tap X Y, tap NAME, wait SECONDS, screen, quit";
+				error = "commands: click NAME [TEXT], type NAME TEXT, drag NAME TARGET [TEXT], key KEY, tap X Y, tap NAME, press X Y SECONDS, press NAME SECONDS, wait SECONDS, screen, quit";
 				break;
 		}
 		if (error != null) return error + "\n" + Screen();
@@ -164,7 +175,7 @@ public class UnityPlayer
 	// Touches the active object of that name (an instance also by its prefab's name; the first found, one with a
 	// collider first) where the camera that renders it shows it: the UI camera for an object under a UI Root, else
 	// the main camera.
-	private string Tap(string name)
+	private string Tap(string name, float held = 0f)
 	{
 		GameObject found = null;
 		foreach (Transform t in UnityEngine.Object.FindObjectsOfType(typeof(Transform)))
@@ -180,13 +191,14 @@ public class UnityPlayer
 		Collider collider = found.GetComponent<Collider>();
 		Vector3 point = camera.WorldToScreenPoint(collider != null ? collider.bounds.center : found.transform.position);
 		if (point.z <= 0f || point.x < 0f || point.y < 0f || point.x > UnityEngine.Screen.width || point.y > UnityEngine.Screen.height) return name + " is out of view";
-		Tap(new Vector2(point.x, point.y));
+		Tap(new Vector2(point.x, point.y), held);
 		return null;
 	}
 
-	// A tap: the touch begins in one frame and ends in the next. The game's Selector reads the touch that its
-	// InputManager took in the frame before, at a fixed step: the touch begins in a frame that a fixed step follows.
-	private void Tap(Vector2 position)
+	// A tap: the touch begins in one frame and ends in the next (a press: it stays for the seconds held). The game's
+	// Selector reads the touch that its InputManager took in the frame before, at a fixed step: the touch begins in a
+	// frame that a fixed step follows.
+	private void Tap(Vector2 position, float held = 0f)
 	{
 		for (int i = 0; i < 6; ++i)
 		{
@@ -195,7 +207,8 @@ public class UnityPlayer
 			if (fixedTime + Time.fixedDeltaTime <= next + 1e-6f) break;
 			RunFrames(FrameTime);
 		}
-		Input.FeedTouch(position);
+		if (held > 0f) Input.FeedTouch(position, Mathf.CeilToInt(held / FrameTime));
+		else Input.FeedTouch(position);
 	}
 
 	private static string Type(string name, string text)

@@ -57,6 +57,19 @@ namespace UnityEngine
 			}
 		}
 
+		// A touch held at a screen point: it begins in the next frame, stays (phase Stationary) for the given frames,
+		// then ends.
+		public static void FeedTouch(Vector2 position, int heldFrames)
+		{
+			lock (pendingKeys)
+			{
+				pendingTouches.Add(new Touch { fingerId = 0, position = position, phase = TouchPhase.Began, tapCount = 1 });
+				for (int i = 0; i < heldFrames; ++i)
+					pendingTouches.Add(new Touch { fingerId = 0, position = position, phase = TouchPhase.Stationary, tapCount = 1 });
+				pendingTouches.Add(new Touch { fingerId = 0, position = position, phase = TouchPhase.Ended, tapCount = 1 });
+			}
+		}
+
 		internal static void Reset()
 		{
 			lock (pendingKeys)

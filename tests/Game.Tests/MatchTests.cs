@@ -80,21 +80,21 @@ public class MatchTests
 			string card = player.Execute("click HandCardItemSmall(Clone) Skateb..");
 			int attack = int.Parse(Regex.Match(card, @"\[CardSummon\][\s\S]*?LabelAttack: (\d+)").Groups[1].Value);
 			player.Execute("click Panel/ButtonSummon");
-			TapTile(player, 12);
-			string screen = TapTile(player, 12);
+			player.TapTile(12);
+			string screen = player.TapTile(12);
 			Assert.DoesNotContain("LabelTitle: Skateb..", screen);
 			Assert.Equal(12, Unit(Identifier.Type.Skateboarder).MapIndex);
 
-			TapTile(player, 15);
-			TapTile(player, 15);
+			player.TapTile(15);
+			player.TapTile(15);
 			player.Execute("wait 1");
 			Assert.Equal(15, Unit(Identifier.Type.Skateboarder).MapIndex);
 
 			screen = EndTurn(player, 5, 4);
 			Assert.Equal(2, Count(screen, "LabelHealth: 30"));
 			player.Execute("tap Skateboarder");
-			TapTile(player, 16);
-			TapTile(player, 16);
+			player.TapTile(16);
+			player.TapTile(16);
 			player.Execute("tap LeaderWomanBeginner");
 			player.Execute("tap LeaderWomanBeginner");
 
@@ -115,13 +115,13 @@ public class MatchTests
 			EndTurn(player, 3, 4);
 			Summon(player, "Skateb..", 12);
 
-			TapTile(player, 16);
-			TapTile(player, 16);
+			player.TapTile(16);
+			player.TapTile(16);
 			player.Execute("wait 1");
 			Assert.Equal(12, Unit(Identifier.Type.Skateboarder).MapIndex);
 
-			TapTile(player, 15);
-			TapTile(player, 15);
+			player.TapTile(15);
+			player.TapTile(15);
 			player.Execute("wait 1");
 			Assert.Equal(15, Unit(Identifier.Type.Skateboarder).MapIndex);
 		}
@@ -138,8 +138,8 @@ public class MatchTests
 			string card = player.Execute("click HandCardItemSmall(Clone) Skateb..");
 			int move = int.Parse(Regex.Match(card, @"\[CardSummon\][\s\S]*?LabelMoveRange: (\d+)").Groups[1].Value);
 			player.Execute("click Panel/ButtonSummon");
-			TapTile(player, 12);
-			TapTile(player, 12);
+			player.TapTile(12);
+			player.TapTile(12);
 
 			SortedSet<int> expected = new SortedSet<int>();
 			for (int i = 0; i < 36; ++i)
@@ -160,8 +160,8 @@ public class MatchTests
 			StartMatch(player);
 			EndTurn(player, 3, 4);
 			Summon(player, "Skateb..", 12);
-			TapTile(player, 15);
-			TapTile(player, 15);
+			player.TapTile(15);
+			player.TapTile(15);
 			player.Execute("wait 1");
 
 			string screen = EndTurn(player, 5, 4);
@@ -208,15 +208,15 @@ public class MatchTests
 			StartMatch(player);
 			EndTurn(player, 3, 4);
 			Summon(player, "Skateb..", 12);
-			TapTile(player, 6);
-			TapTile(player, 6);
+			player.TapTile(6);
+			player.TapTile(6);
 			player.Execute("wait 1");
 			EndTurn(player, 5, 4);
 			Summon(player, "Chef", 12);
 
 			player.Execute("click ButtonSkill");
-			TapTile(player, 6);
-			TapTile(player, 6);
+			player.TapTile(6);
+			player.TapTile(6);
 
 			Ability skateboarder = Unit(Identifier.Type.Skateboarder).GetComponent<Ability>();
 			player.WaitFor("LabelAttack: " + (skateboarder.Attack + 1));
@@ -271,15 +271,15 @@ public class MatchTests
 			StartMatch(player);
 			EndTurn(player, 3, 4);
 			Summon(player, "Skateb..", 12);
-			TapTile(player, 15);
-			TapTile(player, 15);
+			player.TapTile(15);
+			player.TapTile(15);
 			player.Execute("wait 1");
 			EndTurn(player, 5, 4);
 			int attack = Unit(Identifier.Type.Skateboarder).GetComponent<Ability>().CurrentAttack;
 
 			player.Execute("tap Skateboarder");
-			TapTile(player, 10);
-			TapTile(player, 10);
+			player.TapTile(10);
+			player.TapTile(10);
 			player.Execute("tap LeaderWomanBeginner");
 			player.Execute("tap LeaderWomanBeginner");
 
@@ -296,8 +296,8 @@ public class MatchTests
 			StartMatch(player);
 			EndTurn(player, 3, 4);
 			Summon(player, "Skateb..", 12);
-			TapTile(player, 15);
-			TapTile(player, 15);
+			player.TapTile(15);
+			player.TapTile(15);
 			player.Execute("wait 1");
 
 			player.Execute("tap Skateboarder");
@@ -306,8 +306,8 @@ public class MatchTests
 			EndTurn(player, 5, 4);
 			player.Execute("tap Skateboarder");
 			Assert.Contains(16, Marks(Identifier.Type.MarkMove));
-			TapTile(player, 16);
-			TapTile(player, 16);
+			player.TapTile(16);
+			player.TapTile(16);
 			player.Execute("wait 1");
 			Assert.Equal(16, Unit(Identifier.Type.Skateboarder).MapIndex);
 		}
@@ -323,16 +323,16 @@ public class MatchTests
 			StartMatch(player);
 			EndTurn(player, 3, 4);
 			Summon(player, "Skateb..", 12);
-			TapTile(player, 15);
-			TapTile(player, 15);
+			player.TapTile(15);
+			player.TapTile(15);
 			player.Execute("wait 1");
 			EndTurn(player, 5, 4);
 			player.Execute("tap Skateboarder");
-			TapTile(player, 16);
-			TapTile(player, 16);
+			player.TapTile(16);
+			player.TapTile(16);
 			Summon(player, "Fighte..", 12);
-			TapTile(player, 14);
-			TapTile(player, 14);
+			player.TapTile(14);
+			player.TapTile(14);
 			player.Execute("wait 1");
 
 			EndTurn(player, 7, 4);
@@ -340,8 +340,8 @@ public class MatchTests
 			Assert.Contains(16, Items());
 
 			player.Execute("tap Fighter");
-			TapTile(player, 16);
-			TapTile(player, 16);
+			player.TapTile(16);
+			player.TapTile(16);
 			player.Execute("wait 2");
 
 			Assert.DoesNotContain(16, Items());
@@ -400,21 +400,10 @@ public class MatchTests
 	{
 		player.Execute("click HandCardItemSmall(Clone) " + title);
 		player.Execute("click Panel/ButtonSummon");
-		TapTile(player, mapIndex);
-		return TapTile(player, mapIndex);
+		player.TapTile(mapIndex);
+		return player.TapTile(mapIndex);
 	}
 
-	// Taps the board's tile at that map index (as the player sees the board) where the main camera shows it.
-	private static string TapTile(UnityPlayer player, int mapIndex)
-	{
-		foreach (IdentifierTile tile in UnityEngine.Object.FindObjectsOfType(typeof(IdentifierTile)))
-		{
-			if (tile.MapIndex != mapIndex) continue;
-			UnityEngine.Vector3 p = UnityEngine.Camera.main.WorldToScreenPoint(tile.GetComponent<UnityEngine.Collider>().bounds.center);
-			return player.Execute(string.Format(System.Globalization.CultureInfo.InvariantCulture, "tap {0} {1}", p.x, p.y));
-		}
-		throw new InvalidOperationException("no tile " + mapIndex);
-	}
 
 	// The unit of that type on the field, as the board holds it.
 	private static Identifier Unit(Identifier.Type type, Identifier.Team team = Identifier.Team.My)

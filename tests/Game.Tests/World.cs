@@ -117,4 +117,16 @@ public static class PlayerExtensions
 		player.Execute("click ButtonGuest");
 		return player.WaitFor("[Lobby]");
 	}
+
+	// Taps the board's tile at that map index (as the player sees the board) where the main camera shows it.
+	public static string TapTile(this UnityPlayer player, int mapIndex)
+	{
+		foreach (IdentifierTile tile in UnityEngine.Object.FindObjectsOfType(typeof(IdentifierTile)))
+		{
+			if (tile.MapIndex != mapIndex) continue;
+			UnityEngine.Vector3 p = UnityEngine.Camera.main.WorldToScreenPoint(tile.GetComponent<UnityEngine.Collider>().bounds.center);
+			return player.Execute(string.Format(System.Globalization.CultureInfo.InvariantCulture, "tap {0} {1}", p.x, p.y));
+		}
+		throw new InvalidOperationException("no tile " + mapIndex);
+	}
 }
