@@ -54,13 +54,16 @@ public class Cryption
 	}
 
 	public UInt32 MakeDigest(byte[] szSrc, int len) {
-		md5.MD5Init(md5_ctx);
-		md5.MD5Update(md5_ctx, szSrc, (uint)len);
-		md5.MD5Final(byteDigest, md5_ctx);
+		// 보낼 때(메인 스레드)와 받을 때(소켓 콜백 스레드) 함께 불린다.
+		lock (md5_ctx) {
+			md5.MD5Init(md5_ctx);
+			md5.MD5Update(md5_ctx, szSrc, (uint)len);
+			md5.MD5Final(byteDigest, md5_ctx);
 
-		Buffer.BlockCopy(byteDigest, 0, dwDigest, 0, byteDigest.Length);
+			Buffer.BlockCopy(byteDigest, 0, dwDigest, 0, byteDigest.Length);
 
-		UInt32 sum = dwDigest[0] ^ dwDigest[1] ^ dwDigest[2] ^ dwDigest[3];
-		return sum;
+			UInt32 sum = dwDigest[0] ^ dwDigest[1] ^ dwDigest[2] ^ dwDigest[3];
+			return sum;
+		}
 	}
 }
