@@ -275,7 +275,8 @@ public partial class Server
 	}
 
 	// ServerTurn: i account, i turnTime, i n, n×(i id, i type); the AI's start cards come with its first turn (the
-	// client makes drawn cards hand units), and a ServerAI Draw gives them to the AI and starts its turn.
+	// client makes drawn cards hand units), and a ServerAI Draw gives them to the AI and starts its turn. In a training
+	// the opponent's cards are the script's to play: the Draw gives none, and starts the AI once the script turned it on.
 	private void StartTurn(Match m, Match.Side side)
 	{
 		m.turn++;
@@ -294,7 +295,9 @@ public partial class Server
 		side.hand.AddRange(drawn.Where(u => !side.hand.Contains(u)));
 		m.turnEnd = m.timed ? DateTime.UtcNow.AddSeconds(TurnSeconds + 1) : DateTime.MaxValue;
 		m.Send(Packet(ServerPacketID.ServerTurn, side.account, TurnSeconds, drawn.Count, drawn.Select(u => new object[] { u.id, u.type })));
-		if (side.ai && (m.gameType == GameTypeAI || m.gameType == GameTypeTry))
+		if (side.ai && m.gameType == GameTypeTraining)
+			m.Send(Packet(ServerPacketID.ServerAI, AIDraw, 0));
+		else if (side.ai && (m.gameType == GameTypeAI || m.gameType == GameTypeTry))
 			m.Send(Packet(ServerPacketID.ServerAI, AIDraw, drawn.Count, drawn.Select(u => new object[] { side.account, u.id })));
 	}
 
@@ -402,6 +405,24 @@ public partial class Server
 		foreach (Match.Unit target in hit) target.health -= unit.data.skillAttacks[0];
 		m.Send(Packet(ServerPacketID.ServerMagic, Ok, unit.side.account, unit.id, unit.type, mapIndex1, mapIndex2, unit.data.mana));
 		foreach (Match.Unit target in hit) Die(m, target);
+		if (unit.type == Identifier.Type.RandomArrow) RandomArrows(m, unit);
+	}
+
+	// The random arrow's arrows (its first value) each hit an enemy still standing, chosen at random; the client fires
+	// them in turn (ServerRandomArrow: i magic id, i n, n×i id), then the dead die.
+	private void RandomArrows(Match m, Match.Unit arrow)
+	{
+		List<Match.Unit> hit = new List<Match.Unit>();
+		for (int i = 0; i < (arrow.data.values.Count > 0 ? arrow.data.values[0] : 0); ++i)
+		{
+			List<Match.Unit> enemies = m.units.Values.Where(u => u.Alive && u.side != arrow.side).ToList();
+			if (enemies.Count == 0) break;
+			Match.Unit target = enemies[m.random.Next(enemies.Count)];
+			target.health -= arrow.data.skillAttacks[0];
+			hit.Add(target);
+		}
+		m.Send(Packet(ServerPacketID.ServerRandomArrow, arrow.id, hit.Count, hit.Select(u => u.id)));
+		foreach (Match.Unit target in hit.Distinct()) Die(m, target);
 	}
 
 	// A unit of the side whose turn it is, on the field, that the sender may move.

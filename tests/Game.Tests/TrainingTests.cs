@@ -116,6 +116,57 @@ public class TrainingTests
 		}
 	}
 
+	// The second chapter's trainings: after the prolog the player ends each turn; on the opponent's turn the training's
+	// script plays its card or hands the turn to the client's AI (turned on by the script, or by the turn's AI packet
+	// once it is on), which ends it. The fourth and fifth go on to the opponent's second turn: the AI kept on, and the
+	// random arrow that the script plays. The player gives up: the defeat, the training's ending, and back to the list
+	// with the training not cleared.
+	[Theory]
+	[InlineData(4, 5)]
+	[InlineData(5, 5)]
+	[InlineData(6, 3)]
+	[InlineData(7, 3)]
+	[InlineData(8, 3)]
+	[InlineData(9, 3)]
+	[InlineData(10, 3)]
+	[InlineData(11, 3)]
+	public void ATrainingOfTheSecondChapterPlaysTheOpponentsTurnsUntilThePlayerGivesUp(int level, int lastTurn)
+	{
+		using (World world = new World())
+		{
+			world.Server.NewAccountSetup = a => { a.trainingLevel = level - 1; a.challengeLevel = 5; };
+			UnityPlayer player = world.Start();
+			player.Login();
+			StartTraining(player, "[TrainingChapter02]", "Item" + (level - 3).ToString("00"));
+
+			Talk(player, 30f);
+			for (int turn = 1; turn < lastTurn; turn += 2)
+			{
+				player.WaitFor("LabelTurn: " + turn + "\n", 60f);
+				for (int i = 0; i < 100 && player.Screen().Contains("LabelNotice: "); ++i) player.RunFrames(0.1f);
+				for (int i = 0; i < 30 && player.Screen().Contains("LabelTurn: " + turn + "\n"); ++i)
+				{
+					player.Execute("click ButtonTurnComplete");		// the button slides in a while after the turn starts
+					player.RunFrames(1f);
+				}
+				for (int i = 0; i < 900 && !player.Screen().Contains("LabelTurn: " + (turn + 2) + "\n"); ++i)
+				{
+					if (player.Screen().Contains("<ButtonSpeech>")) player.Execute("click ButtonSpeech");
+					player.RunFrames(0.1f);
+				}
+			}
+			player.WaitFor("LabelTurn: " + lastTurn + "\n", 1f);
+			player.Execute("click ETCButton");
+			player.Execute("click ButtonSurrender");
+			player.Execute("click ButtonOkCancelTypeOk");
+			player.WaitFor("LabelDefeat: ");
+			player.Execute("click ButtonResult");
+			player.WaitFor("[TrainingChapter02]");
+
+			Assert.Equal(level - 1, world.Server.AccountNamed("#").trainingLevel);
+		}
+	}
+
 	// Training, the chapter's list, a stage and its start.
 	private static void StartTraining(UnityPlayer player, string chapter, string item)
 	{

@@ -7,7 +7,7 @@ using System.Collections.Generic;
 //   Change(Start)   : AI 턴이 시작됐다 (ReceiveActionAI, 연습).
 //   생각             : 필드의 AI 유닛(엔티티)과 손패로 할 수 있는 행동(AIConduct)을 모두 모아
 //                      AIConductManager 에 넣는다. 가장 무거운 행동을 보여 주고 보낸다.
-//   Change(Receive) : 서버가 행동을 돌려줬다 (ReceiveActionMove/Attack/Skill/Summon/Magic).
+//   Change(Receive) : 서버가 행동을 돌려줬다 (ReceiveActionMove/Attack/Skill/Summon/Magic, 연습이 보낸 것도).
 //                      유닛들이 멈추면 남은 행동을 보내거나 다시 생각한다.
 //   할 것이 없으면 턴을 끝낸다 (ClientTurnComplete).
 //***********************************************************
@@ -126,8 +126,9 @@ public class AIEntityManager : MonoBehaviour
 	{
 		if (active == false) { return; }
 
-		// 보낸 행동의 대답만 기다린다.
-		if (theState == State.Receive && state != State.ProcessSended) { return; }
+		// 보낸 행동의 대답만 기다린다. 연습이 상대 대신 보낸 행동(마법, 소환)의 대답은 AI 턴을 이어 간다.
+		if (theState == State.Receive && state != State.ProcessSended
+			&& (state != State.None || turnManager == null || turnManager.ActiveTeam != Identifier.Team.Opponent)) { return; }
 
 		state = theState;
 		lapse = Time.time;
