@@ -265,9 +265,9 @@ public class SocialTests
 			Do(player, "click ButtonDelete", TextOf(TextType.MyFriendsWnd_OnClick01));
 
 			player.Execute("click ButtonOkCancelTypeOk");
-			string friends = player.WaitFor("Friends 0/30");
+			player.WaitFor("Friends 0/30");
+			player.WaitWithout("Dario");			// the list's item goes at the end of the frame
 
-			Assert.DoesNotContain("Dario", friends);
 			Assert.Empty(world.Server.AccountNamed("Dario").friends);
 		}
 	}
