@@ -413,7 +413,7 @@ public partial class Server
 	private void RandomArrows(Match m, Match.Unit arrow)
 	{
 		List<Match.Unit> hit = new List<Match.Unit>();
-		for (int i = 0; i < (arrow.data.values.Count > 0 ? arrow.data.values[0] : 0); ++i)
+		for (int i = 0; i < arrow.data.values[0]; ++i)
 		{
 			List<Match.Unit> enemies = m.units.Values.Where(u => u.Alive && u.side != arrow.side).ToList();
 			if (enemies.Count == 0) break;
