@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine's animation types (the Unity engine can't be had here): an Animator plays a state to its
 // end at once (a clip's Transform curves leave the transforms at their end; a state that a trigger or bool enters
-// lasts its clip's length, then the first state comes back); curves are evaluated for real, since tweens read them.
+// lasts its clip's length, then the first state comes back, or the state that it goes on to); curves are evaluated
+// for real, since tweens read them.
 using System;
 using System.Collections.Generic;
 
@@ -14,6 +15,8 @@ namespace UnityEngine
 	public class AnimationClip : Object
 	{
 		public float length = 1f;
+		// The state that the controller goes on to at this state's end (a transition on exit time), or null.
+		internal string next;
 		private readonly List<AnimationEvent> clipEvents = new List<AnimationEvent>();
 
 		public AnimationEvent[] events { get { return clipEvents.ToArray(); } }
@@ -147,7 +150,16 @@ namespace UnityEngine
 
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
 		{
-			if (layerIndex == 0 && entered != null && !held && Time.time - enteredAt >= entered.length) EnterDefault();
+			if (layerIndex == 0 && runtimeAnimatorController != null && !states.ContainsKey(0)) EnterDefault();
+			while (layerIndex == 0 && entered != null && !held && Time.time - enteredAt >= entered.length)
+			{
+				if (entered.next == null)
+				{
+					EnterDefault();
+					break;
+				}
+				GoOn();
+			}
 			int hash;
 			states.TryGetValue(layerIndex, out hash);
 			return new AnimatorStateInfo { nameHash = hash, normalizedTime = 1f, length = 0f };
@@ -166,27 +178,44 @@ namespace UnityEngine
 		}
 
 		// The controller's transitions, as this game's controllers make them: a trigger (or a bool, while it is set)
-		// leads to the state of its name, whose clip plays for its length and then returns to the first state.
+		// leads to the state of its name, whose clip plays for its length and then returns to the first state; a state
+		// that goes on at its end (a transition on exit time) leads to the next one.
 		private AnimationClip entered;
 		private float enteredAt;
 		private bool held;
 
 		private void Enter(int id, bool hold)
 		{
+			Enter(id, hold, Time.time);
+		}
+
+		private void Enter(int id, bool hold, float at)
+		{
 			if (runtimeAnimatorController == null) return;
 			AnimationClip clip = Array.Find(runtimeAnimatorController.animationClips, c => c != null && StringToHash(c.name) == id);
 			if (clip == null) return;
 			states[0] = id;
 			entered = clip;
-			enteredAt = Time.time;
+			enteredAt = at;
 			held = hold;
 		}
 
+		// A state that goes on at its end: the next state, entered at that end; the last state of such a path stays.
+		private void GoOn()
+		{
+			AnimationClip from = entered;
+			Enter(StringToHash(from.next), false, enteredAt + from.length);
+			if (entered == from) entered = null;
+			else if (entered.next == null) held = true;
+		}
+
+		// The first state, where the animator starts; a state that goes on at its end leads on from there.
 		private void EnterDefault()
 		{
 			entered = null;
 			AnimationClip[] clips = runtimeAnimatorController.animationClips;
 			if (clips.Length > 0 && clips[0] != null) states[0] = StringToHash(clips[0].name);
+			if (clips.Length > 0 && clips[0] != null && clips[0].next != null) Enter(states[0], false);
 		}
 
 		public bool GetBool(string name) { return GetBool(StringToHash(name)); }

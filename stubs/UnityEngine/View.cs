@@ -9,8 +9,9 @@
 //
 // A value is a number, true/false, an enum member, a string ("quotes" optional), numbers apart by spaces for a
 // Vector2/3/4, Color or Rect, a path under this root or the name of another root for an object reference (for a
-// Material: the material of that object's renderer; for a RuntimeAnimatorController: the names of its clips), and
-// items apart by commas for an array or List.
+// Material: the material of that object's renderer; for a RuntimeAnimatorController: the names of its clips, the
+// first where it starts, "A>B" where state A goes on to state B at its end), and items apart by commas for an array
+// or List.
 // Lines starting with # are comments.
 using System;
 using System.Collections;
@@ -195,10 +196,14 @@ namespace UnityEngine
 			}
 			if (type == typeof(RuntimeAnimatorController))
 			{
-				// an animator controller asset: the names of its clips
-				RuntimeAnimatorController controller = new RuntimeAnimatorController();
-				controller.animationClips = Array.ConvertAll(value.Split(new[] { ',', ' ' }, StringSplitOptions.RemoveEmptyEntries), n => new AnimationClip { name = n });
-				return controller;
+				// an animator controller asset: the names of its clips; "A>B" goes on from state A to state B at A's end
+				List<AnimationClip> clips = new List<AnimationClip>();
+				foreach (string path in value.Split(new[] { ',', ' ' }, StringSplitOptions.RemoveEmptyEntries))
+				{
+					string[] names = path.Split('>');
+					for (int i = 0; i < names.Length; ++i) clips.Add(new AnimationClip { name = names[i], next = i + 1 < names.Length ? names[i + 1] : null });
+				}
+				return new RuntimeAnimatorController { animationClips = clips.ToArray() };
 			}
 			if (typeof(Object).IsAssignableFrom(type))
 			{
