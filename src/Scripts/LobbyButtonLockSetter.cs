@@ -71,7 +71,7 @@ public class LobbyButtonLockSetter
                 continue;
             }
             
-            if(questGive.type != (int)QuestGiveManager.QuestType.QuestTypeFirstJoin)
+            if(questGive.type != (int)QuestGive.PassRankUp)
             {
                 continue;
             }

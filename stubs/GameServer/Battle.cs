@@ -596,6 +596,14 @@ public partial class Server
 			}
 			else if (won) Reward(m, a);
 			if (side.connection == null) continue;
+			if (m.gameType == GameTypeAI)
+			{
+				// A battle played counts for the battle quests (the first one is the lobby tutorial's), a win for the
+				// daily wins; the client hears of them before the result.
+				AddQuestProgress(side.connection, a, QuestGiveManager.QuestType.QuestTypeJoin, 1);
+				AddQuestProgress(side.connection, a, QuestGiveManager.QuestType.QuestTypeFirstJoin, 1);
+				if (won) AddQuestProgress(side.connection, a, QuestGiveManager.QuestType.QuestTypeWinDaily, 1);
+			}
 			side.connection.Send(Packet(ServerPacketID.ServerResult, loser.account, a.rank[0], a.rank[1], a.rank[2], a.rank[4],
 				a.rank[3] - a.rank[4], a.rank[6], a.exp, a.level, a.challengeLevel, a.trainingLevel, a.gold, a.gem));
 		}

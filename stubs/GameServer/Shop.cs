@@ -210,14 +210,18 @@ public partial class Server
 
 	// Opens a pack: each card drawn joins the card list, unless the account already has as many of it as a player
 	// may keep, and then it turns into fragments. ServerPackOpen (cards in the pack, fragments now, the pack's kind,
-	// the cards that turned into fragments), then ServerCardInsert for each new card.
+	// the cards that turned into fragments), then ServerCardInsert for each new card. The lobby tutorial counts the
+	// cards of its first packs (39 after the shop's free pack, TutorialStageShop): until the account has passed the
+	// shop's step, its packs bring cards it can still hold.
 	private void OpenPack(Connection c, Account a, int packType, int count)
 	{
 		List<int> toFragments = new List<int>();
 		List<Account.Card> added = new List<Account.Card>();
+		bool tutorial = a.tutorialStage > (int)TutorialStage.TutorialStageType.None && a.tutorialStage <= (int)TutorialStage.TutorialStageType.Shop;
 		for (int i = 0; i < count; ++i)
 		{
 			int type = DrawCard(packType);
+			for (int tries = 0; tutorial && tries < 100 && a.cards.Count(x => x.type == type) >= MaxSameCards; ++tries) type = DrawCard(packType);
 			if (a.cards.Count(x => x.type == type) >= MaxSameCards || a.cards.Count >= MaxCards)
 			{
 				toFragments.Add(type);
