@@ -245,27 +245,27 @@ public class ProfileUISetter
 
         labelManager.SetLabel(LabelRank.LabelPoint, point.ToString());
 
-        if (type <= Rank.Type.Bronze3)
+        if (type <= Rank.Type.Bronze1)
         {
             labelManager.SetLabel(LabelRank.LabelRank, MonoSingleton<TextManager>.Instance.GetValue(TextType.RankUpDownEvent_SetLabelRankNotice01));
         }
-        else if (type <= Rank.Type.Silver3)
+        else if (type <= Rank.Type.Silver1)
         {
             labelManager.SetLabel(LabelRank.LabelRank, MonoSingleton<TextManager>.Instance.GetValue(TextType.RankUpDownEvent_SetLabelRankNotice02));
         }
-        else if (type <= Rank.Type.Gold3)
+        else if (type <= Rank.Type.Gold1)
         {
             labelManager.SetLabel(LabelRank.LabelRank, MonoSingleton<TextManager>.Instance.GetValue(TextType.RankUpDownEvent_SetLabelRankNotice03));
         }
-        else if (type <= Rank.Type.Platinum3)
+        else if (type <= Rank.Type.Platinum1)
         {
             labelManager.SetLabel(LabelRank.LabelRank, MonoSingleton<TextManager>.Instance.GetValue(TextType.RankUpDownEvent_SetLabelRankNotice04));
         }
-        else if (type <= Rank.Type.Diamond3)
+        else if (type <= Rank.Type.Diamond1)
         {
             labelManager.SetLabel(LabelRank.LabelRank, MonoSingleton<TextManager>.Instance.GetValue(TextType.RankUpDownEvent_SetLabelRankNotice05));
         }
-        else if (type <= Rank.Type.MillenniumStar3)
+        else if (type <= Rank.Type.MillenniumStar1)
         {
             labelManager.SetLabel(LabelRank.LabelRank, MonoSingleton<TextManager>.Instance.GetValue(TextType.RankUpDownEvent_SetLabelRankNotice06));
         }
