@@ -78,11 +78,13 @@ public class SocialTests
 		}
 	}
 
+	// A player of the tier Silver II: the profile names the tier.
 	[Fact]
 	public void TheProfileShowsTheRankAndTheRankTable()
 	{
 		using (World world = new World())
 		{
+			world.Server.NewAccountSetup = a => a.rank = new[] { 480, (int)Rank.Type.Silver2, 0, 0, 0, 480, 0 };
 			UnityPlayer player = world.Start();
 			player.Login();
 			string profile = Do(player, "click SpriteNameBack", "[Profile]");
@@ -91,6 +93,7 @@ public class SocialTests
 
 			Assert.Contains("LabelLevel: 1", profile);
 			Assert.Contains("LabelPoint: 0/100", profile);
+			Assert.Contains("LabelRank: " + TextOf(TextType.RankUpDownEvent_SetLabelRankNotice02), profile);
 			Assert.Contains("LabelSilver: 300 - 450", table);
 		}
 	}
