@@ -338,6 +338,34 @@ public class CollectionTests
 		}
 	}
 
+	// A card shown big sells from its sell window: a third Archer, out of the deck, goes for its gold (a common card's
+	// 5, x/xfragment); the Fighters, both in the deck, stay with the game's message.
+	[Fact]
+	public void ACardOutOfTheDeckSellsForGoldAndOneInTheDeckDoesNot()
+	{
+		using (World world = new World())
+		{
+			world.Server.NewAccountSetup = a => a.cards.Add(new Account.Card { id = 900, type = (int)Identifier.Type.Archer });
+			UnityPlayer player = world.Start();
+			player.Login();
+			Assert.Contains("LabelCountCardList: 25", player.Execute("click ButtonMyCard"));
+			player.Execute("click CardItem(Clone) Archer");
+			Assert.Contains("[MyCardSell]", player.Execute("click Card"));
+
+			string sold = player.Execute("click ButtonYes");
+			player.Execute("click ButtonOk");
+			player.Execute("click CardItem(Clone) Fighter");
+			player.Execute("click Card");
+			string kept = player.Execute("click ButtonYes");
+
+			Assert.Contains("LabelMessage: " + string.Format(TextOf(TextType.ReceiveActionCardDelete_Do01), 5), sold);
+			Assert.Contains("LabelGold: " + string.Format(TextOf(TextType.MyCardSellWnd_CardSell), 1005), sold);
+			Assert.Contains("LabelCountCardList: 24", sold);
+			Assert.Contains("LabelMessage: " + string.Format(TextOf(TextType.MyCardSellWnd_CheckSendCardDelete01), "Deck 1"), kept);
+			Assert.Contains("LabelCountCardList: 24", kept);
+		}
+	}
+
 	// The deck rule (UserDeck, DeckData): a deck is exactly 24 owned cards, at most two of a card.
 	[Fact]
 	public void ADeckIsExactly24OwnedCardsWithAtMostTwoOfACard()

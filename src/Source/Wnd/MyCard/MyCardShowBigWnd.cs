@@ -120,6 +120,10 @@ public class MyCardShowBigWnd : Wnd
             MonoSingleton<SoundManager>.Instance.Play(Sound.Type.MyCardOutCard, 0);
             this.TweenPlayReverse();
         }
+        else if (this.OnClickEvent != null)
+        {
+            this.OnClickEvent(MonoSingleton<UtilManager>.Instance.GetChild<CardItem>(MyCardShowBigWnd.GameObjectNameCardItem, this.tweenScale.transform).gameObject);
+        }
     }
 
     protected override void OnShow()
