@@ -1,5 +1,6 @@
 // Stand-in for NGUI's UIButton (with UIButtonColor's part), UIButtonScale and UICamera's event dispatch (NGUI can't
-// be had here): a click runs the button's onClick list; its state colors and sprites its target widget.
+// be had here): a click runs the button's onClick list; its state colors and sprites its target widget; a touch
+// presses and drags the collider under it.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -215,9 +216,43 @@ public class UIButtonScale : MonoBehaviour
 	}
 }
 
-// Only UICamera's event dispatch: the Player sends touch events to an object the way NGUI's camera does.
+// UICamera's event dispatch: the Player's click sends OnClick to a button the way NGUI's camera does, and the camera
+// that carries it sends a touch to the collider under it in its UI Root: OnPress(true) when the touch begins,
+// OnDrag(delta) as it moves, OnPress(false) when it ends.
 public class UICamera : MonoBehaviour
 {
+	// The camera and screen point of the touch being sent.
+	public static Camera currentCamera;
+	public static Vector2 lastEventPosition;
+
+	private GameObject pressed;
+
+	private void Update()
+	{
+		if (Input.touchCount == 0) return;
+		Touch touch = Input.GetTouch(0);
+		currentCamera = GetComponent<Camera>();
+		lastEventPosition = touch.position;
+		if (touch.phase == TouchPhase.Began)
+		{
+			RaycastHit hit;
+			bool hitUI = Physics.Raycast(currentCamera.ScreenPointToRay(touch.position), out hit,
+				currentCamera.farClipPlane - currentCamera.nearClipPlane, currentCamera.cullingMask) &&
+				hit.collider.GetComponentInParent<UIRoot>() == GetComponentInParent<UIRoot>();
+			pressed = hitUI ? hit.collider.gameObject : null;
+			Notify(pressed, "OnPress", true);
+		}
+		else if (touch.phase == TouchPhase.Moved)
+		{
+			Notify(pressed, "OnDrag", touch.deltaPosition);
+		}
+		else if (touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled)
+		{
+			Notify(pressed, "OnPress", false);
+			pressed = null;
+		}
+	}
+
 	// Sends the event (OnClick, OnPress, ...) to every component of the object that has it, if the object is active.
 	public static void Notify(GameObject go, string funcName, object obj)
 	{

@@ -12,6 +12,7 @@ public class UnityPlayer
 {
 	public const float FrameTime = 1f / 60f;
 	private const float SettleTime = 0.5f;
+	private const int DragFrames = 10;
 
 	private readonly Stopwatch clock = Stopwatch.StartNew();
 	private double frameDue;
@@ -47,6 +48,7 @@ public class UnityPlayer
 	{
 		string[] words = line.Trim().Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
 		if (words.Length == 0) return Screen();
+		float x, y;
 		// Input is taken inside a frame, after the Start of objects that just became active.
 		RunFrames(FrameTime);
 		string error = null;
@@ -59,7 +61,11 @@ public class UnityPlayer
 				error = Type(Arg(words, 1), words.Length > 2 ? words[2] : "");
 				break;
 			case "drag":
-				error = Drag(Arg(words, 1), Arg(words, 2), words.Length > 2 && words[2].Contains(" ") ? words[2].Substring(words[2].IndexOf(' ') + 1) : null);
+				string[] to = words.Length > 2 ? words[2].Split(' ') : new string[0];
+				if (to.Length == 2 && float.TryParse(to[0], NumberStyles.Float, CultureInfo.InvariantCulture, out x) &&
+					float.TryParse(to[1], NumberStyles.Float, CultureInfo.InvariantCulture, out y))
+					error = Tap(Arg(words, 1), 0f, new Vector2(x, y));
+				else error = Drag(Arg(words, 1), Arg(words, 2), words.Length > 2 && words[2].Contains(" ") ? words[2].Substring(words[2].IndexOf(' ') + 1) : null);
 				break;
 			case "key":
 				KeyCode key;
@@ -67,7 +73,6 @@ public class UnityPlayer
 				else error = "no key " + Arg(words, 1);
 				break;
 			case "tap":
-				float x, y;
 				if (float.TryParse(Arg(words, 1), NumberStyles.Float, CultureInfo.InvariantCulture, out x) &&
 					float.TryParse(Arg(words, 2), NumberStyles.Float, CultureInfo.InvariantCulture, out y))
 					Tap(new Vector2(x, y));
@@ -96,7 +101,7 @@ public class UnityPlayer
 				Application.Quit();
 				return "";
 			default:
-				error = "commands: click NAME [TEXT], type NAME TEXT, drag NAME TARGET [TEXT], key KEY, tap X Y, tap NAME, press X Y SECONDS, press NAME SECONDS, wait SECONDS, screen, quit";
+				error = "commands: click NAME [TEXT], type NAME TEXT, drag NAME TARGET [TEXT], drag NAME X Y, key KEY, tap X Y, tap NAME, press X Y SECONDS, press NAME SECONDS, wait SECONDS, screen, quit";
 				break;
 		}
 		if (error != null) return error + "\n" + Screen();
@@ -174,8 +179,8 @@ public class UnityPlayer
 
 	// Touches the active object of that name (an instance also by its prefab's name; the first found, one with a
 	// collider first) where the camera that renders it shows it: the UI camera for an object under a UI Root, else
-	// the main camera.
-	private string Tap(string name, float held = 0f)
+	// the main camera. With a point to drag to, the touch moves there before it ends.
+	private string Tap(string name, float held = 0f, Vector2? to = null)
 	{
 		GameObject found = null;
 		foreach (Transform t in UnityEngine.Object.FindObjectsOfType(typeof(Transform)))
@@ -190,15 +195,15 @@ public class UnityPlayer
 		if (camera == null) return "no camera shows " + name;
 		Collider collider = found.GetComponent<Collider>();
 		Vector3 point = camera.WorldToScreenPoint(collider != null ? collider.bounds.center : found.transform.position);
-		if (point.z <= 0f || point.x < 0f || point.y < 0f || point.x > UnityEngine.Screen.width || point.y > UnityEngine.Screen.height) return name + " is out of view";
-		Tap(new Vector2(point.x, point.y), held);
+		if (point.z < camera.nearClipPlane || point.z > camera.farClipPlane || point.x < 0f || point.y < 0f || point.x > UnityEngine.Screen.width || point.y > UnityEngine.Screen.height) return name + " is out of view";
+		Tap(new Vector2(point.x, point.y), held, to);
 		return null;
 	}
 
 	// A tap: the touch begins in one frame and ends in the next (a press: it stays for the seconds held). The game's
 	// Selector reads the touch that its InputManager took in the frame before, at a fixed step: the touch begins in a
-	// frame that a fixed step follows.
-	private void Tap(Vector2 position, float held = 0f)
+	// frame that a fixed step follows. A drag: it moves to the other point over DragFrames.
+	private void Tap(Vector2 position, float held = 0f, Vector2? to = null)
 	{
 		for (int i = 0; i < 6; ++i)
 		{
@@ -207,7 +212,8 @@ public class UnityPlayer
 			if (fixedTime + Time.fixedDeltaTime <= next + 1e-6f) break;
 			RunFrames(FrameTime);
 		}
-		if (held > 0f) Input.FeedTouch(position, Mathf.CeilToInt(held / FrameTime));
+		if (to != null) Input.FeedDrag(position, to.Value, DragFrames);
+		else if (held > 0f) Input.FeedTouch(position, Mathf.CeilToInt(held / FrameTime));
 		else Input.FeedTouch(position);
 	}
 

@@ -70,6 +70,22 @@ namespace UnityEngine
 			}
 		}
 
+		// A touch dragged: it begins at one screen point in the next frame, moves (phase Moved) in even steps over the
+		// given frames to the other, then ends there.
+		public static void FeedDrag(Vector2 from, Vector2 to, int movedFrames)
+		{
+			Vector2 step = (to - from) / movedFrames;
+			lock (pendingKeys)
+			{
+				pendingTouches.Add(new Touch { fingerId = 0, position = from, phase = TouchPhase.Began, tapCount = 1 });
+				for (int i = 1; i <= movedFrames; ++i)
+				{
+					pendingTouches.Add(new Touch { fingerId = 0, position = from + step * i, deltaPosition = step, phase = TouchPhase.Moved, tapCount = 1 });
+				}
+				pendingTouches.Add(new Touch { fingerId = 0, position = to, phase = TouchPhase.Ended, tapCount = 1 });
+			}
+		}
+
 		internal static void Reset()
 		{
 			lock (pendingKeys)

@@ -94,6 +94,34 @@ public class SettingsTests
 		}
 	}
 
+	// The sound gauges follow a touch: the effect gauge pressed in its middle, the music gauge (400 pixels wide from
+	// x = 520) dragged from its middle to its first quarter. Their levels are saved and read back at the next start.
+	[Fact]
+	public void TheSoundGaugesFollowATouchAndKeepTheirLevelsForTheNextStart()
+	{
+		using (World world = new World())
+		{
+			UnityPlayer player = world.Start();
+			player.Login();
+			Do(player, "click ButtonOption", "[OptionGame]");
+			player.Execute("press EffectSound 0.5");
+			player.Execute("drag BackGroundSound 620 460");
+			player.Execute("click ButtonCancel");
+			string saved = File.ReadAllText(SettingsFile(world));
+			player.Execute("quit");
+
+			UnityPlayer again = world.Start();
+			again.WaitFor("<ButtonStart>");
+			Do(again, "click ButtonStart", "[Lobby]");
+			Do(again, "click ButtonOption", "[OptionGame]");
+			again.Execute("click ButtonCancel");
+
+			Assert.Contains("<backGroundSoundValue>0.25</backGroundSoundValue>", saved);
+			Assert.Contains("<effectSoundValue>0.5</effectSoundValue>", saved);
+			Assert.Equal(saved, File.ReadAllText(SettingsFile(world)));
+		}
+	}
+
 	[Fact]
 	public void ChangingTheLanguageSetsEveryLabelFromTheOtherTable()
 	{
