@@ -2,7 +2,9 @@
 // nothing and answer defaults, with two parts of the device's side that the game's login and shop wait for:
 // the activity's AndroidId() answers with UnitySendMessage(<caller>, "CallbackAndroidId", id) on the next frame,
 // and the licence and billing calls (Init, Query, Purchase, AddQueryProductId, Consume) always answer 0: refused,
-// unpaid.
+// unpaid. The billing calls that the store answers later (all but Init) also send their refusal the way the device
+// does, with UnitySendMessage("AndroidManager", "CallbackResult", code) on the next frame: Google Play's code for
+// billing unavailable (BILLING_RESPONSE_RESULT_BILLING_UNAVAILABLE, 3).
 using System;
 
 namespace UnityEngine
@@ -24,8 +26,13 @@ namespace UnityEngine
 			if (methodName == "AndroidId") Engine.SendMessageNextFrame("AndroidManager", "CallbackAndroidId", DeviceId);
 		}
 
+		// The store's answer for billing unavailable.
+		public const string BillingUnavailable = "3";
+
 		public T Call<T>(string methodName, params object[] args)
 		{
+			if (Array.IndexOf(new[] { "Query", "Purchase", "AddQueryProductId", "Consume" }, methodName) >= 0)
+				Engine.SendMessageNextFrame("AndroidManager", "CallbackResult", BillingUnavailable);
 			return default(T);
 		}
 

@@ -169,6 +169,23 @@ public class ShopTests
 		}
 	}
 
+	// The billing refuses the restore's query, and the device's answer ends it in the game's message.
+	[Fact]
+	public void RestoringPurchasesEndsInTheStoresRefusal()
+	{
+		using (World world = new World())
+		{
+			UnityPlayer player = ShopPlay.LogIn(world);
+			player.Execute("click ButtonOption");
+			player.Execute("click ButtonTabAccount");
+			Assert.Contains("[Busy]", player.Execute("click ButtonRestore"));
+			string screen = player.WaitFor("[Message]");
+
+			Assert.Contains(string.Format(ShopPlay.Text(TextType.CallbackResultAction_Do), AndroidJavaObject.BillingUnavailable), screen);
+			Assert.DoesNotContain("[Busy]", screen);
+		}
+	}
+
 	[Fact]
 	public void TheShopTutorialGivesTheFirstPackFree()
 	{
