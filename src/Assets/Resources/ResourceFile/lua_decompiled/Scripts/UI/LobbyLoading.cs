@@ -84,6 +84,7 @@ public class LobbyLoading : BaseLoading
         this.soundTypes.Clear();
         this.soundTypes.Add(Sound.Type.BGMIntro);
         this.soundTypes.Add(Sound.Type.BGMLobby);
+        this.soundTypes.Add(Sound.Type.BGMCredit);
         this.soundTypes.Add(Sound.Type.BookPage);
         this.soundTypes.Add(Sound.Type.MyCardOutCard);
         this.soundTypes.Add(Sound.Type.MyCardInCard);
