@@ -155,12 +155,13 @@ public class RewardTests
 			player.Execute("click ButtonCoupon");
 			player.Execute("type Input virtuetactics2017");
 			player.Execute("click ButtonOk");
-			string redeemed = player.WaitFor(ShopPlay.Text(TextType.ReceiveActionPresent_Do03));
+			string redeemed = player.WaitFor(ShopPlay.Text(TextType.ReceiveActionPresent_Do03).Replace("\n", " / "));
 			player.Execute("click ButtonCancel");
 			player.Execute("click ButtonCancel");
 			string presents = player.Execute("click ButtonPresent");
 
-			Assert.Contains(ShopPlay.Text(TextType.ReceiveActionPresent_Do03), redeemed);
+			// the toast's two texts on their own lines
+			Assert.Contains(string.Format(ShopPlay.Text(TextType.ReportWnd_TextGem), 100) + " / " + ShopPlay.Text(TextType.ReceiveActionPresent_Do03).Trim(), redeemed);
 			Assert.Matches("LabelTitle: " + ShopPlay.Text(TextType.PresentItem_SetLabelTitle02) + "\\n\\s*LabelContent: "
 				+ string.Format(ShopPlay.Text(TextType.PresentItem_SetLabelGem), 100), presents);
 		}

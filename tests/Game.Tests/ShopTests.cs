@@ -267,7 +267,7 @@ public class ShopTests
 			for (int i = 0; i < 10 && player.Screen().Contains("[RouletteTutorial]"); ++i) player.Execute("click ButtonSpeech");
 			player.Execute("click ButtonOpen");
 			string spun = player.WaitFor("LabelWait: " + ShopPlay.Text(TextType.RouletteWnd_SetButton02));
-			player.WaitFor(ShopPlay.Text(TextType.RouletteRotation_OnActionEffect));
+			player.WaitFor(ShopPlay.Text(TextType.RouletteRotation_OnActionEffect).Replace("\n", " / "));
 			player.Execute("click ButtonBack");
 			string presents = player.Execute("click ButtonPresent");
 
