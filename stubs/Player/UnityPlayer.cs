@@ -236,8 +236,8 @@ public class UnityPlayer
 		return null;
 	}
 
-	// The active windows, each with its active buttons, <ButtonName>, and the text of its active labels (those of its
-	// child windows and buttons under them).
+	// The active windows, each with its active buttons, <ButtonName>, its gauges, <GaugeName: value>, and the text of
+	// its active labels (those of its child windows and buttons under them).
 	public string Screen()
 	{
 		StringBuilder text = new StringBuilder();
@@ -270,6 +270,12 @@ public class UnityPlayer
 		{
 			text.Append(' ', depth * 2).Append('<').Append(t.name).Append(">\n");
 			++depth;
+		}
+		// a gauge that takes touches, with its value
+		UIProgressBar bar = t.GetComponent<UIProgressBar>();
+		if (bar != null && t.GetComponent<Collider>() != null)
+		{
+			text.Append(' ', depth * 2).Append('<').Append(t.name).Append(": ").Append(bar.value.ToString("0.##", CultureInfo.InvariantCulture)).Append(">\n");
 		}
 		UILabel label = t.GetComponent<UILabel>();
 		if (label != null && label.enabled && !string.IsNullOrEmpty(label.text))

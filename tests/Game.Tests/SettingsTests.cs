@@ -104,8 +104,8 @@ public class SettingsTests
 			UnityPlayer player = world.Start();
 			player.Login();
 			Do(player, "click ButtonOption", "[OptionGame]");
-			player.Execute("press EffectSound 0.5");
-			player.Execute("drag BackGroundSound 620 460");
+			string pressed = player.Execute("press EffectSound 0.5");
+			string dragged = player.Execute("drag BackGroundSound 620 460");
 			player.Execute("click ButtonCancel");
 			string saved = File.ReadAllText(SettingsFile(world));
 			player.Execute("quit");
@@ -113,12 +113,14 @@ public class SettingsTests
 			UnityPlayer again = world.Start();
 			again.WaitFor("<ButtonStart>");
 			Do(again, "click ButtonStart", "[Lobby]");
-			Do(again, "click ButtonOption", "[OptionGame]");
-			again.Execute("click ButtonCancel");
+			string next = Do(again, "click ButtonOption", "[OptionGame]");
 
+			Assert.Contains("<EffectSound: 0.5>", pressed);
+			Assert.Contains("<BackGroundSound: 0.25>", dragged);
 			Assert.Contains("<backGroundSoundValue>0.25</backGroundSoundValue>", saved);
 			Assert.Contains("<effectSoundValue>0.5</effectSoundValue>", saved);
-			Assert.Equal(saved, File.ReadAllText(SettingsFile(world)));
+			Assert.Contains("<BackGroundSound: 0.25>", next);
+			Assert.Contains("<EffectSound: 0.5>", next);
 		}
 	}
 
