@@ -94,6 +94,36 @@ public class SettingsTests
 		}
 	}
 
+	// The sound gauges follow a touch: the effect gauge pressed in its middle, the music gauge (400 pixels wide from
+	// x = 520) dragged from its middle to its first quarter. Their levels are saved and read back at the next start.
+	[Fact]
+	public void TheSoundGaugesFollowATouchAndKeepTheirLevelsForTheNextStart()
+	{
+		using (World world = new World())
+		{
+			UnityPlayer player = world.Start();
+			player.Login();
+			Do(player, "click ButtonOption", "[OptionGame]");
+			string pressed = player.Execute("press EffectSound 0.5");
+			string dragged = player.Execute("drag BackGroundSound 620 460");
+			player.Execute("click ButtonCancel");
+			string saved = File.ReadAllText(SettingsFile(world));
+			player.Execute("quit");
+
+			UnityPlayer again = world.Start();
+			again.WaitFor("<ButtonStart>");
+			Do(again, "click ButtonStart", "[Lobby]");
+			string next = Do(again, "click ButtonOption", "[OptionGame]");
+
+			Assert.Contains("<EffectSound: 0.5>", pressed);
+			Assert.Contains("<BackGroundSound: 0.25>", dragged);
+			Assert.Contains("<backGroundSoundValue>0.25</backGroundSoundValue>", saved);
+			Assert.Contains("<effectSoundValue>0.5</effectSoundValue>", saved);
+			Assert.Contains("<BackGroundSound: 0.25>", next);
+			Assert.Contains("<EffectSound: 0.5>", next);
+		}
+	}
+
 	[Fact]
 	public void ChangingTheLanguageSetsEveryLabelFromTheOtherTable()
 	{

@@ -169,6 +169,23 @@ public class ShopTests
 		}
 	}
 
+	// The billing refuses the restore's query, and the device's answer ends it in the game's message.
+	[Fact]
+	public void RestoringPurchasesEndsInTheStoresRefusal()
+	{
+		using (World world = new World())
+		{
+			UnityPlayer player = ShopPlay.LogIn(world);
+			player.Execute("click ButtonOption");
+			player.Execute("click ButtonTabAccount");
+			Assert.Contains("[Busy]", player.Execute("click ButtonRestore"));
+			string screen = player.WaitFor("[Message]");
+
+			Assert.Contains(string.Format(ShopPlay.Text(TextType.CallbackResultAction_Do), AndroidJavaObject.BillingUnavailable), screen);
+			Assert.DoesNotContain("[Busy]", screen);
+		}
+	}
+
 	[Fact]
 	public void TheShopTutorialGivesTheFirstPackFree()
 	{
@@ -250,7 +267,7 @@ public class ShopTests
 			for (int i = 0; i < 10 && player.Screen().Contains("[RouletteTutorial]"); ++i) player.Execute("click ButtonSpeech");
 			player.Execute("click ButtonOpen");
 			string spun = player.WaitFor("LabelWait: " + ShopPlay.Text(TextType.RouletteWnd_SetButton02));
-			player.WaitFor(ShopPlay.Text(TextType.RouletteRotation_OnActionEffect));
+			player.WaitFor(ShopPlay.Text(TextType.RouletteRotation_OnActionEffect).Replace("\n", " / "));
 			player.Execute("click ButtonBack");
 			string presents = player.Execute("click ButtonPresent");
 
