@@ -214,8 +214,9 @@ namespace UnityEngine
 		{
 			entered = null;
 			AnimationClip[] clips = runtimeAnimatorController.animationClips;
-			if (clips.Length > 0 && clips[0] != null) states[0] = StringToHash(clips[0].name);
-			if (clips.Length > 0 && clips[0] != null && clips[0].next != null) Enter(states[0], false);
+			if (clips.Length == 0 || clips[0] == null) return;
+			states[0] = StringToHash(clips[0].name);
+			if (clips[0].next != null) Enter(states[0], false);
 		}
 
 		public bool GetBool(string name) { return GetBool(StringToHash(name)); }
