@@ -10,7 +10,7 @@ namespace UnityEngine
 {
 	public class WWW : IDisposable
 	{
-		private static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
+		private static readonly HttpClient client = new HttpClient { Timeout = System.Threading.Timeout.InfiniteTimeSpan };
 		private readonly Task<byte[]> download;
 
 		public string url { get; private set; }
