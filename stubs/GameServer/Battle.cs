@@ -604,6 +604,7 @@ public partial class Server
 				AddQuestProgress(side.connection, a, QuestGiveManager.QuestType.QuestTypeFirstJoin, 1);
 				if (won) AddQuestProgress(side.connection, a, QuestGiveManager.QuestType.QuestTypeWinDaily, 1);
 			}
+			Played(m, side);
 			side.connection.Send(Packet(ServerPacketID.ServerResult, loser.account, a.rank[0], a.rank[1], a.rank[2], a.rank[4],
 				a.rank[3] - a.rank[4], a.rank[6], a.exp, a.level, a.challengeLevel, a.trainingLevel, a.gold, a.gem));
 		}

@@ -81,6 +81,7 @@ public class Match
 	public bool over;
 	public DateTime left;			// when a player's connection went (DateTime.MinValue: connected)
 	public int loser;
+	public readonly DateTime started = DateTime.UtcNow;
 	public readonly Dictionary<int, Unit> units = new Dictionary<int, Unit>();
 	public readonly List<Item> items = new List<Item>();
 	public System.Random random;

@@ -292,8 +292,9 @@ public partial class Server
 		return give == null ? QuestGiveManager.QuestKind.QuestKindNone : (QuestGiveManager.QuestKind)give.kind;
 	}
 
-	// The quests that count what the account has: its level, its training and challenge progress, its different cards. A quest
-	// in progress is complete when its count reaches the quest's goal. Returns the quests that changed.
+	// The quests that count what the account has: its level, its training and challenge progress, its different cards,
+	// its cards levelled up, its rank. A quest in progress is complete when its count reaches the quest's goal. Returns
+	// the quests that changed.
 	private static List<Account.Quest> UpdateQuestValues(Account a)
 	{
 		List<Account.Quest> changed = new List<Account.Quest>();
@@ -306,6 +307,9 @@ public partial class Server
 				case QuestGiveManager.QuestType.QuestTypeTraining: value = a.trainingLevel; break;
 				case QuestGiveManager.QuestType.QuestTypeChallenge: value = a.challengeLevel; break;
 				case QuestGiveManager.QuestType.QuestTypeCollect: value = a.cards.Select(x => x.type).Distinct().Count(); break;
+				case QuestGiveManager.QuestType.QuestTypeEntityLevel:
+				case QuestGiveManager.QuestType.QuestTypeEntityLevel2: value = a.entityLevels.Count(x => x.level > 1); break;
+				case (QuestGiveManager.QuestType)global::QuestGive.PassRankUp: value = a.rank[1]; break;
 			}
 			XmlQuestGive.QuestGive give = QuestGive(quest.type, quest.subType);
 			QuestState stateNow = give != null && value >= give.completeValue01 ? QuestState.Complete : QuestState.InProgress;

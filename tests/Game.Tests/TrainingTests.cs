@@ -8,7 +8,8 @@ using Xunit;
 public class TrainingTests
 {
 	// The first training: the guide's lines, the archer summoned and moved, the opponent's turn, the archer's skill,
-	// the attack on the enemy leader; the result gives the training's gold and opens the next training.
+	// the attack on the enemy leader; the result gives the training's gold and opens the next training, and the quest
+	// for a cleared training is complete at once.
 	[Fact]
 	public void TheFirstTrainingIsWonAsTheGuideLeads()
 	{
@@ -37,6 +38,7 @@ public class TrainingTests
 			Move(player, "Archer", 15);
 			player.TapTile(17);
 			player.TapTile(17);
+			player.WaitFor(string.Format(TextOf(TextType.QuestReportWnd_Do01), TextOf(TextType.QuestReportWnd_Define08)));
 			player.WaitFor("LabelOut: " + TextOf(TextType.ResultWnd_InitUILabelSetter01));
 			player.WaitFor("LabelGold: 100\n");
 			player.Execute("click ButtonResult");

@@ -4,4 +4,5 @@
 public enum QuestGive
 {
     PassRankUp = 15, // 랭크 승급 (실버, 골드, 플래티넘, 다이아몬드)
+    PlayFriendlyMatch = 16, // 친선전
 }
