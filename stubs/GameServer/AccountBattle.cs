@@ -4,4 +4,5 @@ public partial class Account
 	public Match match;
 	public int aiWins;
 	public int aiDefeats;
+	public int rankedSeason;		// the last season in which it played a ranked match
 }

@@ -63,10 +63,12 @@ public partial class Server
 		handlers[ClientPacketID.ClientPingLevel] = (c, p) => Relay(c, Packet(ServerPacketID.ServerPingLevel, p.PopFloat()));
 		AddScriptedHandlers();
 		AddResumeHandlers();
+		AddRankedHandlers();
 	}
 
 	partial void AddScriptedHandlers();
 	partial void AddResumeHandlers();
+	partial void AddRankedHandlers();
 
 	// To the other player of the sender's match, if a player plays that side.
 	private static void Relay(Connection c, SP2Packet packet)
@@ -77,14 +79,20 @@ public partial class Server
 		if (other != null && !other.ai && other.connection != null) other.connection.Send(packet);
 	}
 
-	// ClientJoin(i gameType, i tryType, i challengeLevel, i trainingLevel): a battle is played against the AI; a
-	// training, a challenge stage and a unit tried against their scripted opponents.
+	// ClientJoin(i gameType, i tryType, i challengeLevel, i trainingLevel): a battle is played against the AI, or, by a
+	// player past the lobby tutorial, ranked (Ranked.cs); a training, a challenge stage and a unit tried against their
+	// scripted opponents.
 	private void OnJoin(Connection c, SP2Packet p)
 	{
 		Account a = c.Account;
 		if (a == null) return;
 		int gameType = p.PopInt(), tryType = p.PopInt(), challengeLevel = p.PopInt(), trainingLevel = p.PopInt();
 		Match m = null;
+		if (gameType == GameTypeNormal && PlaysRanked(a) && (a.match == null || a.match.over))
+		{
+			JoinRanked(c, a);
+			return;
+		}
 		if (a.match == null || a.match.over)
 		{
 			if (gameType == GameTypeTraining) m = NewTraining(a, trainingLevel);
@@ -576,9 +584,10 @@ public partial class Server
 		Die(m, side.leader);
 	}
 
-	// ServerResult to each player: 13 ints (defeatAccount, rank point, type, streak, win, defeat, ranking, exp, level,
-	// challengeLevel, trainingLevel, gold, gem). Battles against the AI and friendly matches leave the rank as it is;
-	// a training and a challenge stage won give their data's reward and open the next.
+	// ServerResult to each player: 13 ints (defeatAccount, rank point, type, streak, played, win, topPoint, exp, level,
+	// challengeLevel, trainingLevel, gold, gem). A ranked match moves the rank; battles against the AI and friendly
+	// matches leave it as it is; a training and a challenge stage won give their data's reward and open the next. What
+	// else the match gives (Result.cs) comes before; a player who took a ranked match's room goes on to it after.
 	private void Finish(Match m, Match.Side loser)
 	{
 		m.over = true;
@@ -587,7 +596,7 @@ public partial class Server
 		{
 			Account a = side.owner;
 			bool won = loser != side;
-			if (m.gameType == GameTypeAI)
+			if (m.gameType == GameTypeAI || m.gameType == GameTypeNormal)
 			{
 				if (won) a.aiWins++;
 				else a.aiDefeats++;
@@ -595,8 +604,9 @@ public partial class Server
 				a.gold += won ? WinGold : DefeatGold;
 			}
 			else if (won) Reward(m, a);
+			if (m.ranked) MoveRank(a, won);
 			if (side.connection == null) continue;
-			if (m.gameType == GameTypeAI)
+			if (m.gameType == GameTypeAI || m.gameType == GameTypeNormal)
 			{
 				// A battle played counts for the battle quests (the first one is the lobby tutorial's), a win for the
 				// daily wins; the client hears of them before the result.
@@ -605,9 +615,10 @@ public partial class Server
 				if (won) AddQuestProgress(side.connection, a, QuestGiveManager.QuestType.QuestTypeWinDaily, 1);
 			}
 			Played(m, side);
-			side.connection.Send(Packet(ServerPacketID.ServerResult, loser.account, a.rank[0], a.rank[1], a.rank[2], a.rank[4],
-				a.rank[3] - a.rank[4], a.rank[6], a.exp, a.level, a.challengeLevel, a.trainingLevel, a.gold, a.gem));
+			side.connection.Send(Packet(ServerPacketID.ServerResult, loser.account, a.rank[0], a.rank[1], a.rank[2], a.rank[3],
+				a.rank[4], a.rank[5], a.exp, a.level, a.challengeLevel, a.trainingLevel, a.gold, a.gem));
 		}
+		RematchAfter(m);
 	}
 
 	partial void Reward(Match m, Account a);
@@ -624,6 +635,7 @@ public partial class Server
 	// of it.
 	private void OnLeave(Connection c, SP2Packet p)
 	{
+		if (LeaveRoom(c)) return;
 		Match m = MatchOf(c);
 		Match.Side side = m == null ? null : m.SideOf(c);
 		if (side == null)

@@ -81,6 +81,7 @@ public class Match
 	public bool over;
 	public DateTime left;			// when a player's connection went (DateTime.MinValue: connected)
 	public int loser;
+	public bool ranked;				// a ranked match: the client sees a normal match, and its result moves the rank
 	public readonly DateTime started = DateTime.UtcNow;
 	public readonly Dictionary<int, Unit> units = new Dictionary<int, Unit>();
 	public readonly List<Item> items = new List<Item>();

@@ -1,16 +1,34 @@
-// Stand-in for the game server: what a match's end gives a player besides its ServerResult. The cards a player played
-// gain experience by the match's length and rise in level by the card level data (Assets/x/xentitylevel); the quests
-// count the play (the quest data, Assets/x/xquestgive, names what: summons, magic, kills, the cards' mana, a friendly
-// match) and what the account now has (levels, trainings and challenges cleared, its rank). The client hears of each
-// before the result.
+// Stand-in for the game server: what a match's end gives a player besides its ServerResult. A ranked match moves the
+// rank points, and the rank by the rank table (Assets/x/r/xrank); the cards a player played gain experience by the
+// match's length and rise in level by the card level data (Assets/x/xentitylevel); the quests count the play (the
+// quest data, Assets/x/xquestgive, names what: summons, magic, kills, the cards' mana, a friendly match) and what the
+// account now has (levels, trainings and challenges cleared, its rank). The client hears of each before the result.
 using System;
 using System.Collections.Generic;
 using System.Linq;
 
 public partial class Server
 {
+	// Rank points that a ranked win gives and a ranked defeat takes.
+	private const int WinRankPoints = 30, DefeatRankPoints = 20;
 	// The mana of the cheap and the dear cards that the mana quests count ("3 mana or less", "6 mana or more").
 	private const int LowMana = 3, HighMana = 6;
+
+	// The season the ranked matches count for.
+	public int Season = 1;
+
+	// rank: point, type, streak, played, win, topPoint, ranking
+	private void MoveRank(Account a, bool won)
+	{
+		int[] rank = a.rank;
+		rank[0] = won ? rank[0] + WinRankPoints : Math.Max(0, rank[0] - DefeatRankPoints);
+		rank[1] = (int)SeasonRank(rank[0]);
+		rank[2] = won ? rank[2] + 1 : 0;
+		rank[3]++;
+		if (won) rank[4]++;
+		rank[5] = Math.Max(rank[5], rank[0]);
+		a.rankedSeason = Season;
+	}
 
 	// The cards that a side played: its units summoned and its magic cast.
 	private static List<Match.Unit> Played(Match.Side side)

@@ -49,12 +49,12 @@ public partial class Server
 			// as at a join: the opponent and my card types, the client-side AI's part, then the map and the
 			// opponent's card types (the resuming client does not ask for them)
 			side.connection = c;
-			int sentType = m.gameType == GameTypeNormal ? GameTypeAI : m.gameType;
+			int sentType = m.ranked ? GameTypeNormal : m.gameType;
 			int challengeLevel = m.gameType == GameTypeChallenge ? m.level : a.challengeLevel;
 			int trainingLevel = m.gameType == GameTypeTraining ? m.level : a.trainingLevel;
 			c.Send(Packet(ServerPacketID.ServerJoin, Ok, true, challengeLevel, trainingLevel, 0, sentType,
 				1, other.account, other.name, other.rankType, other.nation, CardTypes(side)));
-			if (m.gameType != GameTypeFriendly) c.Send(Packet(ServerPacketID.ServerAI, AIStart, sentType, AILevel, 0));
+			if (other.ai) c.Send(Packet(ServerPacketID.ServerAI, AIStart, sentType, AILevel, 0));
 			c.Send(Packet(ServerPacketID.ServerLoadMapAndCardTypes, Ok, m.mapType, CardTypes(other)));
 			return;
 		}

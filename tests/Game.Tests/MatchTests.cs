@@ -6,7 +6,7 @@ using Xunit;
 public class MatchTests
 {
 	// Skateboarder, Fighter, Chef in hand; the AI's first cards cost 3 and more, so its first turn passes.
-	private const int QuietSeed = 28;
+	internal const int QuietSeed = 28;
 	// Archer, Bomber, Skateboarder in hand; the AI's first cards are Maid, Bomber, Archer, Poler.
 	private const int BusySeed = 22;
 
@@ -351,7 +351,7 @@ public class MatchTests
 	}
 
 	// A match against the AI as a new account plays it: the starter deck shuffled by the seed, the player first.
-	private static World NewWorld(int seed)
+	internal static World NewWorld(int seed)
 	{
 		World world = new World();
 		world.Server.PlayerFirst = true;
@@ -370,7 +370,7 @@ public class MatchTests
 	}
 
 	// Ends my turn; the AI plays its turn; my next turn starts and its card is drawn into the hand.
-	private static string EndTurn(UnityPlayer player, int nextTurn, int handCards)
+	internal static string EndTurn(UnityPlayer player, int nextTurn, int handCards)
 	{
 		player.Execute("click ButtonTurnComplete");
 		player.WaitFor("LabelTurn: " + nextTurn, 60f);
@@ -396,7 +396,7 @@ public class MatchTests
 	}
 
 	// Summons the hand card showing that title onto an entrance tile: the card, its summon button, the tile twice.
-	private static string Summon(UnityPlayer player, string title, int mapIndex)
+	internal static string Summon(UnityPlayer player, string title, int mapIndex)
 	{
 		player.Execute("click HandCardItemSmall(Clone) " + title);
 		player.Execute("click Panel/ButtonSummon");
