@@ -41,6 +41,7 @@ public partial class Server
 			c.Send(Packet(ServerPacketID.ServerConnect, 1));
 			return;
 		}
+		if (Full(c)) return;
 		string loginId = DecodeLoginId(Encoding.ASCII.GetString(ecode), c.Key);
 		Account account;
 		if (!accounts.TryGetValue(loginId, out account))

@@ -1,5 +1,6 @@
 // Stand-in for the game server and the patch web server: `GameServer [--web DIR]`. Both listen on the ports that the
-// game's own settings (Assets/Resources/XML/Config.xml) name, on loopback. Runs until its input ends or it is stopped.
+// game's own settings (Assets/Resources/XML/Config.xml) name, on loopback. Its input takes the operator's commands
+// (Operator.cs), one a line. Runs until its input ends or it is stopped.
 using System;
 using System.IO;
 using System.Xml.Serialization;
@@ -39,8 +40,11 @@ public static class Program
 		server.Start();
 		Console.WriteLine("game server on " + server.Port + ", web on " + config.liveURL + " serving " + Path.GetFullPath(web));
 
-		while (Console.ReadLine() != null)
+		string line;
+		while ((line = Console.ReadLine()) != null)
 		{
+			string answer = server.Command(line);
+			if (answer != null) Console.WriteLine(answer);
 		}
 		System.Threading.Thread.Sleep(System.Threading.Timeout.Infinite);
 		return 0;

@@ -14,7 +14,7 @@ public partial class Server
 	// The mana of the cheap and the dear cards that the mana quests count ("3 mana or less", "6 mana or more").
 	private const int LowMana = 3, HighMana = 6;
 
-	// The season the ranked matches count for.
+	// The season the ranked matches count for (the operator ends it: EndSeason).
 	public int Season = 1;
 
 	// rank: point, type, streak, played, win, topPoint, ranking
@@ -91,6 +91,21 @@ public partial class Server
 			level.level = 1 + data.accumulationExps.Count(exp => level.exp >= exp);
 			if (first) side.connection.Send(Packet(ServerPacketID.ServerEntityLevelInsert, level.id, level.type, level.level, level.exp));
 			else side.connection.Send(Packet(ServerPacketID.ServerEntityLevelUpdate, level.type, level.level, level.exp));
+		}
+	}
+
+	// The season ends: each account that played a ranked match in it has the season's reward for its top points at its
+	// next login (SendSeasonRewards); in the next season its top points start from where it stands.
+	public void EndSeason()
+	{
+		lock (state)
+		{
+			foreach (Account a in accounts.Values.Where(x => x.rankedSeason == Season))
+			{
+				a.seasonRewards.Add(new[] { Season, a.rank[5] });
+				a.rank[5] = a.rank[0];
+			}
+			Season++;
 		}
 	}
 }

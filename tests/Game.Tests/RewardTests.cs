@@ -192,8 +192,10 @@ public class RewardTests
 	{
 		using (World world = new World())
 		{
-			// The first season ended with the player's best at 500 points: Silver II.
-			UnityPlayer player = ShopPlay.LogIn(world, a => a.seasonRewards.Add(new[] { 1, 500 }));
+			// The player's best in the first season: 500 points, Silver II; the operator ends the season.
+			world.Server.PrepareAccount(ShopPlay.Device, a => { a.rank[5] = 500; a.rankedSeason = 1; });
+			world.Server.Command("season");
+			UnityPlayer player = ShopPlay.LogIn(world);
 			// The window waits until the player has closed the day's notice.
 			player.WaitFor("[SeasonReward]");
 			player.Execute("click ButtonCancel");
@@ -214,7 +216,7 @@ public class RewardTests
 		using (World world = new World())
 		{
 			UnityPlayer player = ShopPlay.LogIn(world);
-			world.Server.Announce(12);
+			world.Server.Command("announce 12");
 			DateTime today = DateTime.Now;
 
 			player.WaitFor(string.Format(ShopPlay.Text(TextType.ReceiveActionAnnouncement_Do),

@@ -25,6 +25,23 @@ public class StartTests
 		}
 	}
 
+	// The operator lets no more players on: the login is refused with the game's message.
+	[Fact]
+	public void ALoginBeyondTheServersPlayerLimitIsRefused()
+	{
+		using (World world = new World())
+		{
+			world.Server.Command("limit 0");
+			UnityPlayer player = world.Start();
+			player.Patch();
+			player.Execute("click ButtonStart");
+			player.WaitFor("<ButtonGuest>");
+			player.Execute("click ButtonGuest");
+
+			player.WaitFor(string.Format(TextOf(TextType.ReceiveActionLimit_Do), 0));
+		}
+	}
+
 	private static string TextOf(TextType type)
 	{
 		return MonoSingleton<TextManager>.Instance.GetValue(type);
