@@ -20,7 +20,8 @@ public class RankedTests
 			};
 			UnityPlayer player = world.Start();
 			player.Login();
-			string searching = player.Execute("click ButtonGame");
+			player.Execute("click ButtonGame");
+			string searching = player.WaitFor("LabelAI: ");
 			player.WaitFor("<ButtonOk>");
 			player.Execute("click ButtonOk");
 			player.WaitFor("LabelNotice: Your turn");
