@@ -281,9 +281,11 @@ public partial class Server
 	{
 		m.turn++;
 		m.active = side;
-		foreach (Match.Item item in m.items.Where(i => !i.hidden)) item.live--;
+		foreach (Match.Item item in m.items) item.live--;
 		m.items.RemoveAll(item => item.live == 0);
 		side.mana = Mana(m, side);
+		List<Match.Unit> changing = BeginTurn(m, side);
+		int respawns = Respawns(m, side);
 		List<Match.Unit> drawn = new List<Match.Unit>();
 		if (!side.startDealt)
 		{
@@ -299,6 +301,7 @@ public partial class Server
 			m.Send(Packet(ServerPacketID.ServerAI, AIDraw, 0));
 		else if (side.ai && (m.gameType == GameTypeAI || m.gameType == GameTypeTry))
 			m.Send(Packet(ServerPacketID.ServerAI, AIDraw, drawn.Count, drawn.Select(u => new object[] { side.account, u.id })));
+		TurnBegun(m, side, changing, respawns);
 	}
 
 	// A side's mana for its turn, as TurnManager.SetMana gives it: a unit tried and a challenge stage have their
@@ -385,7 +388,7 @@ public partial class Server
 		}
 		Pay(unit);
 		unit.place = Match.Place.Field;
-		unit.mapIndex = mapIndex;
+		unit.mapIndex = unit.departure = mapIndex;
 		m.Send(Packet(ServerPacketID.ServerSummon, Ok, unit.side.account, unit.id, unit.type, mapIndex, unit.data.mana));
 	}
 
@@ -406,6 +409,7 @@ public partial class Server
 		m.Send(Packet(ServerPacketID.ServerMagic, Ok, unit.side.account, unit.id, unit.type, mapIndex1, mapIndex2, unit.data.mana));
 		foreach (Match.Unit target in hit) Die(m, target);
 		if (unit.type == Identifier.Type.RandomArrow) RandomArrows(m, unit);
+		MagicResults(m, unit, mapIndex1);
 	}
 
 	// The random arrow's arrows (its first value) each hit an enemy still standing, chosen at random; the client fires
@@ -447,20 +451,26 @@ public partial class Server
 		m.Send(Packet(ServerPacketID.ServerMove, Ok, id, mapIndex));
 	}
 
-	// A unit that comes onto an item takes it: the random item gives an attack, health or move buff (one that the
-	// match placed gives its own), which the client holds until the unit arrives (ServerItemRandom, then
-	// ServerItemAcquire: i mapIndex, i acquire type).
+	// A unit that comes onto an item takes it (ServerItemAcquire: i mapIndex, i acquire type): the random item gives an
+	// attack, health or move buff, which the client holds until the unit arrives (ServerItemRandom first); the others
+	// work as their classes do (Cards.cs TakeItem).
 	private static readonly Identifier.Type[] randomItemBuffs = { Identifier.Type.ItemAttack, Identifier.Type.ItemHealth, Identifier.Type.ItemMove };
 	private const int AcquireTypeSuccess = 1;
 
 	private void Acquire(Match m, Match.Unit unit)
 	{
-		Match.Item item = m.items.Find(i => i.mapIndex == unit.mapIndex && !i.hidden);
+		Match.Item item = m.items.Find(i => i.mapIndex == unit.mapIndex);
 		if (item == null) return;
+		if (item.type != Identifier.Type.ItemRandom)
+		{
+			TakeItem(m, item, unit);
+			return;
+		}
 		m.items.Remove(item);
-		Identifier.Type gives = item.gives != Identifier.Type.None ? item.gives : randomItemBuffs[m.random.Next(randomItemBuffs.Length)];
+		Identifier.Type gives = randomItemBuffs[m.random.Next(randomItemBuffs.Length)];
 		m.Send(Packet(ServerPacketID.ServerItemRandom, unit.id, gives));
 		m.Send(Packet(ServerPacketID.ServerItemAcquire, item.mapIndex, AcquireTypeSuccess));
+		ItemBuff(unit, gives);
 	}
 
 	// The client plays the attack; the server says who dies of it (the client waits for ServerDie to let a unit die).
@@ -476,6 +486,7 @@ public partial class Server
 			return;
 		}
 		m.Attack(unit, target);
+		unit.attacked = true;
 		m.Send(Packet(ServerPacketID.ServerAttack, Ok, id, targetId));
 		Die(m, target);
 		Die(m, unit);
@@ -493,9 +504,13 @@ public partial class Server
 		}
 		Match.Unit target = m.SkillTarget(unit, mapIndex);
 		if (target != null) target.health -= unit.data.skillAttacks[0];
+		unit.skilled = true;
+		unit.energy = 0;
+		BeforeSkill(m, unit, mapIndex);
 		m.Send(Packet(ServerPacketID.ServerSkill, Ok, id, mapIndex));
 		if (target != null) Die(m, target);
 		Cook(m, unit, mapIndex);
+		SkillResults(m, unit, mapIndex);
 	}
 
 	// The chef's dish (ServerChef: i chef, i target, i attack, i live): an ally at the tile gets the attack and the
@@ -505,6 +520,7 @@ public partial class Server
 		Match.Unit target = m.At(mapIndex);
 		if (chef.type != Identifier.Type.Chef || target == null || target.side != chef.side || chef.data.values.Count < 2) return;
 		target.attack += chef.data.values[0];
+		target.buffs.Add(new Match.Buff { type = Identifier.Type.Chef, live = chef.data.values[1], value = chef.data.values[0] });
 		m.Send(Packet(ServerPacketID.ServerChef, chef.id, target.id, chef.data.values[0], chef.data.values[1]));
 	}
 
@@ -530,30 +546,29 @@ public partial class Server
 		if (unit == null || unit.place != Match.Place.Field) return;
 		unit.attack = attack;
 		unit.health = health;
+		unit.maxHealth = Math.Max(unit.maxHealth, health);
 		unit.move = move;
 		if (Match.InMap(mapIndex) && health > 0) unit.mapIndex = mapIndex;
 		Die(m, unit);
 	}
 
-	// ServerDie (i id, i mapIndex, i itemType) for a unit at zero health, which leaves the item that the match placed
-	// under it, or a random item as often as its data's createItemRate says; a leader's death ends the match.
+	// ServerDie (i id, i mapIndex, i itemType) for a unit at zero health, which leaves a random item as often as its
+	// data's createItemRate says, on a tile with none; a leader's death ends the match. What a death sets off for the
+	// cards on the field: Cards.cs.
 	private void Die(Match m, Match.Unit unit)
 	{
 		if (unit.place != Match.Place.Field || unit.health > 0) return;
 		unit.place = Match.Place.Grave;
+		Dying(m, unit);
 		Identifier.Type drop = Identifier.Type.None;
-		Match.Item placed = m.items.Find(i => i.hidden && i.mapIndex == unit.mapIndex);
-		if (placed != null)
-		{
-			placed.hidden = false;
-			drop = placed.type;
-		}
-		else if (!unit.IsLeader && m.random.Next(100) < (ItemDropPercent ?? unit.data.createItemRate) && !m.items.Exists(i => i.mapIndex == unit.mapIndex))
+		if (unit.place == Match.Place.Grave && !unit.IsLeader && m.random.Next(100) < (ItemDropPercent ?? unit.data.createItemRate) &&
+			!m.items.Exists(i => i.mapIndex == unit.mapIndex))
 		{
 			drop = Identifier.Type.ItemRandom;
 			m.items.Add(new Match.Item { type = drop, mapIndex = unit.mapIndex, live = ItemLive(drop) });
 		}
 		m.Send(Packet(ServerPacketID.ServerDie, unit.id, unit.mapIndex, drop));
+		Died(m, unit);
 		if (unit.IsLeader && !m.over) Finish(m, unit.side);
 	}
 

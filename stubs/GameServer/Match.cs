@@ -11,7 +11,7 @@ using System.Xml.Serialization;
 
 public class Match
 {
-	public enum Place { Stack, Start, Hand, Field, Grave }
+	public enum Place { Stack, Start, Hand, Field, Grave, Suspend }
 
 	public class Unit
 	{
@@ -23,7 +23,20 @@ public class Match
 		public int attack;
 		public int health;
 		public int move;
+		public int maxHealth;
 		public XmlEntity data;
+		// What the client keeps of a unit that a resumed match gives back: its skill's energy, where its turn began,
+		// what it did this turn, its buffs. A token (made by a card) is no card of the deck; a unit in another's place
+		// (Suspend) waits behind the unit that stands for it (a werewolf's other form, Jason's tomb).
+		public int energy;
+		public int departure = -1;
+		public bool attacked;
+		public bool skilled;
+		public readonly List<Buff> buffs = new List<Buff>();
+		public bool token;
+		public Unit owner;				// the unit whose card made the token
+		public Unit standIn;
+		public int turns;				// turns on the field that count for a change (a werewolf, Jason's tomb)
 		public bool IsLeader { get { return type >= Identifier.Type.LeaderManBeginner && type < Identifier.Type.LeaderMax; } }
 		public bool Alive { get { return place == Place.Field && health > 0; } }
 	}
@@ -49,15 +62,23 @@ public class Match
 		public int mana;
 	}
 
-	// An item on a tile: a unit that moves onto it takes it; it goes after its turns (ItemManager.ActionTurn). One
-	// that the match placed under a unit shows when the unit dies, as a random item that gives that item's buff.
+	// An item on a tile: a unit that moves onto it takes it; it goes after its turns (ItemManager.ActionTurn). One that
+	// a unit's skill placed belongs to its side (null: to none) and to that unit (owner).
 	public class Item
 	{
 		public Identifier.Type type;
-		public Identifier.Type gives;
 		public int mapIndex;
 		public int live;
-		public bool hidden;
+		public Side side;
+		public int owner = -1;
+	}
+
+	// A buff on a unit, as ResumeBuffs gives it back: the type of what gave it, its turns, its value.
+	public class Buff
+	{
+		public Identifier.Type type;
+		public int live;
+		public int value;
 	}
 
 	public const int MapWidth = 6;
@@ -66,6 +87,7 @@ public class Match
 	public const int DrawStartTurn = 3;							// TurnManager's draw rules
 	public const int DoubleDrawTurnStart = 19;
 	public const int DoubleDrawTurnEnd = 22;
+	public const int FirstTokenId = 3000000;					// the units that cards make, after the AI's cards
 
 	public int gameType;
 	public int level;				// the training or challenge level
@@ -83,6 +105,7 @@ public class Match
 	public int loser;
 	public readonly Dictionary<int, Unit> units = new Dictionary<int, Unit>();
 	public readonly List<Item> items = new List<Item>();
+	public int nextTokenId = FirstTokenId;
 	public System.Random random;
 	// The data of a training, a challenge stage, a unit tried.
 	public XmlTraining training;
@@ -119,7 +142,8 @@ public class Match
 	public Unit Add(Side side, int id, Identifier.Type type)
 	{
 		XmlEntity data = Data(type);
-		Unit unit = new Unit { id = id, type = type, side = side, data = data, attack = data.attack, health = data.health, move = data.move };
+		Unit unit = new Unit { id = id, type = type, side = side, data = data, attack = data.attack, health = data.health, move = data.move,
+			maxHealth = data.health, energy = data.skillEnergy };
 		units[id] = unit;
 		side.units.Add(unit);
 		return unit;

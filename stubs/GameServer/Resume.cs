@@ -65,9 +65,10 @@ public partial class Server
 	}
 
 	// ServerResume Data: my hand; the turn (whose, which, its time, the seconds gone); each side's hand, field, grave
-	// and mana; buffs; my units on the field (the leader too); the opponent's; suspended units; the items. The server
-	// keeps no buffs, skill energy or suspended units (the client reports their results by ClientSyncUnit), nor what a
-	// unit did this turn: those go as none, and each unit of the side whose turn it is may act.
+	// and mana; the buffs of the units on the field (ResumeBuffs: i id, i type of what gave it, i live, i value); my
+	// units on the field (the leader too), with what each may still do this turn, its skill's energy and where its turn
+	// began; the opponent's; the units waiting behind another (ResumeSuspends: the one that stands for it); the items
+	// (the unit that placed it, its type, whether it is mine, its tile and turns).
 	private List<object> ResumeValues(Match m, Match.Side side)
 	{
 		Match.Side other = m.Other(side);
@@ -82,19 +83,23 @@ public partial class Server
 			List<Match.Unit> cards = s.units.Where(u => !u.IsLeader).ToList();
 			values.Add(new object[] { s.account, s.hand.Count, cards.Count(u => u.Alive), cards.Count(u => u.place == Match.Place.Grave), s.mana });
 		}
-		values.Add(0);
+		List<Match.Unit> field = m.units.Values.Where(u => u.Alive).ToList();
+		List<object[]> buffs = field.SelectMany(u => u.buffs.Select(b => new object[] { u.id, b.type, b.live, b.value })).ToList();
+		values.Add(buffs.Count);
+		values.AddRange(buffs);
 		List<Match.Unit> mine = side.units.Where(u => u.Alive).ToList();
 		values.Add(mine.Count);
 		bool acts = m.active == side;
-		values.AddRange(mine.Select(u => new object[] { side.account, u.id, u.type, u.attack, u.health, u.move, u.mapIndex, u.mapIndex,
-			acts, acts, acts, u.data.mana, 0, 0 }));
+		values.AddRange(mine.Select(u => new object[] { side.account, u.id, u.type, u.attack, u.health, u.move, u.mapIndex, u.departure == -1 ? u.mapIndex : u.departure,
+			acts && !u.attacked, acts && !((u.attacked || u.skilled) && u.departure != -1 && u.mapIndex != u.departure), acts && !u.skilled, u.data.mana, u.energy, 0 }));
 		List<Match.Unit> theirs = other.units.Where(u => u.Alive).ToList();
 		values.Add(theirs.Count);
 		values.AddRange(theirs.Select(u => new object[] { other.account, u.id, u.type, u.attack, u.health, u.mapIndex, 0 }));
-		values.Add(0);
-		List<Match.Item> items = m.items.Where(i => !i.hidden).ToList();
-		values.Add(items.Count);
-		values.AddRange(items.Select(i => new object[] { -1, i.type, false, i.mapIndex, i.live }));
+		List<Match.Unit> waiting = m.units.Values.Where(u => u.place == Match.Place.Suspend && u.standIn != null && u.standIn.Alive).ToList();
+		values.Add(waiting.Count);
+		values.AddRange(waiting.Select(u => new object[] { u.side.account, u.id, u.type, u.attack, u.health, u.move, u.standIn.id }));
+		values.Add(m.items.Count);
+		values.AddRange(m.items.Select(i => new object[] { i.owner, i.type, i.side == side, i.mapIndex, i.live }));
 		return values;
 	}
 }

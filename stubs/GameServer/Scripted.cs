@@ -25,8 +25,8 @@ public partial class Server
 		handlers[ClientPacketID.ClientChallengeRestart] = OnChallengeRestart;
 	}
 
-	// A training: the player's leader and cards and the opponent's as the data gives; the units it deploys on the
-	// field (the client deploys them too, as ServerReady comes); an item it places under a unit shows when that dies.
+	// A training: the player's leader and cards and the opponent's as the data gives; the units and items it deploys
+	// on the field (the client deploys them too, as ServerReady comes).
 	private Match NewTraining(Account a, int level)
 	{
 		XmlTraining data = ReadAsset<XmlTraining>("x", "tr", "xtraining" + level.ToString("00") + ".jb");
@@ -38,7 +38,7 @@ public partial class Server
 		m.ai = new Match.Side { account = -a.id, name = "Training", ai = true };
 		m.me.leader = m.Add(m.me, MyLeaderId, Identifier.Type.LeaderWomanTallBeginnerTraining);
 		m.ai.leader = m.Add(m.ai, OpponentLeaderId, (Identifier.Type)data.opponentLeaderType);
-		m.ai.leader.health = data.opponentLeaderHealth;
+		m.ai.leader.health = m.ai.leader.maxHealth = data.opponentLeaderHealth;
 		// the player's cards in their order: the first ones in the hand, the others drawn; the opponent holds its
 		// cards from its first turn, as the AI's start cards come
 		foreach (XmlTraining.cardData card in data.myCardDatas) m.me.stack.Add(m.Add(m.me, card.id, (Identifier.Type)card.type));
@@ -49,8 +49,9 @@ public partial class Server
 		return m;
 	}
 
-	// Units on their tiles; items under them (or on an empty tile). The data's tiles are as the player sees the board;
-	// the server's are as the first player sees it (MapIndexChanger: the second player's board is turned round).
+	// Units on their tiles; items under them or on an empty tile, as the side's (the client's Training and Challenge
+	// give them their team). The data's tiles are as the player sees the board; the server's are as the first player
+	// sees it (MapIndexChanger: the second player's board is turned round).
 	private static void Deploy(Match m, Match.Side side, List<XmlChallenge.EntityData> entities)
 	{
 		foreach (XmlChallenge.EntityData e in entities)
@@ -64,9 +65,7 @@ public partial class Server
 			}
 			else
 			{
-				bool under = entities.Any(u => u.type < (int)Identifier.Type.Max && u.mapIndex == e.mapIndex);
-				m.items.Add(new Match.Item { type = Identifier.Type.ItemRandom, gives = (Identifier.Type)e.type, mapIndex = mapIndex,
-					live = -1, hidden = under });
+				m.items.Add(new Match.Item { type = (Identifier.Type)e.type, mapIndex = mapIndex, live = ItemLive((Identifier.Type)e.type), side = side });
 			}
 		}
 	}
@@ -103,14 +102,14 @@ public partial class Server
 		}
 		m.me.leader = m.Add(m.me, MyLeaderId, Identifier.Type.LeaderWomanTallBeginnerTraining);
 		m.ai.leader = m.Add(m.ai, OpponentLeaderId, Identifier.Type.LeaderAllianceSoldier);
-		m.ai.leader.health = data.opponentLeaderHealth;
+		m.ai.leader.health = m.ai.leader.maxHealth = data.opponentLeaderHealth;
 		foreach (XmlTraining.cardData card in data.myCardDatas.Take(ChallengeHandCards)) m.me.start.Add(m.Add(m.me, card.id, (Identifier.Type)card.type));
 		foreach (XmlTraining.cardData card in data.opponentCardDatas) m.ai.hand.Add(m.Add(m.ai, card.id, (Identifier.Type)card.type));
 		foreach (Match.Unit card in m.ai.hand) card.place = Match.Place.Hand;
 		Deploy(m, m.me, data.myEntityDatas);
 		Deploy(m, m.ai, data.opponentEntityDatas);
 		foreach (XmlChallenge.EntityData e in data.neutralityItemDatas)
-			m.items.Add(new Match.Item { type = Identifier.Type.ItemRandom, gives = (Identifier.Type)e.type, mapIndex = e.mapIndex, live = -1 });
+			m.items.Add(new Match.Item { type = (Identifier.Type)e.type, mapIndex = e.mapIndex, live = ItemLive((Identifier.Type)e.type) });
 	}
 
 	// A stage's place in the order of all stages (1 for the first beginner's, 0 for none): a player's challenge level

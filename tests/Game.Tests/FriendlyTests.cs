@@ -99,7 +99,7 @@ public class FriendlyTests
 
 	// A second player: the Player program in its own process (the engine stand-in runs one game a process), with its
 	// own data folder pointed at the test's servers. The test's own game keeps running while this one is waited for.
-	private sealed class OtherPlayer : IDisposable
+	internal sealed class OtherPlayer : IDisposable
 	{
 		private readonly Process process;
 		private readonly UnityPlayer mine;

@@ -1,0 +1,40 @@
+//***********************************************************
+// ItemHealth
+// 스테이지가 놓는 체력 아이템. 타일에 들어온 유닛이 먹으면 체력 버프(BuffItemHealth)를 얻는다.
+//***********************************************************
+public class ItemHealth : Item
+{
+	private BuffManager buffManager = null;
+	private PlayLogger playLogger = null;
+
+	protected override void SetType()
+	{
+		identifier.TheType = Identifier.Type.ItemHealth;
+	}
+
+	protected override void OnInit(int theOwnerId)
+	{
+		buffManager = MonoSingleton<UtilManager>.Instance.FindComponent<BuffManager>("BuffManager");
+		if (buffManager == null) { MonoSingleton<CLog>.Instance.ErrorLog(1); return; }
+
+		playLogger = MonoSingleton<UtilManager>.Instance.FindComponent<PlayLogger>("PlayLogger");
+		if (playLogger == null) { MonoSingleton<CLog>.Instance.ErrorLog(2); return; }
+	}
+
+	protected override bool OnAcquire()
+	{
+		if (itemAcquireManager == null || identifier == null || identifierReceiver == null) { return false; }
+
+		if (itemAcquireManager.Have(identifier.MapIndex) == false) { return false; }
+		itemAcquireManager.Remove(identifier.MapIndex);
+
+		if (buffManager == null || playLogger == null) { return false; }
+
+		buffManager.Add<BuffItemHealth>(identifierReceiver, identifierReceiver.gameObject, true);
+		playLogger.LogItem(identifier);
+
+		ClearLive();
+
+		return true;
+	}
+}
