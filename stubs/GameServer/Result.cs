@@ -13,6 +13,8 @@ public partial class Server
 	private const int WinRankPoints = 30, DefeatRankPoints = 20;
 	// The mana of the cheap and the dear cards that the mana quests count ("3 mana or less", "6 mana or more").
 	private const int LowMana = 3, HighMana = 6;
+	// The quest data's type of the friendly match quest.
+	private const QuestGiveManager.QuestType QuestTypeFriendly = (QuestGiveManager.QuestType)16;
 
 	// The season the ranked matches count for (the operator ends it: EndSeason).
 	public int Season = 1;
@@ -57,7 +59,7 @@ public partial class Server
 			CountQuest(c, a, QuestGiveManager.QuestType.QuestTypeUseHighMana, played.Count(u => u.data.mana >= HighMana));
 			CountQuest(c, a, QuestGiveManager.QuestType.QuestTypeKillUnit,
 				m.Other(side).units.Count(u => !u.IsLeader && !IsMagic(u) && u.place == Match.Place.Grave));
-			if (m.gameType == GameTypeFriendly) CountQuest(c, a, (QuestGiveManager.QuestType)global::QuestGive.PlayFriendlyMatch, 1);
+			if (m.gameType == GameTypeFriendly) CountQuest(c, a, QuestTypeFriendly, 1);
 			LevelCards(m, side, played);
 		}
 		UpdateQuests(c, a);
