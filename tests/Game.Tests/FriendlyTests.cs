@@ -2,6 +2,7 @@ using System;
 using System.Collections.Concurrent;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using Xunit;
 
 // Matches between players and a match resumed, as players play them through the Player against the server stand-in.
@@ -95,6 +96,61 @@ public class FriendlyTests
 			Assert.DoesNotContain("LabelTitle: Skateb..", resumed);
 			Assert.Contains("LabelAttack: 2", next);
 		}
+	}
+
+	// A match resumed twice against the AI: first with the chef just summoned, whose skill is ready at once as before
+	// (its energy is back) and cooks for the skateboarder; then the skateboarder has the chef's buff and its attack, and
+	// the chef's skill shows the turns it must wait again.
+	[Fact]
+	public void AResumedMatchGivesBackTheUnitsBuffsAndTheirSkillsEnergy()
+	{
+		using (World world = MatchTests.NewWorld(MatchTests.QuietSeed))
+		{
+			UnityPlayer player = world.Start();
+			player.Login();
+			player.Execute("click ButtonGame");
+			player.WaitFor("<ButtonOk>");
+			player.Execute("click ButtonOk");
+			player.WaitFor("LabelNotice: Your turn");
+			MatchTests.EndTurn(player, 3, 4);
+			MatchTests.Summon(player, "Skateb..", 12);
+			player.TapTile(6);
+			player.TapTile(6);
+			player.Execute("wait 1");
+			MatchTests.EndTurn(player, 5, 4);
+			MatchTests.Summon(player, "Chef", 12);
+			player.Execute("wait 1");
+
+			player = Resume(world, player, "LabelTitle: Spearm..");
+			string ready = player.Execute("tap Chef");
+			player.Execute("click ButtonSkill");
+			player.TapTile(6);
+			player.TapTile(6);
+			player.WaitFor("LabelAttack: 3");
+			player.Execute("wait 1");
+
+			player = Resume(world, player, "LabelAttack: 3");
+			Identifier skateboarder = UnityEngine.Object.FindObjectsOfType(typeof(Identifier)).Cast<Identifier>()
+				.First(u => u.TheType == Identifier.Type.Skateboarder && u.TheState == Identifier.State.Field);
+			string waiting = player.Execute("tap Chef");
+
+			Assert.DoesNotContain("LabelSkillTime:", ready);
+			Assert.Equal(3, skateboarder.GetComponent<Ability>().CurrentAttack);
+			Assert.Contains(skateboarder.GetComponents<Buff>(), b => b.TheType == Buff.Type.Chef);
+			Assert.Contains("LabelSkillTime: 3", waiting);
+		}
+	}
+
+	// The game closes and starts again: it logs in by itself and the lobby resumes the match.
+	private static UnityPlayer Resume(World world, UnityPlayer player, string text)
+	{
+		player.Execute("quit");
+		player = new UnityPlayer(Path.Combine(world.Folder, "data"), "device-1");
+		player.WaitFor("<ButtonStart>");
+		player.Execute("click ButtonStart");
+		player.WaitFor(text, 40f);
+		player.Execute("wait 1");
+		return player;
 	}
 
 	// A second player: the Player program in its own process (the engine stand-in runs one game a process), with its

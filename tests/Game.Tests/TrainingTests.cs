@@ -88,8 +88,8 @@ public class TrainingTests
 		}
 	}
 
-	// The third training: the opponent's golem kills the soldier standing on an item; the biker summoned onto the
-	// item is powered up, kills the golem, and the arrow finishes the enemy leader.
+	// The third training: the opponent's golem kills the soldier standing on the stage's attack item; the biker
+	// summoned moves onto the item and takes its attack buff, kills the golem, and the arrow finishes the enemy leader.
 	[Fact]
 	public void TheThirdTrainingIsWonWithAnItemAndAMagicCard()
 	{
@@ -103,6 +103,9 @@ public class TrainingTests
 			Talk(player, 30f);
 			Summon(player, "Biker", 12);
 			Move(player, "Biker", 15);
+			Identifier biker = null;
+			foreach (Identifier unit in UnityEngine.Object.FindObjectsOfType(typeof(Identifier))) if (unit.TheType == Identifier.Type.Biker) biker = unit;
+			Assert.Contains(biker.GetComponents<Buff>(), b => b.TheType == Buff.Type.ItemAttack);
 			Attack(player, "Golem");
 			Talk(player);
 			player.Execute("press Biker 1");

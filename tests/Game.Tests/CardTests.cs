@@ -1,0 +1,145 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Xunit;
+
+// Cards whose results the client leaves to the server, played as a player plays them through the Player against the
+// server stand-in.
+public class CardTests
+{
+	// The sixth beginner's challenge stage: the warrior attacks the soldier and is hurt by its fire back; the healer
+	// summoned heals it by the healer's value, up to the warrior's full health.
+	[Fact]
+	public void TheHealersHealRaisesTheWoundedWarriorsHealthUpToItsMaximum()
+	{
+		using (World world = new World())
+		{
+			world.Server.NewAccountSetup = a => a.challengeLevel = 5;
+			UnityPlayer player = world.Start();
+			player.Login();
+			player.Execute("click ButtonChallenge");
+			player.WaitFor("[ChallengeBeginning]");
+			player.Execute("click Item06");
+			player.Execute("click ButtonOK");
+			player.WaitFor("LabelTitle: Healer");
+			player.Execute("wait 1");
+			player.Execute("tap Warrior");
+			player.TapTile(14);
+			player.TapTile(14);
+			player.Execute("wait 1");
+			player.TapTile(15);
+			player.TapTile(15);
+			player.Execute("wait 3");
+			Ability warrior = Units(Identifier.Type.Warrior, Identifier.Team.My).First().GetComponent<Ability>();
+			int wounded = warrior.CurrentHealth;
+			int healed = Math.Min(wounded + Data("Healer").values[0], warrior.Health);
+
+			player.Execute("click HandCardItemSmall(Clone) Healer");
+			player.Execute("click Panel/ButtonSummon");
+			player.TapTile(12);
+			player.TapTile(12);
+			player.Execute("wait 1");
+			player.Execute("click ButtonSkill");
+			player.TapTile(14);
+			string screen = player.TapTile(14);
+			Assert.Contains("LabelAttack: 3\n    LabelHealth: " + wounded + "\n", screen);
+			screen = player.WaitFor("LabelAttack: 3\n    LabelHealth: " + healed + "\n");
+
+			Assert.Equal(1, wounded);
+			Assert.Equal(4, healed);
+			Assert.Equal(healed, warrior.CurrentHealth);
+		}
+	}
+
+	// Magic cards tried from the card book against the AI: the rats come out on the tile and the free tiles next to it;
+	// once the AI's warrior stands on the board, pain sharing hurts it and relocation moves it to another tile.
+	[Fact]
+	public void TheRatsPainSharingAndRelocationShowTheirResultsOnTheBoard()
+	{
+		using (World world = new World())
+		{
+			UnityPlayer player = world.Start();
+			player.Login();
+			player.Execute("click ButtonCardBook");
+
+			Try(player, "Rats");
+			player.Execute("click HandCardItemSmall(Clone) Rats");
+			player.Execute("click Panel/ButtonSummon");
+			player.TapTile(13);
+			player.TapTile(13);
+			player.Execute("wait 3");
+			List<int> rats = Units(Identifier.Type.Rat, Identifier.Team.My).Select(u => u.MapIndex).ToList();
+			Assert.Equal(Data("Rats").values[0], rats.Count);
+			Assert.Contains(13, rats);
+			Assert.All(rats, tile => Assert.True(tile == 13 || Math.Abs(tile - 13) == 1 || Math.Abs(tile - 13) == 6));
+			Leave(player);
+
+			Try(player, "Pain S..");
+			Ability warrior = TheAIsWarrior(player).GetComponent<Ability>();
+			int health = warrior.CurrentHealth;
+			player.Execute("click HandCardItemSmall(Clone) Pain S..");
+			player.Execute("click Panel/ButtonSummon");
+			player.Execute("wait 4");
+			Assert.True(warrior.CurrentHealth < health);
+			Assert.Contains("LabelAttack: 3\n    LabelHealth: " + warrior.CurrentHealth + "\n", player.Screen());
+			Leave(player);
+
+			Try(player, "Reloca..");
+			Identifier moved = TheAIsWarrior(player);
+			int tile = moved.MapIndex;
+			player.Execute("click HandCardItemSmall(Clone) Reloca..");
+			player.Execute("click Panel/ButtonSummon");
+			player.Execute("wait 4");
+			Assert.NotEqual(tile, moved.MapIndex);
+			Assert.Equal(Identifier.State.Field, moved.TheState);
+			Leave(player);
+		}
+	}
+
+	// My turn passed: the AI summons its warrior; my next turn, its card drawn.
+	private static Identifier TheAIsWarrior(UnityPlayer player)
+	{
+		player.Execute("click ButtonTurnComplete");
+		player.WaitFor("LabelTurn: 3", 60f);
+		for (int i = 0; i < 100 && !((DrawCardWnd)UnityEngine.Object.FindObjectOfType(typeof(DrawCardWnd))).IsWait(); ++i) player.RunFrames(0.1f);
+		player.Execute("wait 1");
+		return Units(Identifier.Type.Warrior, Identifier.Team.Opponent).Single();
+	}
+
+	// Pages the card book to the card and tries it: the first turn, the hand dealt.
+	private static void Try(UnityPlayer player, string card)
+	{
+		player.WaitFor("[BookCardList]");
+		player.Execute("click ButtonTabAll");
+		for (int i = 0; i < 20 && !player.Screen().Contains("LabelTitle: " + card + "\n"); ++i) player.Execute("click ButtonArrowRight");
+		player.Execute("click CardItemSmall(Clone) " + card);
+		player.WaitFor("<ButtonTry>");
+		player.Execute("click ButtonTry");
+		player.WaitFor("LabelNotice: Your turn", 30f);
+		player.WaitFor("<HandCardItemSmall(Clone)>");
+		for (int i = 0; i < 100 && !((DrawCardWnd)UnityEngine.Object.FindObjectOfType(typeof(DrawCardWnd))).IsWait(); ++i) player.RunFrames(0.1f);
+		player.Execute("wait 1");
+	}
+
+	// Gives up the unit tried: back to the card book's list.
+	private static void Leave(UnityPlayer player)
+	{
+		player.Execute("click ETCButton");
+		player.Execute("click ButtonSurrender");
+		player.Execute("click ButtonOkCancelTypeOk");
+		player.WaitFor("[Book]");
+		player.Execute("click ButtonBack");
+	}
+
+	// The units of that type and side on the board.
+	private static IEnumerable<Identifier> Units(Identifier.Type type, Identifier.Team team)
+	{
+		return UnityEngine.Object.FindObjectsOfType(typeof(Identifier)).Cast<Identifier>()
+			.Where(u => u.TheType == type && u.TheTeam == team && u.TheState == Identifier.State.Field);
+	}
+
+	private static XmlEntity Data(string type)
+	{
+		return ((XmlEntityManager)UnityEngine.Object.FindObjectOfType(typeof(XmlEntityManager))).Load(type);
+	}
+}

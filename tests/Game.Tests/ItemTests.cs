@@ -1,0 +1,97 @@
+using System.Collections.Generic;
+using System.Linq;
+using Xunit;
+
+// The items that skills place on the board, as a player tries their units from the card book against the AI.
+public class ItemTests
+{
+	// The hider puts its hiding place on a tile and another hider that moves onto it hides there (the place stays);
+	// the ent plants its sapling and the landmine robot its mine on the tile their skills aim at.
+	[Fact]
+	public void TheHiderEntAndLandmineRobotPlaceTheirItemsAndAnAllyHidesInTheHidingPlace()
+	{
+		using (World world = new World())
+		{
+			UnityPlayer player = world.Start();
+			player.Login();
+			player.Execute("click ButtonCardBook");
+
+			Try(player, "Hider");
+			Summon(player, "Hider", 12);
+			Skill(player, 7);
+			Summon(player, "Hider", 6);
+			player.TapTile(7);
+			player.TapTile(7);
+			player.Execute("wait 2");
+			Identifier hidden = Units(Identifier.Type.Hider).First(u => u.MapIndex == 7);
+			Assert.Contains(hidden.GetComponents<Buff>(), b => b.TheType == Buff.Type.ItemHider);
+			Assert.Equal(new[] { "ItemHider@7" }, Items());
+			Leave(player);
+
+			foreach (string card in new[] { "Ent", "Landmi.." })
+			{
+				Try(player, card);
+				Summon(player, card, 12);
+				Skill(player, 13);
+				Assert.Equal(new[] { (card == "Ent" ? "ItemEnt" : "ItemLandmineRobot") + "@13" }, Items());
+				Leave(player);
+			}
+		}
+	}
+
+	// Pages the card book to the card and tries it: the first turn, the hand dealt.
+	private static void Try(UnityPlayer player, string card)
+	{
+		player.WaitFor("[BookCardList]");
+		player.Execute("click ButtonTabAll");
+		for (int i = 0; i < 20 && !player.Screen().Contains("LabelTitle: " + card + "\n"); ++i) player.Execute("click ButtonArrowRight");
+		player.Execute("click CardItemSmall(Clone) " + card);
+		player.WaitFor("<ButtonTry>");
+		player.Execute("click ButtonTry");
+		player.WaitFor("LabelNotice: Your turn", 30f);
+		player.WaitFor("<HandCardItemSmall(Clone)>");
+		for (int i = 0; i < 100 && !((DrawCardWnd)UnityEngine.Object.FindObjectOfType(typeof(DrawCardWnd))).IsWait(); ++i) player.RunFrames(0.1f);
+		player.Execute("wait 1");
+	}
+
+	// Gives up the unit tried: back to the card book's list.
+	private static void Leave(UnityPlayer player)
+	{
+		player.Execute("click ETCButton");
+		player.Execute("click ButtonSurrender");
+		player.Execute("click ButtonOkCancelTypeOk");
+		player.WaitFor("[Book]");
+		player.Execute("click ButtonBack");
+	}
+
+	// The hand card, its summon button, the tile twice.
+	private static void Summon(UnityPlayer player, string card, int mapIndex)
+	{
+		player.Execute("click HandCardItemSmall(Clone) " + card);
+		player.Execute("click Panel/ButtonSummon");
+		player.TapTile(mapIndex);
+		player.TapTile(mapIndex);
+	}
+
+	// The selected unit's skill at the tile.
+	private static void Skill(UnityPlayer player, int mapIndex)
+	{
+		player.Execute("click ButtonSkill");
+		player.TapTile(mapIndex);
+		player.TapTile(mapIndex);
+		player.Execute("wait 2");
+	}
+
+	private static IEnumerable<Identifier> Units(Identifier.Type type)
+	{
+		return UnityEngine.Object.FindObjectsOfType(typeof(Identifier)).Cast<Identifier>()
+			.Where(u => u.TheType == type && u.TheState == Identifier.State.Field);
+	}
+
+	// The live items on the board: their class and tile.
+	private static string[] Items()
+	{
+		return UnityEngine.Object.FindObjectsOfType(typeof(Item)).Cast<Item>().Where(i => i.IsLive())
+			.Select(i => i.GetType().Name + "@" + i.GetComponent<Identifier>().MapIndex).ToArray();
+	}
+}
