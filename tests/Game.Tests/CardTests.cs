@@ -107,7 +107,7 @@ public class CardTests
 	}
 
 	// Pages the card book to the card and tries it: the first turn, the hand dealt.
-	private static void Try(UnityPlayer player, string card)
+	internal static void Try(UnityPlayer player, string card)
 	{
 		player.WaitFor("[BookCardList]");
 		player.Execute("click ButtonTabAll");
@@ -122,7 +122,7 @@ public class CardTests
 	}
 
 	// Gives up the unit tried: back to the card book's list.
-	private static void Leave(UnityPlayer player)
+	internal static void Leave(UnityPlayer player)
 	{
 		player.Execute("click ETCButton");
 		player.Execute("click ButtonSurrender");

@@ -16,7 +16,7 @@ public class ItemTests
 			player.Login();
 			player.Execute("click ButtonCardBook");
 
-			Try(player, "Hider");
+			CardTests.Try(player, "Hider");
 			Summon(player, "Hider", 12);
 			Skill(player, 7);
 			Summon(player, "Hider", 6);
@@ -26,42 +26,17 @@ public class ItemTests
 			Identifier hidden = Units(Identifier.Type.Hider).First(u => u.MapIndex == 7);
 			Assert.Contains(hidden.GetComponents<Buff>(), b => b.TheType == Buff.Type.ItemHider);
 			Assert.Equal(new[] { "ItemHider@7" }, Items());
-			Leave(player);
+			CardTests.Leave(player);
 
 			foreach (string card in new[] { "Ent", "Landmi.." })
 			{
-				Try(player, card);
+				CardTests.Try(player, card);
 				Summon(player, card, 12);
 				Skill(player, 13);
 				Assert.Equal(new[] { (card == "Ent" ? "ItemEnt" : "ItemLandmineRobot") + "@13" }, Items());
-				Leave(player);
+				CardTests.Leave(player);
 			}
 		}
-	}
-
-	// Pages the card book to the card and tries it: the first turn, the hand dealt.
-	private static void Try(UnityPlayer player, string card)
-	{
-		player.WaitFor("[BookCardList]");
-		player.Execute("click ButtonTabAll");
-		for (int i = 0; i < 20 && !player.Screen().Contains("LabelTitle: " + card + "\n"); ++i) player.Execute("click ButtonArrowRight");
-		player.Execute("click CardItemSmall(Clone) " + card);
-		player.WaitFor("<ButtonTry>");
-		player.Execute("click ButtonTry");
-		player.WaitFor("LabelNotice: Your turn", 30f);
-		player.WaitFor("<HandCardItemSmall(Clone)>");
-		for (int i = 0; i < 100 && !((DrawCardWnd)UnityEngine.Object.FindObjectOfType(typeof(DrawCardWnd))).IsWait(); ++i) player.RunFrames(0.1f);
-		player.Execute("wait 1");
-	}
-
-	// Gives up the unit tried: back to the card book's list.
-	private static void Leave(UnityPlayer player)
-	{
-		player.Execute("click ETCButton");
-		player.Execute("click ButtonSurrender");
-		player.Execute("click ButtonOkCancelTypeOk");
-		player.WaitFor("[Book]");
-		player.Execute("click ButtonBack");
 	}
 
 	// The hand card, its summon button, the tile twice.
