@@ -96,6 +96,77 @@ public class CardTests
 		}
 	}
 
+	// Units tried from the card book against the AI: the pirate's skill puts its cannon on the free tile it aims at,
+	// and the mole digs through to the free tile that its skill aims at.
+	[Fact]
+	public void ThePiratesCannonAndTheMolesDigShowOnTheBoard()
+	{
+		using (World world = new World())
+		{
+			UnityPlayer player = world.Start();
+			player.Login();
+			player.Execute("click ButtonCardBook");
+
+			Try(player, "Pirate");
+			player.Execute("click HandCardItemSmall(Clone) Pirate");
+			player.Execute("click Panel/ButtonSummon");
+			player.TapTile(12);
+			player.TapTile(12);
+			player.Execute("wait 1");
+			player.Execute("click ButtonSkill");
+			player.TapTile(6);
+			player.TapTile(6);
+			player.Execute("wait 3");
+			Assert.Equal(new[] { 6 }, Units(Identifier.Type.PirateCannon, Identifier.Team.My).Select(u => u.MapIndex));
+			Assert.Equal(new[] { 12 }, Units(Identifier.Type.Pirate, Identifier.Team.My).Select(u => u.MapIndex));
+			Leave(player);
+
+			Try(player, "Mole");
+			player.Execute("click HandCardItemSmall(Clone) Mole");
+			player.Execute("click Panel/ButtonSummon");
+			player.TapTile(12);
+			player.TapTile(12);
+			player.Execute("wait 1");
+			player.Execute("click ButtonSkill");
+			player.TapTile(14);
+			player.TapTile(14);
+			player.Execute("wait 3");
+			Assert.Equal(new[] { 14 }, Units(Identifier.Type.Mole, Identifier.Team.My).Select(u => u.MapIndex));
+			Leave(player);
+		}
+	}
+
+	// The werewolf tried from the card book stands its turns as a man, then the beast takes its tile and the man waits
+	// behind it (the AI's warrior can hit it once by then, which it outlives).
+	[Fact]
+	public void TheWerewolfBecomesTheBeastOnItsTileAfterItsTurns()
+	{
+		using (World world = new World())
+		{
+			UnityPlayer player = world.Start();
+			player.Login();
+			player.Execute("click ButtonCardBook");
+
+			Try(player, "Werewo..");
+			player.Execute("click HandCardItemSmall(Clone) Werewo..");
+			player.Execute("click Panel/ButtonSummon");
+			player.TapTile(12);
+			player.TapTile(12);
+			player.Execute("wait 1");
+			Identifier man = Units(Identifier.Type.WerewolfMan, Identifier.Team.My).Single();
+			TheAIsWarrior(player);
+			Assert.Equal(Identifier.State.Field, man.TheState);
+			Assert.Empty(Units(Identifier.Type.WerewolfBeast, Identifier.Team.My));
+
+			player.Execute("click ButtonTurnComplete");
+			player.WaitFor("LabelTurn: 5", 60f);
+			player.Execute("wait 2");
+			Assert.Equal(new[] { 12 }, Units(Identifier.Type.WerewolfBeast, Identifier.Team.My).Select(u => u.MapIndex));
+			Assert.Equal(Identifier.State.Suspend, man.TheState);
+			Leave(player);
+		}
+	}
+
 	// My turn passed: the AI summons its warrior; my next turn, its card drawn.
 	private static Identifier TheAIsWarrior(UnityPlayer player)
 	{
