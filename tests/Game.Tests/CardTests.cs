@@ -34,10 +34,7 @@ public class CardTests
 			int wounded = warrior.CurrentHealth;
 			int healed = Math.Min(wounded + Data("Healer").values[0], warrior.Health);
 
-			player.Execute("click HandCardItemSmall(Clone) Healer");
-			player.Execute("click Panel/ButtonSummon");
-			player.TapTile(12);
-			player.TapTile(12);
+			ItemTests.Summon(player, "Healer", 12);
 			player.Execute("wait 1");
 			player.Execute("click ButtonSkill");
 			player.TapTile(14);
@@ -63,10 +60,7 @@ public class CardTests
 			player.Execute("click ButtonCardBook");
 
 			Try(player, "Rats");
-			player.Execute("click HandCardItemSmall(Clone) Rats");
-			player.Execute("click Panel/ButtonSummon");
-			player.TapTile(13);
-			player.TapTile(13);
+			ItemTests.Summon(player, "Rats", 13);
 			player.Execute("wait 3");
 			List<int> rats = Units(Identifier.Type.Rat, Identifier.Team.My).Select(u => u.MapIndex).ToList();
 			Assert.Equal(Data("Rats").values[0], rats.Count);
@@ -108,10 +102,7 @@ public class CardTests
 			player.Execute("click ButtonCardBook");
 
 			Try(player, "Pirate");
-			player.Execute("click HandCardItemSmall(Clone) Pirate");
-			player.Execute("click Panel/ButtonSummon");
-			player.TapTile(12);
-			player.TapTile(12);
+			ItemTests.Summon(player, "Pirate", 12);
 			player.Execute("wait 1");
 			player.Execute("click ButtonSkill");
 			player.TapTile(6);
@@ -122,10 +113,7 @@ public class CardTests
 			Leave(player);
 
 			Try(player, "Mole");
-			player.Execute("click HandCardItemSmall(Clone) Mole");
-			player.Execute("click Panel/ButtonSummon");
-			player.TapTile(12);
-			player.TapTile(12);
+			ItemTests.Summon(player, "Mole", 12);
 			player.Execute("wait 1");
 			player.Execute("click ButtonSkill");
 			player.TapTile(14);
@@ -148,10 +136,7 @@ public class CardTests
 			player.Execute("click ButtonCardBook");
 
 			Try(player, "Werewo..");
-			player.Execute("click HandCardItemSmall(Clone) Werewo..");
-			player.Execute("click Panel/ButtonSummon");
-			player.TapTile(12);
-			player.TapTile(12);
+			ItemTests.Summon(player, "Werewo..", 12);
 			player.Execute("wait 1");
 			Identifier man = Units(Identifier.Type.WerewolfMan, Identifier.Team.My).Single();
 			TheAIsWarrior(player);

@@ -40,7 +40,7 @@ public class ItemTests
 	}
 
 	// The hand card, its summon button, the tile twice.
-	private static void Summon(UnityPlayer player, string card, int mapIndex)
+	internal static void Summon(UnityPlayer player, string card, int mapIndex)
 	{
 		player.Execute("click HandCardItemSmall(Clone) " + card);
 		player.Execute("click Panel/ButtonSummon");
