@@ -152,6 +152,130 @@ public class CardTests
 		}
 	}
 
+	// Challenge stages with set boards: the magnet moved up its column pulls the marine two tiles below it to the tile
+	// next to it; Jason, hit back to death by the marine he attacks, leaves his tomb on his tile.
+	[Fact]
+	public void TheMagnetPullsAnEnemyAndJasonLeavesHisTombInTheirChallengeStages()
+	{
+		using (World world = new World())
+		{
+			world.Server.NewAccountSetup = a => a.challengeLevel = (int)Challenge.ChallengeLevel.ChallengeAdvanced10;
+			UnityPlayer player = world.Start();
+			player.Login();
+			player.Execute("click ButtonChallenge");
+			player.WaitFor("[ChallengeAdvanced]");
+			player.Execute("click ButtonIntermediate");
+			Stage(player, "[ChallengeIntermediate]", "Item02");
+			Identifier marine = Units(Identifier.Type.MarineShortTop01, Identifier.Team.Opponent).Single(u => u.MapIndex == 15);
+			player.Execute("tap Magnet");
+			player.TapTile(3);
+			player.TapTile(3);
+			player.Execute("wait 2");
+			player.Execute("click ButtonSkill");
+			player.TapTile(15);
+			player.TapTile(15);
+			player.Execute("wait 3");
+			Assert.Equal(9, marine.MapIndex);
+			player.Execute("click ETCButton");
+			player.Execute("click ButtonSurrender");
+			player.Execute("click ButtonOkCancelTypeOk");
+			player.WaitFor("[Challenge]");
+			player.Execute("click ButtonAdvanced");
+
+			Stage(player, "[ChallengeAdvanced]", "Item02");
+			player.Execute("tap Jason");
+			player.TapTile(15);
+			player.TapTile(15);
+			player.Execute("wait 4");
+			Assert.Empty(Units(Identifier.Type.Jason, Identifier.Team.My));
+			Assert.Equal(new[] { 14 }, Units(Identifier.Type.JasonTomb, Identifier.Team.My).Select(u => u.MapIndex));
+		}
+	}
+
+	// Units tried from the card book against the AI at its top level, whose choices have no noise: with my unit on 12
+	// its warrior comes to 21. The biker run from 19 knocks the warrior a tile on and hurts it by its skill's two
+	// attacks; the energy sword's blast from 19 hurts it by its skill attack, the artillery's shell by 1 to its skill
+	// attack; the pirate's cannon shoots one of the enemies for 1 to its skill attack.
+	[Fact]
+	public void TheBikerEnergySwordArtilleryAndPiratesCannonHitTheAIsWarrior()
+	{
+		using (World world = new World())
+		{
+			UnityPlayer player = world.Start();
+			player.Login();
+			player.Execute("click ButtonCardBook");
+
+			Ability warrior = TriedAgainstTheAIsWarrior(player, "Biker").GetComponent<Ability>();
+			Move(player, 12, 19);
+			Skill(player, 21);
+			XmlEntity biker = Data("Biker");
+			Assert.Equal(22, warrior.GetComponent<Identifier>().MapIndex);
+			Assert.Equal(warrior.Health - biker.skillAttacks[0] - biker.skillExplosionAttacks[0], warrior.CurrentHealth);
+			Leave(player);
+
+			warrior = TriedAgainstTheAIsWarrior(player, "Energy..").GetComponent<Ability>();
+			Move(player, 12, 19);
+			Skill(player, 21);
+			Assert.Equal(warrior.Health - Data("EnergySword").skillAttacks[0], warrior.CurrentHealth);
+			Leave(player);
+
+			warrior = TriedAgainstTheAIsWarrior(player, "Artill..").GetComponent<Ability>();
+			player.TapTile(12);
+			Skill(player, 21);
+			Assert.InRange(warrior.Health - warrior.CurrentHealth, 1, Data("Artillery").skillAttacks[0]);
+			Leave(player);
+
+			TriedAgainstTheAIsWarrior(player, "Pirate");
+			int health = Units(Identifier.Type.None, Identifier.Team.Opponent).Sum(u => u.GetComponent<Ability>().CurrentHealth);
+			player.TapTile(6);
+			Skill(player, 6);
+			int damage = health - Units(Identifier.Type.None, Identifier.Team.Opponent).Sum(u => u.GetComponent<Ability>().CurrentHealth);
+			Assert.InRange(damage, 1, Data("PirateCannon").skillAttacks[0]);
+			Leave(player);
+		}
+	}
+
+	// A challenge stage from its list, begun: my turn, the hand dealt.
+	private static void Stage(UnityPlayer player, string list, string item)
+	{
+		player.WaitFor(list);
+		player.Execute("click " + item);
+		player.Execute("click ButtonOK");
+		player.WaitFor("LabelTitle: ");
+		player.Execute("wait 2");
+	}
+
+	// The card tried against the AI at its top level, summoned on 12 (the pirate puts its cannon on 6); the AI's
+	// warrior on 21 at my next turn.
+	private static Identifier TriedAgainstTheAIsWarrior(UnityPlayer player, string card)
+	{
+		Try(player, card);
+		((AIEntityManager)UnityEngine.Object.FindObjectOfType(typeof(AIEntityManager))).Level = 4;
+		ItemTests.Summon(player, card, 12);
+		player.Execute("wait 1");
+		if (card == "Pirate") Skill(player, 6);
+		Identifier warrior = TheAIsWarrior(player);
+		Assert.Equal(21, warrior.MapIndex);
+		return warrior;
+	}
+
+	private static void Move(UnityPlayer player, int from, int to)
+	{
+		player.TapTile(from);
+		player.TapTile(to);
+		player.TapTile(to);
+		player.Execute("wait 2");
+	}
+
+	// The selected unit's skill at the tile, played out.
+	private static void Skill(UnityPlayer player, int mapIndex)
+	{
+		player.Execute("click ButtonSkill");
+		player.TapTile(mapIndex);
+		player.TapTile(mapIndex);
+		player.Execute("wait 4");
+	}
+
 	// My turn passed: the AI summons its warrior; my next turn, its card drawn.
 	private static Identifier TheAIsWarrior(UnityPlayer player)
 	{
@@ -187,11 +311,11 @@ public class CardTests
 		player.Execute("click ButtonBack");
 	}
 
-	// The units of that type and side on the board.
+	// The units of that type (None: all) and side on the board.
 	private static IEnumerable<Identifier> Units(Identifier.Type type, Identifier.Team team)
 	{
 		return UnityEngine.Object.FindObjectsOfType(typeof(Identifier)).Cast<Identifier>()
-			.Where(u => u.TheType == type && u.TheTeam == team && u.TheState == Identifier.State.Field);
+			.Where(u => (u.TheType == type || type == Identifier.Type.None) && u.TheTeam == team && u.TheState == Identifier.State.Field);
 	}
 
 	private static XmlEntity Data(string type)
