@@ -225,7 +225,7 @@ public class CardTests
 			Assert.InRange(warrior.Health - warrior.CurrentHealth, 1, Data("Artillery").skillAttacks[0]);
 			Leave(player);
 
-			TriedAgainstTheAIsWarrior(player, "Pirate");
+			TriedAgainstTheAIsWarrior(player, "Pirate", 6);
 			int health = Units(Identifier.Type.None, Identifier.Team.Opponent).Sum(u => u.GetComponent<Ability>().CurrentHealth);
 			player.TapTile(6);
 			Skill(player, 6);
@@ -245,15 +245,15 @@ public class CardTests
 		player.Execute("wait 2");
 	}
 
-	// The card tried against the AI at its top level, summoned on 12 (the pirate puts its cannon on 6); the AI's
-	// warrior on 21 at my next turn.
-	private static Identifier TriedAgainstTheAIsWarrior(UnityPlayer player, string card)
+	// The card tried against the AI at its top level, summoned on 12 (and its skill at a tile, if one is given); the
+	// AI's warrior on 21 at my next turn.
+	internal static Identifier TriedAgainstTheAIsWarrior(UnityPlayer player, string card, int skillAt = -1)
 	{
 		Try(player, card);
 		((AIEntityManager)UnityEngine.Object.FindObjectOfType(typeof(AIEntityManager))).Level = 4;
 		ItemTests.Summon(player, card, 12);
 		player.Execute("wait 1");
-		if (card == "Pirate") Skill(player, 6);
+		if (skillAt != -1) Skill(player, skillAt);
 		Identifier warrior = TheAIsWarrior(player);
 		Assert.Equal(21, warrior.MapIndex);
 		return warrior;
@@ -276,14 +276,20 @@ public class CardTests
 		player.Execute("wait 4");
 	}
 
-	// My turn passed: the AI summons its warrior; my next turn, its card drawn.
+	// My turn passed: the AI summons its warrior; my next turn.
 	private static Identifier TheAIsWarrior(UnityPlayer player)
 	{
+		NextTurn(player, 3);
+		return Units(Identifier.Type.Warrior, Identifier.Team.Opponent).Single();
+	}
+
+	// My turn passed: the AI plays its turn; my next turn (its number), its card drawn.
+	internal static void NextTurn(UnityPlayer player, int turn)
+	{
 		player.Execute("click ButtonTurnComplete");
-		player.WaitFor("LabelTurn: 3", 60f);
+		player.WaitFor("LabelTurn: " + turn, 60f);
 		for (int i = 0; i < 100 && !((DrawCardWnd)UnityEngine.Object.FindObjectOfType(typeof(DrawCardWnd))).IsWait(); ++i) player.RunFrames(0.1f);
 		player.Execute("wait 1");
-		return Units(Identifier.Type.Warrior, Identifier.Team.Opponent).Single();
 	}
 
 	// Pages the card book to the card and tries it: the first turn, the hand dealt.

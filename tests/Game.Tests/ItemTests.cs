@@ -39,6 +39,34 @@ public class ItemTests
 		}
 	}
 
+	// Against the AI at its top level, the mine and the sapling put on 19 by my landmine robot and ent on 12: the AI's
+	// warrior goes from 21 to 19 on its next turn; the mine goes off under it and is gone, the sapling binds it and
+	// stays.
+	[Fact]
+	public void TheAIsWarriorSetsOffTheMineAndIsBoundByTheSaplingOnItsWay()
+	{
+		using (World world = new World())
+		{
+			UnityPlayer player = world.Start();
+			player.Login();
+			player.Execute("click ButtonCardBook");
+
+			Ability warrior = CardTests.TriedAgainstTheAIsWarrior(player, "Landmi..", 19).GetComponent<Ability>();
+			CardTests.NextTurn(player, 5);
+			Assert.Equal(19, warrior.GetComponent<Identifier>().MapIndex);
+			Assert.True(warrior.CurrentHealth < warrior.Health);
+			Assert.Empty(Items());
+			CardTests.Leave(player);
+
+			Identifier bound = CardTests.TriedAgainstTheAIsWarrior(player, "Ent", 19);
+			CardTests.NextTurn(player, 5);
+			Assert.Equal(19, bound.MapIndex);
+			Assert.Contains(bound.GetComponents<Buff>(), b => b is BuffEnt);
+			Assert.Equal(new[] { "ItemEnt@19" }, Items());
+			CardTests.Leave(player);
+		}
+	}
+
 	// The hand card, its summon button, the tile twice.
 	internal static void Summon(UnityPlayer player, string card, int mapIndex)
 	{
