@@ -235,6 +235,58 @@ public class CardTests
 		}
 	}
 
+	// Against the AI at its top level, my unit on 12 goes next to the AI's warrior on 19 and attacks it; hurt by its
+	// fire back, it falls on the AI's turn, and my other unit on 6 shows the death: the mourner gains its value of
+	// attack, the jack-o'-lantern's skill takes the fallen card back into my hand.
+	[Fact]
+	public void TheMournerGainsAttackAndTheJackolanternTakesBackTheCardOfAFallenAlly()
+	{
+		using (World world = new World())
+		{
+			UnityPlayer player = world.Start();
+			player.Login();
+			player.Execute("click ButtonCardBook");
+
+			foreach (string card in new[] { "Mourne..", "Jack-o.." })
+			{
+				TriedAgainstTheAIsWarrior(player, card);
+				Identifier.Type type = card == "Mourne.." ? Identifier.Type.Mourner : Identifier.Type.Jackolantern;
+				Identifier fallen = Units(type, Identifier.Team.My).Single();
+				ItemTests.Summon(player, card, 6);
+				player.Execute("wait 2");
+				NextTurn(player, 5);
+				Move(player, 12, 13);
+				player.TapTile(19);
+				player.TapTile(19);
+				player.Execute("wait 4");
+				NextTurn(player, 7);
+				Assert.NotEqual(Identifier.State.Field, fallen.TheState);
+				Identifier other = Units(type, Identifier.Team.My).Single();
+				Assert.Equal(6, other.MapIndex);
+
+				if (type == Identifier.Type.Mourner)
+				{
+					Assert.Equal(Data("Mourner").attack + Data("Mourner").values[0], other.GetComponent<Ability>().CurrentAttack);
+				}
+				else
+				{
+					int hand = InHand(type);
+					player.TapTile(6);
+					Skill(player, 6);
+					Assert.Equal(hand + 1, InHand(type));
+				}
+				Leave(player);
+			}
+		}
+	}
+
+	// My cards of that type in the hand.
+	private static int InHand(Identifier.Type type)
+	{
+		return UnityEngine.Object.FindObjectsOfType(typeof(Identifier)).Cast<Identifier>()
+			.Count(u => u.TheType == type && u.TheTeam == Identifier.Team.My && u.TheState == Identifier.State.Hand);
+	}
+
 	// A challenge stage from its list, begun: my turn, the hand dealt.
 	private static void Stage(UnityPlayer player, string list, string item)
 	{
