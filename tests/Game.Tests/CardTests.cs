@@ -104,10 +104,7 @@ public class CardTests
 			Try(player, "Pirate");
 			ItemTests.Summon(player, "Pirate", 12);
 			player.Execute("wait 1");
-			player.Execute("click ButtonSkill");
-			player.TapTile(6);
-			player.TapTile(6);
-			player.Execute("wait 3");
+			Skill(player, 6);
 			Assert.Equal(new[] { 6 }, Units(Identifier.Type.PirateCannon, Identifier.Team.My).Select(u => u.MapIndex));
 			Assert.Equal(new[] { 12 }, Units(Identifier.Type.Pirate, Identifier.Team.My).Select(u => u.MapIndex));
 			Leave(player);
@@ -115,10 +112,7 @@ public class CardTests
 			Try(player, "Mole");
 			ItemTests.Summon(player, "Mole", 12);
 			player.Execute("wait 1");
-			player.Execute("click ButtonSkill");
-			player.TapTile(14);
-			player.TapTile(14);
-			player.Execute("wait 3");
+			Skill(player, 14);
 			Assert.Equal(new[] { 14 }, Units(Identifier.Type.Mole, Identifier.Team.My).Select(u => u.MapIndex));
 			Leave(player);
 		}
@@ -320,7 +314,7 @@ public class CardTests
 	}
 
 	// The selected unit's skill at the tile, played out.
-	private static void Skill(UnityPlayer player, int mapIndex)
+	internal static void Skill(UnityPlayer player, int mapIndex)
 	{
 		player.Execute("click ButtonSkill");
 		player.TapTile(mapIndex);

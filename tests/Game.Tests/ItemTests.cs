@@ -18,7 +18,7 @@ public class ItemTests
 
 			CardTests.Try(player, "Hider");
 			Summon(player, "Hider", 12);
-			Skill(player, 7);
+			CardTests.Skill(player, 7);
 			Summon(player, "Hider", 6);
 			player.TapTile(7);
 			player.TapTile(7);
@@ -32,7 +32,7 @@ public class ItemTests
 			{
 				CardTests.Try(player, card);
 				Summon(player, card, 12);
-				Skill(player, 13);
+				CardTests.Skill(player, 13);
 				Assert.Equal(new[] { (card == "Ent" ? "ItemEnt" : "ItemLandmineRobot") + "@13" }, Items());
 				CardTests.Leave(player);
 			}
@@ -74,15 +74,6 @@ public class ItemTests
 		player.Execute("click Panel/ButtonSummon");
 		player.TapTile(mapIndex);
 		player.TapTile(mapIndex);
-	}
-
-	// The selected unit's skill at the tile.
-	private static void Skill(UnityPlayer player, int mapIndex)
-	{
-		player.Execute("click ButtonSkill");
-		player.TapTile(mapIndex);
-		player.TapTile(mapIndex);
-		player.Execute("wait 2");
 	}
 
 	private static IEnumerable<Identifier> Units(Identifier.Type type)
