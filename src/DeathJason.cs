@@ -85,6 +85,8 @@ public class DeathJason : Death
         this.identifier.UpdateDepartureMapIndex();
         MonoSingleton<UtilManager>.Instance.SetActiveObject(this.identifier.transform, false);
         this.identifier.TheState = Identifier.State.Suspend;
+        // 무덤은 한 번뿐 : 다음 죽음은 보통의 죽음이다.
+        this.skill.TheRevival = SkillJason.Revival.Unable;
 
         // 제이슨의 무덤을 만든다.
         Identifier identifierTomb = this.unitManager.CreateUnit(this.skill.TokenType, this.skill.TokenAccount, this.skill.TokenMapIndex, this.skill.TokenId);

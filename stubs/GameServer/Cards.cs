@@ -102,8 +102,8 @@ public partial class Server
 	}
 
 	// The draws a side's stack can't give in a match from a deck: each brings back a card of its grave into the hand
-	// (a new card: ServerRespawn i account, i n, n×(i id, i type)), and the client hurts its leader for it. With an
-	// empty grave the client only says that no card came back.
+	// (a new card: ServerRespawn i account, i n, n×(i id, i type)), and the client hurts its leader for it. The other
+	// side gets id 0 for each (RespawnManager.RespawnUnit: no card in its hand) and a notice.
 	private static int Respawns(Match m, Match.Side side)
 	{
 		if (m.gameType != GameTypeAI && m.gameType != GameTypeNormal && m.gameType != GameTypeFriendly && m.gameType != GameTypeTry) return 0;
@@ -125,7 +125,8 @@ public partial class Server
 			side.hand.Add(card);
 			back.Add(card);
 		}
-		m.Send(Packet(ServerPacketID.ServerRespawn, side.account, back.Count, back.Select(u => new object[] { u.id, u.type })));
+		foreach (Match.Side to in m.Players.Where(s => s.connection != null))
+			to.connection.Send(Packet(ServerPacketID.ServerRespawn, side.account, back.Count, back.Select(u => new object[] { to == side ? u.id : 0, u.type })));
 	}
 
 	// A unit that a card makes, on the field for the card's side.

@@ -274,6 +274,119 @@ public class CardTests
 		}
 	}
 
+	// A friendly match of Ann's deck of Jasons against Ben's of marines, both played: the marine kills Jason, whose tomb
+	// raises him again after its four turns with his full health; his second death leaves no tomb. Both stacks run
+	// out: each side's draw brings back the card of its grave into its own hand only, and the other side is told.
+	[Fact]
+	public void JasonRisesFromHisTombAndAnEmptyStackRespawnsTheGravesCard()
+	{
+		using (World world = new World())
+		{
+			world.Server.PlayerFirst = true;
+			world.Server.MatchSeed = 28;
+			world.Server.NewAccountSetup = a =>
+			{
+				a.name = a.loginId == "device-2" ? "Ben" : "Ann";
+				a.decks[0].cards.Clear();
+				for (int i = 0; i < 24; ++i)
+				{
+					Account.Card card = new Account.Card { id = a.name.Length * 1000000 + a.name[0] * 100 + i };
+					card.type = (int)(a.name == "Ben" ? Identifier.Type.MarineShortTop01 : Identifier.Type.Jason);
+					a.cards.Add(card);
+					a.decks[0].cards.Add(card);
+				}
+			};
+			UnityPlayer ann = world.Start("device-1");
+			using (FriendlyTests.OtherPlayer ben = new FriendlyTests.OtherPlayer(world, "device-2", ann))
+			{
+				ann.Login();
+				ben.Login();
+				world.Server.Act("Ben", ClientPacketID.ClientFriends, SendActionFriends.SubType.Add, world.Server.AccountNamed("Ann").id);
+				world.Server.Act("Ann", ClientPacketID.ClientFriends, SendActionFriends.SubType.Accept, world.Server.AccountNamed("Ben").id);
+				ann.Execute("click ButtonFriends");
+				ann.WaitFor("LabelNickName: Ben");
+				ann.Execute("click ButtonFriendlyMatch");
+				ann.Execute("click ButtonOkCancelTypeOk");
+				ben.WaitFor("[FriendlyMatch]");
+				ben.Execute("click ButtonAccept");
+				ann.WaitFor("<ButtonOk>", 60f);
+				ben.WaitFor("<ButtonOk>", 60f);
+				ann.Execute("click ButtonOk");
+				ben.Execute("click ButtonOk");
+				ann.WaitFor("LabelNotice: Your turn");
+				int turn = 1;
+				// Ben sees the board turned: his tile is 35 less Ann's
+				System.Action<int> benTaps = tile => ben.Execute(TapTileCommand(35 - tile));
+				System.Action pass = () =>
+				{
+					if (turn++ % 2 == 1)
+					{
+						ann.Execute("click ButtonTurnComplete");
+						ben.WaitFor("LabelTurn: " + turn, 60f);
+						ben.Execute("wait 3");
+						return;
+					}
+					ben.Execute("click ButtonTurnComplete");
+					NextTurn(ann, turn);
+				};
+				while (turn < 8) pass();
+				ben.Execute("click HandCardItemSmall(Clone) Marine..");
+				ben.Execute("click Panel/ButtonSummon");
+				benTaps(23);
+				benTaps(23);
+				ben.Execute("wait 2");
+				pass();
+				ItemTests.Summon(ann, "Jason", 12);
+				ann.Execute("wait 2");
+				pass();
+				benTaps(23);
+				benTaps(21);
+				benTaps(21);
+				ben.Execute("wait 2");
+				pass();
+				Move(ann, 12, 14);
+				pass();
+				benTaps(21);
+				benTaps(15);
+				benTaps(15);
+				ben.Execute("wait 2");
+				benTaps(14);
+				benTaps(14);
+				ben.Execute("wait 3");
+				ann.Execute("wait 2");
+				Assert.Equal(new[] { 14 }, Units(Identifier.Type.JasonTomb, Identifier.Team.My).Select(u => u.MapIndex));
+				while (turn < 16) pass();
+				ann.Execute("wait 3");
+				Identifier jason = Units(Identifier.Type.Jason, Identifier.Team.My).Single();
+				Assert.Equal(14, jason.MapIndex);
+				Assert.Equal(Data("Jason").health, jason.GetComponent<Ability>().CurrentHealth);
+				Assert.Empty(Units(Identifier.Type.JasonTomb, Identifier.Team.My));
+
+				pass();
+				ann.TapTile(14);
+				ann.TapTile(15);
+				ann.TapTile(15);
+				ann.Execute("wait 4");
+				Assert.Empty(Units(Identifier.Type.None, Identifier.Team.My).Where(u => !u.IsLeader()));
+				Assert.Empty(Units(Identifier.Type.None, Identifier.Team.Opponent).Where(u => !u.IsLeader()));
+				while (turn < 39) pass();
+				int jasons = InHand(Identifier.Type.Jason);
+				ann.Execute("click ButtonTurnComplete");
+				ann.WaitFor("NoticeItem(Clone): The opponent's card has respawned.", 60f);
+				turn++;
+				ben.WaitFor("LabelTurn: 40", 60f);
+				ben.Execute("wait 3");
+				Assert.Equal(0, InHand(Identifier.Type.MarineShortTop01));
+				ben.Execute("click ButtonTurnComplete");
+				string bens = ben.WaitFor("NoticeItem(Clone): The opponent's card has respawned.", 60f);
+				NextTurn(ann, 41);
+				Assert.Equal(jasons + 1, InHand(Identifier.Type.Jason));
+				Assert.Contains("LabelTitle: Marine..", bens);
+				Assert.DoesNotContain("LabelTitle: Jason", bens);
+			}
+		}
+	}
+
 	// My cards of that type in the hand.
 	private static int InHand(Identifier.Type type)
 	{
@@ -303,6 +416,14 @@ public class CardTests
 		Identifier warrior = TheAIsWarrior(player);
 		Assert.Equal(21, warrior.MapIndex);
 		return warrior;
+	}
+
+	// The tap on a tile (as the player sees the board) where the main camera shows it, for another player's game.
+	private static string TapTileCommand(int mapIndex)
+	{
+		IdentifierTile tile = UnityEngine.Object.FindObjectsOfType(typeof(IdentifierTile)).Cast<IdentifierTile>().Single(t => t.MapIndex == mapIndex);
+		UnityEngine.Vector3 p = UnityEngine.Camera.main.WorldToScreenPoint(tile.GetComponent<UnityEngine.Collider>().bounds.center);
+		return string.Format(System.Globalization.CultureInfo.InvariantCulture, "tap {0} {1}", p.x, p.y);
 	}
 
 	private static void Move(UnityPlayer player, int from, int to)
