@@ -175,15 +175,15 @@ public class CardItem : MonoBehaviour
 		}
 		if(Identifier.Kind.Unit == identifier.TheKind)
 		{
-			cardSpriteSetter.SetCardSprite(gameObject, identifier, SpriteNameUnit);
+			cardSpriteSetter.SetCardSprite(item, identifier, SpriteNameUnit);
 		}
 		else if (Identifier.Kind.Magic == identifier.TheKind)
 		{
-			cardSpriteSetter.SetCardSprite(gameObject, identifier, SpriteNameMagic);
+			cardSpriteSetter.SetCardSprite(item, identifier, SpriteNameMagic);
 		}
 		else if(Identifier.Kind.Item == identifier.TheKind)
 		{
-			cardSpriteSetter.SetCardSprite(gameObject, identifier, SpriteNameItem);
+			cardSpriteSetter.SetCardSprite(item, identifier, SpriteNameItem);
 		}
 	}
 	

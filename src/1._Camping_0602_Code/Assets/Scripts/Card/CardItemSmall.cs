@@ -24,11 +24,11 @@ public class CardItemSmall : CardItem
 		}
 		if(Identifier.Kind.Unit == identifier.TheKind)
 		{
-			cardSpriteSetter.SetCardSprite(gameObject, identifier, SpriteNameSmallUnit);
+			cardSpriteSetter.SetCardSprite(item, identifier, SpriteNameSmallUnit);
 		}
 		else if (Identifier.Kind.Magic == identifier.TheKind)
 		{
-			cardSpriteSetter.SetCardSprite(gameObject, identifier, SpriteNameSmallMagic);
+			cardSpriteSetter.SetCardSprite(item, identifier, SpriteNameSmallMagic);
 		}
 	}
 	

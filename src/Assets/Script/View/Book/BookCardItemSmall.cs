@@ -26,11 +26,11 @@ public class BookCardItemSmall : CardItemSmall
 
         if (identifier.TheKind == Identifier.Kind.Unit)
         {
-            cardSpriteSetter.SetCardSprite(this.gameObject, identifier, SpriteNameSmallUnit);
+            cardSpriteSetter.SetCardSprite(item, identifier, SpriteNameSmallUnit);
         }
         else if (identifier.TheKind == Identifier.Kind.Magic)
         {
-            cardSpriteSetter.SetCardSprite(this.gameObject, identifier, SpriteNameSmallMagic);
+            cardSpriteSetter.SetCardSprite(item, identifier, SpriteNameSmallMagic);
         }
     }
 
