@@ -211,7 +211,7 @@ public class AimerRangeManager {
 		foreach(Coordinate mapCoordinate in skillCoordinates) {
 			if( MapManager.IsOutMap(mapCoordinate.PlusX(coordinate.X), mapCoordinate.PlusY(coordinate.Y)) ) continue;
 			int mapIndex = mapCoordinate.PlusMapIndex(coordinate);
-			if(!ranges[Identifier.Type.MarkSkill].IsActiveMark( mapIndex )) continue;
+			if(!ranges.ContainsKey(Identifier.Type.MarkSkill) || !ranges[Identifier.Type.MarkSkill].IsActiveMark( mapIndex )) continue;
 			if(!IsInRangeExplosion(mapIndex)) continue;
 			
 			gameWnd.TheSelectedIndicatorWnd.ActiveSkillIndicator( mapIndex );
@@ -227,7 +227,7 @@ public class AimerRangeManager {
 		foreach(Coordinate mapCoordinate in skillExplosionCoordinates) {
 			if( MapManager.IsOutMap(mapCoordinate.PlusX(coordinate.X), mapCoordinate.PlusY(coordinate.Y)) ) continue;
 			int mapIndexExplosion = mapCoordinate.PlusMapIndex(coordinate);
-			if(ranges[Identifier.Type.MarkSkillExplosion].IsSkip(mapIndex, mapIndexExplosion)) continue;
+			if(!ranges.ContainsKey(Identifier.Type.MarkSkillExplosion) || ranges[Identifier.Type.MarkSkillExplosion].IsSkip(mapIndex, mapIndexExplosion)) continue;
 			if(!ranges[Identifier.Type.MarkSkillExplosion].IsActiveMark( mapIndexExplosion )) continue;
 			
 			return true;
