@@ -112,6 +112,7 @@ public class SkillSamurai : Skill
 
         effectManager.Create(Effect.Type.SamuraiSkill, transform, null, true, true);
 
+        lapse = Time.time;
         subState = SubState.ProcessPrepare;
     }
 
