@@ -159,7 +159,9 @@ public class HopperMover
 		if (!this.rotation) { return; }
 		//----
 		Vector3 to = MapManager.GetPosition(mapIndex);
-		Quaternion lookRotation = Quaternion.LookRotation(to - animatorUnit.transform.position, Vector3.up);
+		Vector3 direction = to - animatorUnit.transform.position;
+		if (direction == Vector3.zero) { this.rotation = false; return; }
+		Quaternion lookRotation = Quaternion.LookRotation(direction, Vector3.up);
 		Quaternion rotation = Quaternion.RotateTowards(animatorUnit.transform.rotation, lookRotation, Time.deltaTime * Speed);
 		if (rotation != animatorUnit.transform.rotation) {
 			animatorUnit.transform.rotation = rotation;
