@@ -43,6 +43,7 @@ public class WeaponAngryMan : Weapon {
 
     protected override void OnFixedUpdate() {
         if (null == identifierAttacked || Identifier.State.Die == identifierAttacked.TheState) {
+            if (null != transformShell) transformShell.gameObject.SetActive(true);
             ClearLive();
             return;
         }

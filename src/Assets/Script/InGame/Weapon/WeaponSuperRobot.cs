@@ -71,6 +71,11 @@ public class WeaponSuperRobot : Weapon
 			( identifierAttacked.TheState == Identifier.State.Die )
 		)
 		{
+			if( effect != null )
+				effect.Alive = false;
+			
+			if( transformRightArm != null )
+				transformRightArm.gameObject.SetActive(true);
 			ClearLive();
 			return;
 		}

@@ -49,6 +49,8 @@ public class WeaponYiSunSin : Weapon
 			( identifierAttacked.TheState == Identifier.State.Die )
 		)
 		{
+			if( transformArrow != null )
+				transformArrow.gameObject.SetActive(true);
 			ClearLive();
 			return;
 		}
