@@ -54,6 +54,8 @@ public class WeaponTimeBomber : Weapon
 			( identifierAttacked.TheState == Identifier.State.Die )
 		)
 		{
+			if( transformBomb != null )
+				transformBomb.gameObject.SetActive(true);
 			ClearLive();
 			return;
 		}
