@@ -56,6 +56,7 @@ public class WeaponTimeBomberSkill : Weapon
 		
 		attackedPosition   = identifierAttacked.transform.position;
 		attackedPosition.y = this.transform.position.y;
+		positionY          = this.transform.position.y;
 	}
 	
 	protected override void OnFixedUpdate()
