@@ -56,7 +56,7 @@ public class BuffWnd : Wnd
 
         for (int i = (buffs.Length - 1); 0 <= i; i--)
         {
-            if ((buffs.Length - MaxBuffCount) == i)
+            if ((buffs.Length - MaxBuffCount) > i)
             {
                 break;
             }
