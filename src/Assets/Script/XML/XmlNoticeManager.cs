@@ -158,8 +158,8 @@ public class XmlNoticeManager : MonoBehaviour
                     yield break;
                 }
 
-                url.Append(www.text);
-                noticeURL.Add(url.ToString());
+                url.Append(www.text.Trim());
+                CheckNoticeType();
                 yield break;
             }
 
