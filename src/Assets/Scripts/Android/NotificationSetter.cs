@@ -42,12 +42,12 @@ public class LocalNotification : MonoBehaviour
 	public int SendRepeatingNotification(TimeSpan delay, TimeSpan timeout, string title, string message, Color32 bgColor, bool sound = true, bool vibrate = true, bool lights = true, string bigIcon = "")
 	{
 		int id = new System.Random().Next();
-		return SendRepeatingNotification(id, (long)(int)delay.TotalSeconds, (long)(int)timeout.TotalSeconds, title, message, bgColor, sound, vibrate, lights, bigIcon);
+		return SendRepeatingNotification(id, (long)(delay.TotalSeconds * 1000), (long)(timeout.TotalSeconds * 1000), title, message, bgColor, sound, vibrate, lights, bigIcon);
 	}
 
 	public int SendRepeatingNotification(int id, TimeSpan delay, TimeSpan timeout, string title, string message, Color32 bgColor, bool sound = true, bool vibrate = true, bool lights = true, string bigIcon = "")
 	{
-		return SendRepeatingNotification(id, (long)(int)delay.TotalSeconds, (long)(int)timeout.TotalSeconds, title, message, bgColor, sound, vibrate, lights, bigIcon);
+		return SendRepeatingNotification(id, (long)(delay.TotalSeconds * 1000), (long)(timeout.TotalSeconds * 1000), title, message, bgColor, sound, vibrate, lights, bigIcon);
 	}
 
 	public int SendRepeatingNotification(int id, long delayMs, long timeoutMs, string title, string message, Color32 bgColor, bool sound = true, bool vibrate = true, bool lights = true, string bigIcon = "")
