@@ -86,6 +86,13 @@ public class AnimationEventSound : Basic
         if (soundType == Sound.Type.None)
             return;
 
+        // 이미 같은 이벤트가 있으면 스킵.
+        foreach (AnimationEvent element in clip.events)
+        {
+            if (element.functionName == GameDefine.ClassMethod.Play && element.intParameter == (int)soundType && Mathf.Approximately(element.time, normalizeTime * clip.length))
+                return;
+        }
+
         // 이벤트 생성.
         AnimationEvent theEvent = new AnimationEvent();
         theEvent.time = normalizeTime * clip.length;
