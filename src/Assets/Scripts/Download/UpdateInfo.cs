@@ -62,6 +62,6 @@ public class UpdateInfo : IComparable
             if (i < 0)
                 return 1;
         }
-        return 1;
+        return 0;
     }
 };
