@@ -634,7 +634,10 @@ public class RandomSkillWnd : Wnd
         this.tweenPositionIndicator.enabled = false;
         this.tweenPositionIndicator.ResetToBeginning();
         this.Hide();
-        this.AttachRandomCircle(null, false);
+        if (this.GameObjectRandomCircle != null)
+        {
+            this.AttachRandomCircle(null, false);
+        }
     }
 
     /// <summary>
