@@ -157,11 +157,16 @@ public class ZipManager
 
 			string folderName = Path.GetDirectoryName(zipFullName);
 			FileInfo fileInfo = new FileInfo(sourceFullName);
-			this.ZipItem (zipOutputStream, fileInfo, folderName);
+			bool itemZipped = this.ZipItem (zipOutputStream, fileInfo, folderName);
             
 			zipOutputStream.IsStreamOwner = true;
 			zipOutputStream.Close();
 			zipFileStream.Close();
+
+			if (!itemZipped)
+			{
+				return false;
+			}
 		}
 		catch (Exception e) 
 		{
