@@ -48,7 +48,7 @@ public class RangeSkillExplosionGermanyMan : RangeSkillExplosion
 
         int ofsMapIndex = selectMapIndex - identifier.MapIndex;
 
-        int y = ofsMapIndex / 6;
+        int y = selectMapIndex / 6 - identifier.MapIndex / 6;
 
         int ofsY = ofsMapIndex % 6;
 

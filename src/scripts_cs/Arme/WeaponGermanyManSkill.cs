@@ -204,7 +204,7 @@ public class WeaponGermanyManSkill : Weapon
 
 		int ofsMapIndex = identifierAttacked.MapIndex - identifier.MapIndex;
 
-		int y = ofsMapIndex / 6;
+		int y = identifierAttacked.MapIndex / 6 - identifier.MapIndex / 6;
 
 		int ofsY = ofsMapIndex % 6;
 
