@@ -201,6 +201,7 @@ public class ShopWnd : Wnd
             MonoSingleton<SoundManager>.Instance.Play(Sound.Type.CommonClick);
 
 			SetView(ShopWnd.ViewType.ShopLeader);
+			type = ShopWnd.ViewType.ShopLeader;
 		}
 	}
 
