@@ -97,6 +97,11 @@ public class AStar : MonoBehaviour
                 // 출발점에서 이웃 노드로 이동하기까지의 비용과 이웃 노드에서 목적지까지의 휴리스틱 비용의 합.
                 int heuristicCost = ComputeHeuristicEstimateCost(neighbour.Index, goalNode.Index);
 
+                if (opens.Contains(neighbour) && movedCost > neighbour.MovedCost)
+                {
+                    continue;
+                }
+
                 neighbour.MovedCost = movedCost;
                 neighbour.TotalCost = movedCost + heuristicCost;
                 neighbour.ParentNode = currentNode;
