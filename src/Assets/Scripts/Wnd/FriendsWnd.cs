@@ -242,7 +242,7 @@ public class FriendsWnd : Wnd
         }
         ReNewMyFriendsNum();
 
-        for (ViewType i = ViewType.Friend; i < ViewType.MAX; i++)
+        for (ViewType i = ViewType.Search; i < ViewType.MAX; i++)
         {
             toggles[i].Set(false);
         }
