@@ -154,7 +154,7 @@ public class ResultWnd : Wnd
             resultInfo.Set(theResultInfo);
             return;
         }
-        ShowResult(resultInfo);
+        ShowResult(theResultInfo);
     }
 
     public void ShowByClient()
