@@ -29,7 +29,7 @@ public class UnitAttacher
         if (teamMark == null) return;
 
         teamMark.transform.parent = theParent;
-        teamMark.transform.position = new Vector3(0, 0.05f, 0);
+        teamMark.transform.localPosition = new Vector3(0, 0.05f, 0);
 
         SetAbilityActingRoll(theParent, teamMark);
     }
@@ -106,7 +106,7 @@ public class UnitAttacher
         }
 
         shadow.transform.parent = theParent;
-        shadow.transform.position = new Vector3(0, 0.04f, 0);
+        shadow.transform.localPosition = new Vector3(0, 0.04f, 0);
 
         return shadow;
     }
