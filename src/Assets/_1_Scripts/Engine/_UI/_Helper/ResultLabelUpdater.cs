@@ -72,7 +72,7 @@ public class ResultLabelUpdater : MonoBehaviour
 		}
 		
 		stringBuilder.Length = 0;
-   		startPoint += variation;		
+   		startPoint = Mathf.MoveTowards(startPoint, endPoint, Mathf.Abs(variation));		
 		stringBuilder.Append(string.Format(stringFormat, startPoint));
  		label.text = stringBuilder.ToString();
 		
