@@ -150,6 +150,14 @@ public class DetailInfoItem : MonoBehaviour
 			return;
 		}
 		
+		foreach (DetailInfoItem nested in clone.GetComponentsInChildren<DetailInfoItem>(true))
+		{
+			if (null != nested && nested.gameObject != clone)
+			{
+				DestroyImmediate(nested.gameObject);
+			}
+		}
+		
 		clone.transform.parent = transform;
 		clone.transform.localPosition = Vector3.zero;
 		
