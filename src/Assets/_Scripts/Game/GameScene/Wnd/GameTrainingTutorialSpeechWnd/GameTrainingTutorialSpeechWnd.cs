@@ -114,6 +114,7 @@ public class GameTrainingTutorialSpeechWnd : Wnd
         if(effectNPC != null)
         {
             effectNPC.Alive = false;
+            effectNPC = null;
         }
     }
 }
