@@ -262,6 +262,7 @@ public class UpdaterMoveState : State<UpdaterStateID, Updater, UpdaterStateManag
 		catch (System.Exception error)
 		{
 			MonoSingleton<CLog>.Instance.ErrorLog(stringBuilder.ToString() + ":" + error.Message);
+			subState = SubState.CompleteFail;
 		}
 	}
 	
