@@ -207,7 +207,7 @@ public class ProfileUISetter
                 return theRating.Key;                
             }
         }
-        return Rank.Type.Bronze3;
+        return (ratingPoints.Count > 0) ? (Rank.Type)(ratingPoints.Count - 1) : Rank.Type.Bronze3;
     }
 
     private void SetRank(float point, Rank.Type type, UISprite spriteRankType, UISprite spriteTier)

@@ -164,7 +164,7 @@ public class SeasonRewardManager : MonoBehaviour
             type++;
         }
 
-        return Rank.Type.Bronze3;
+        return (ratingPoints.Count > 0) ? type - 1 : Rank.Type.Bronze3;
     }
 
     /// <summary>
