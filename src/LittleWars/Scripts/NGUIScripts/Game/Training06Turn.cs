@@ -275,7 +275,7 @@ public class Training06Turn : TrainingTurn
     {
         if (unitManager == null || mapManager == null) return false;
 
-        Identifier leaderIdentifier = unitManager.MapIndex.Find(MapManager.GetLeaderMapIndex(Identifier.Team.Opponent));
+        Identifier leaderIdentifier = unitManager.MapIndex.Find(MapManager.GetLeaderMapIndex(Identifier.Team.My));
 
         if (leaderIdentifier == null) return false;
 
