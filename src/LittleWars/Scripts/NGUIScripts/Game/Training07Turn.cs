@@ -265,7 +265,7 @@ public class Training07Turn : TrainingTurn
     {
         if (unitManager == null || mapManager == null) return false;
 
-        Identifier leaderIdentifier = unitManager.MapIndex.Find(MapManager.GetLeaderMapIndex(Identifier.Team.Opponent));
+        Identifier leaderIdentifier = unitManager.MapIndex.Find(MapManager.GetLeaderMapIndex(Identifier.Team.My));
 
         if (leaderIdentifier == null) return false;
 
