@@ -498,6 +498,7 @@ public class PrologAndEndingUpdater : MonoBehaviour
         indexString = 0;
         index++;
         SetLabelComment();
+        ChangeSpriteAndName();
         PlayDirecting();
 
         tweenPosition.transform.localPosition = Vector3.zero;
