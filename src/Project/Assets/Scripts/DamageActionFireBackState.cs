@@ -82,6 +82,7 @@ public class DamageActionFireBackState : State<DamageActionStateID, DamageAction
 		Identifier identifierAttacker = unitManager.Id.Find(owner.IdAttacker);
 		if(identifierAttacker == null){
 			MonoSingleton<CLog>.Instance.ErrorLog(2);
+			subState = SubState.ActionCheckCondition;
 			return;
 		}
 		actionManager.AddArgument(identifierAttacker);
