@@ -198,16 +198,21 @@ public class ReceiveActionResult : ReceiveAction {
 		if (defeatAccount == this.userManager.MyAccount) {
 			Social.ReportProgress("CgkIjpuVq5kEEAIQAg", 100.0f, (bool success) => { if (success) { } });
 
-			if (!platform.GetAchievement("CgkIjpuVq5kEEAIQGw").IsUnlocked) { platform.IncrementAchievement("CgkIjpuVq5kEEAIQGw", 1, (bool success) => { }); }
-			if (platform.GetAchievement("CgkIjpuVq5kEEAIQGw").IsUnlocked) { this.SetActiveAchievement("CgkIjpuVq5kEEAIQHA"); }
-			if (platform.GetAchievement("CgkIjpuVq5kEEAIQHA").IsUnlocked) { this.SetActiveAchievement("CgkIjpuVq5kEEAIQHQ"); }
+			if (!this.IsAchievementUnlocked(platform, "CgkIjpuVq5kEEAIQGw")) { platform.IncrementAchievement("CgkIjpuVq5kEEAIQGw", 1, (bool success) => { }); }
+			if (this.IsAchievementUnlocked(platform, "CgkIjpuVq5kEEAIQGw")) { this.SetActiveAchievement("CgkIjpuVq5kEEAIQHA"); }
+			if (this.IsAchievementUnlocked(platform, "CgkIjpuVq5kEEAIQHA")) { this.SetActiveAchievement("CgkIjpuVq5kEEAIQHQ"); }
 		} else if (defeatAccount != this.userManager.MyAccount) {
 			Social.ReportProgress("CgkIjpuVq5kEEAIQAw", 100.0f, (bool success) => { if (success) { } });
 
-			if (!platform.GetAchievement("CgkIjpuVq5kEEAIQGA").IsUnlocked) { platform.IncrementAchievement("CgkIjpuVq5kEEAIQGA", 1, (bool success) => { }); }
-			if (platform.GetAchievement("CgkIjpuVq5kEEAIQGA").IsUnlocked) { this.SetActiveAchievement("CgkIjpuVq5kEEAIQGQ"); }
-			if (platform.GetAchievement("CgkIjpuVq5kEEAIQGQ").IsUnlocked) { this.SetActiveAchievement("CgkIjpuVq5kEEAIQGg"); }
+			if (!this.IsAchievementUnlocked(platform, "CgkIjpuVq5kEEAIQGA")) { platform.IncrementAchievement("CgkIjpuVq5kEEAIQGA", 1, (bool success) => { }); }
+			if (this.IsAchievementUnlocked(platform, "CgkIjpuVq5kEEAIQGA")) { this.SetActiveAchievement("CgkIjpuVq5kEEAIQGQ"); }
+			if (this.IsAchievementUnlocked(platform, "CgkIjpuVq5kEEAIQGQ")) { this.SetActiveAchievement("CgkIjpuVq5kEEAIQGg"); }
 		}
+	}
+
+	private bool IsAchievementUnlocked(PlayGamesPlatform platform, string achievementID) {
+		var achievement = platform.GetAchievement(achievementID);
+		return achievement != null && achievement.IsUnlocked;
 	}
 
 	private void SetActiveAchievement(string achievementID) {
