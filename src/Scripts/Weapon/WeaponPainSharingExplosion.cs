@@ -19,7 +19,7 @@ public class WeaponPainSharingExplosion : WeaponArcher
 			this.ClearLive();
 			return;
 		}
-		base.transform.position = new Vector3(this.callerTransform.position.x, this.callerTransform.position.y + 0.5f, this.identifier.transform.position.z);
+		base.transform.position = new Vector3(this.callerTransform.position.x, this.callerTransform.position.y + 0.5f, this.callerTransform.position.z);
 		this.attackedPosition = new Vector3(this.identifierAttacked.transform.position.x, this.identifierAttacked.transform.position.y + 0.5f, this.identifierAttacked.transform.position.z);
 	}
 }

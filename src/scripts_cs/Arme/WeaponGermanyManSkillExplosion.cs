@@ -21,7 +21,7 @@ public class WeaponGermanyManSkillExplosion : WeaponArcher
 			return;
 		}
 
-		transform.position = new Vector3(callerTransform.position.x, callerTransform.position.y + 0.5f, identifier.transform.position.z);
+		transform.position = new Vector3(callerTransform.position.x, callerTransform.position.y + 0.5f, callerTransform.position.z);
 
 		transform.eulerAngles = identifier.transform.eulerAngles;
 
