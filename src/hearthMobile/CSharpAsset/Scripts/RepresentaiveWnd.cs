@@ -143,6 +143,15 @@ public class RepresentaiveWnd : Wnd
 		{
 			return 0;
 		}
+		bool hasCandidate = false;
+		for (int i = 0; i < datas.Count && !hasCandidate; i++)
+		{
+			hasCandidate = !CheckUnitType((Identifier.Type)datas[i].Type);
+		}
+		if (!hasCandidate)
+		{
+			return 0;
+		}
 		int index = UnityEngine.Random.Range(0, datas.Count);
 		while (CheckUnitType((Identifier.Type)datas[index].Type))
 		{
