@@ -21,6 +21,7 @@ public class WeaponGrenade : WeaponArcher
 
 		attackedPosition = identifierAttacked.transform.position;
 		attackedPosition.y = transform.position.y;
+		positionY = transform.position.y;
 	}
 	
 	protected override void OnFixedUpdate()
