@@ -25,6 +25,31 @@ public class StartTests
 		}
 	}
 
+	// A guest whose cards are all of one unit: the lobby's second stand finds no other unit to show and stays empty.
+	[Fact]
+	public void AGuestWhoseCardsAreAllOfOneUnitReachesTheLobby()
+	{
+		using (World world = new World())
+		{
+			world.Server.NewAccountSetup = a =>
+			{
+				a.cards.Clear();
+				a.decks[0].cards.Clear();
+				for (int i = 0; i < 24; ++i)
+				{
+					Account.Card card = new Account.Card { id = 100 + i, type = (int)Identifier.Type.Jason };
+					a.cards.Add(card);
+					a.decks[0].cards.Add(card);
+				}
+			};
+			UnityPlayer mine = world.Start("device-1");
+			using (FriendlyTests.OtherPlayer guest = new FriendlyTests.OtherPlayer(world, "device-2", mine))
+			{
+				guest.Login();
+			}
+		}
+	}
+
 	// The operator lets no more players on: the login is refused with the game's message.
 	[Fact]
 	public void ALoginBeyondTheServersPlayerLimitIsRefused()
