@@ -42,8 +42,8 @@ public class MoveActionStateManager : StateManager<MoveActionStateID, MoveAction
     }
 
     public Vector3 ComputeIndexToPosition(int mapIndex) {
-        float x = mapIndex % 6;
-        float z = mapIndex / 6;
+        float x = mapIndex % MapManager.Width;
+        float z = mapIndex / MapManager.Width;
         this.returnPosition.x = x;
         this.returnPosition.y = 0f;
         this.returnPosition.z = z;

@@ -48,9 +48,9 @@ public class RangeSkillExplosionGermanyMan : RangeSkillExplosion
 
         int ofsMapIndex = selectMapIndex - identifier.MapIndex;
 
-        int y = selectMapIndex / 6 - identifier.MapIndex / 6;
+        int y = selectMapIndex / MapManager.Width - identifier.MapIndex / MapManager.Width;
 
-        int ofsY = ofsMapIndex % 6;
+        int ofsY = ofsMapIndex % MapManager.Width;
 
         if (y != 0 && y > 0)
         {

@@ -99,9 +99,9 @@ public class WeaponFatty : Weapon
 		int y = 0;
 		
 		int mapIndexOffset = identifier.MapIndex - identifierAttacked.MapIndex;
-		if(mapIndexOffset % 6 == 0)
+		if(mapIndexOffset % MapManager.Width == 0)
 		{
-			y = mapIndexOffset / 6;
+			y = mapIndexOffset / MapManager.Width;
 		}
 		else
 		{

@@ -204,9 +204,9 @@ public class WeaponGermanyManSkill : Weapon
 
 		int ofsMapIndex = identifierAttacked.MapIndex - identifier.MapIndex;
 
-		int y = identifierAttacked.MapIndex / 6 - identifier.MapIndex / 6;
+		int y = identifierAttacked.MapIndex / MapManager.Width - identifier.MapIndex / MapManager.Width;
 
-		int ofsY = ofsMapIndex % 6;
+		int ofsY = ofsMapIndex % MapManager.Width;
 
 		if(y != 0 && y > 0)
 		{

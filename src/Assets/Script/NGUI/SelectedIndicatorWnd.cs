@@ -75,7 +75,7 @@ public class SelectedIndicatorWnd : Wnd
 		{
 			for (int y = 0; y < 6; y++)
 			{
-				int theMapIndex = x * 6 + y;
+				int theMapIndex = x * MapManager.Width + y;
 				indicators.Add(theMapIndex, AddChild(theMapIndex));
 			}
 		}

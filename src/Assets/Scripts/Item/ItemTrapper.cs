@@ -148,7 +148,7 @@ public class ItemTrapper : Item
 			theIndex = 5;
 		}
 
-		int theMapIndex = (identifier.MapIndex / 6) * 6 + theIndex;
+		int theMapIndex = (identifier.MapIndex / MapManager.Width) * MapManager.Width + theIndex;
 
 		Identifier theIdentifier = mapManager.FindIdentifier(theMapIndex);
 		if (theIdentifier == null)

@@ -35,10 +35,10 @@ public class AStar : MonoBehaviour
 
     public int ComputeHeuristicEstimateCost(int currentIndex, int goalIndex)
     {
-        int currentX = currentIndex % 6;
-        int currentY = currentIndex / 6;
-        int goalX = goalIndex % 6;
-        int goalY = goalIndex / 6;
+        int currentX = currentIndex % MapManager.Width;
+        int currentY = currentIndex / MapManager.Width;
+        int goalX = goalIndex % MapManager.Width;
+        int goalY = goalIndex / MapManager.Width;
         int x = goalX - currentX;
         int y = goalY - currentY;
 

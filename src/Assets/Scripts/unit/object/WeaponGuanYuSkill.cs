@@ -182,25 +182,25 @@ public class WeaponGuanYuSkill : Weapon
         // 동쪽으로 밀림.
         if(value == 1)
         {
-            column = (identifierAttacked.MapIndex / 6 + 1) * 6 - 1;
+            column = (identifierAttacked.MapIndex / MapManager.Width + 1) * MapManager.Width - 1;
         }
 
         // 서쪽으로 밀림.
         else if(value == -1)
         {
-            column = identifierAttacked.MapIndex / 6 * 6;
+            column = identifierAttacked.MapIndex / MapManager.Width * MapManager.Width;
         }
 
         // 북쪽으로 밀림.
         else if(value == 6)
         {
-            column = 30 + identifierAttacked.MapIndex % 6;
+            column = 30 + identifierAttacked.MapIndex % MapManager.Width;
         }
 
         // 남쪽으로 밀림.
         else if(value == -6)
         {
-            column = identifierAttacked.MapIndex % 6;
+            column = identifierAttacked.MapIndex % MapManager.Width;
         }
 
         const int MaxCount = 6;
