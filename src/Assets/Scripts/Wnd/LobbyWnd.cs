@@ -476,7 +476,7 @@ public class LobbyWnd : Wnd
 
         this.sendActionManager.AddArgument(gameType);
         this.sendActionManager.AddArgument(Identifier.Type.None);
-        this.sendActionManager.AddArgument((int)0);
+        this.sendActionManager.AddArgument(0);
         this.sendActionManager.AddArgument(trainingLevel);
         this.sendActionManager.Do(ClientPacketID.ClientJoin);
     }

@@ -185,7 +185,7 @@ public class TrainingChapter01Wnd : Wnd
 		if (sendActionManager == null) { return; }
 		sendActionManager.AddArgument(StageManager.GameType.TypeTraining);
 		sendActionManager.AddArgument(Identifier.Type.None);
-		sendActionManager.AddArgument((int)0);
+		sendActionManager.AddArgument(0);
 		sendActionManager.AddArgument(stageNumber + GetChapterLevel());
 		sendActionManager.Do(ClientPacketID.ClientJoin);
 	}

@@ -202,7 +202,7 @@ public class LobbyTutorialRewardWnd : Wnd
         if (sendActionManager == null || userManager == null) return;
         sendActionManager.AddArgument(StageManager.GameType.TypeNormal);
         sendActionManager.AddArgument(Identifier.Type.None);
-        sendActionManager.AddArgument((int)0);
+        sendActionManager.AddArgument(0);
         sendActionManager.AddArgument(userManager.Player.GetTrainingLevel(userManager.MyAccount));
         sendActionManager.Do(ClientPacketID.ClientJoin);
     }
