@@ -139,7 +139,7 @@ public class CardTests
 
 			player.Execute("click ButtonTurnComplete");
 			player.WaitFor("LabelTurn: 5", 60f);
-			player.Execute("wait 2");
+			for (int i = 0; i < 100 && !Units(Identifier.Type.WerewolfBeast, Identifier.Team.My).Any(); ++i) player.RunFrames(0.1f);
 			Assert.Equal(new[] { 12 }, Units(Identifier.Type.WerewolfBeast, Identifier.Team.My).Select(u => u.MapIndex));
 			Assert.Equal(Identifier.State.Suspend, man.TheState);
 			Leave(player);
