@@ -354,9 +354,11 @@ public class CardTests
 				benTaps(14);
 				ben.Execute("wait 3");
 				ann.Execute("wait 2");
+				for (int i = 0; i < 100 && !Units(Identifier.Type.JasonTomb, Identifier.Team.My).Any(); ++i) ann.RunFrames(0.1f);
 				Assert.Equal(new[] { 14 }, Units(Identifier.Type.JasonTomb, Identifier.Team.My).Select(u => u.MapIndex));
 				while (turn < 16) pass();
 				ann.Execute("wait 3");
+				for (int i = 0; i < 100 && !Units(Identifier.Type.Jason, Identifier.Team.My).Any(); ++i) ann.RunFrames(0.1f);
 				Identifier jason = Units(Identifier.Type.Jason, Identifier.Team.My).Single();
 				Assert.Equal(14, jason.MapIndex);
 				Assert.Equal(Data("Jason").health, jason.GetComponent<Ability>().CurrentHealth);
@@ -367,6 +369,7 @@ public class CardTests
 				ann.TapTile(15);
 				ann.TapTile(15);
 				ann.Execute("wait 4");
+				for (int i = 0; i < 100 && Units(Identifier.Type.None, Identifier.Team.My).Concat(Units(Identifier.Type.None, Identifier.Team.Opponent)).Any(u => !u.IsLeader()); ++i) ann.RunFrames(0.1f);
 				Assert.Empty(Units(Identifier.Type.None, Identifier.Team.My).Where(u => !u.IsLeader()));
 				Assert.Empty(Units(Identifier.Type.None, Identifier.Team.Opponent).Where(u => !u.IsLeader()));
 				while (turn < 39) pass();
