@@ -62,6 +62,7 @@ public class SendActionFriends : SendAction
             if(string.IsNullOrEmpty(this.nickname))
             {
                 MonoSingleton<CLog>.Instance.ErrorLog(2);
+                busyWnd.Hide();
                 return;
             }
             

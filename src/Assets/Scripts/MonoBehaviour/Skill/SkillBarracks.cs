@@ -203,7 +203,7 @@ public class SkillBarracks : Skill
     private void OnProcessWait()
     {
         // Argument dependence check.
-        if (identifierTarget == null || animatorUnit == null || ability == null)
+        if (identifierTarget == null || ability == null)
         {
             MonoSingleton<CLog>.Instance.ErrorLog();
             return;
@@ -216,7 +216,7 @@ public class SkillBarracks : Skill
             state = Skill.State.End;
             return;
         }
-        if (identifierToken == null)
+        if (identifierToken == null || animatorUnit == null)
         {
             return;
         }
