@@ -227,7 +227,13 @@ public class ShopTests
 	{
 		using (World world = new World())
 		{
-			UnityPlayer player = ShopPlay.LogIn(world, a => a.fragment = 100);
+			// Today's cards set, so that the common one is none that the new player holds.
+			UnityPlayer player = ShopPlay.LogIn(world, a =>
+			{
+				a.fragment = 100;
+				a.rotationDate = DateTime.Now.Year * 10000 + DateTime.Now.Month * 100 + DateTime.Now.Day;
+				a.rotationTypes = new[] { (int)Identifier.Type.Dwarf, (int)Identifier.Type.Biker, (int)Identifier.Type.Alice };
+			});
 			player.Execute("click ButtonRotation");
 			ShopPlay.ClickNth(player, "RotationButtonItem", 0);
 			player.Execute("click ButtonOkCancelTypeOk");
