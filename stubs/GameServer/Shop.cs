@@ -264,7 +264,7 @@ public partial class Server
 	// Ticket
 	//***********************************************************
 
-	private static int DayNumber(DateTime date)
+	public static int DayNumber(DateTime date)
 	{
 		return date.Year * 10000 + date.Month * 100 + date.Day;
 	}

@@ -231,7 +231,7 @@ public class ShopTests
 			UnityPlayer player = ShopPlay.LogIn(world, a =>
 			{
 				a.fragment = 100;
-				a.rotationDate = DateTime.Now.Year * 10000 + DateTime.Now.Month * 100 + DateTime.Now.Day;
+				a.rotationDate = Server.DayNumber(DateTime.Now);
 				a.rotationTypes = new[] { (int)Identifier.Type.Dwarf, (int)Identifier.Type.Biker, (int)Identifier.Type.Alice };
 			});
 			player.Execute("click ButtonRotation");
